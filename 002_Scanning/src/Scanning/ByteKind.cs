@@ -1,0 +1,26 @@
+namespace Scanning
+{
+    /// <summary>
+    /// Stored in one byte; the values run from 0 to 16 with no gaps.
+    /// </summary>
+    enum ByteKind : byte
+    {
+        Zero = 0,
+        One = 1,
+        Two = 2,
+        Three = 3,
+        Four = 4,
+        Five = 5,
+        Six = 6,
+        Seven = 7,
+        Eight = 8,
+        Nine = 9,
+        Ten = 10,
+        Eleven = 11,
+        Twelve = 12,
+        Thirteen = 13,
+        Fourteen = 14,
+        Fifteen = 15,
+        Sixteen = 16
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using RobotsTxt;
+
+namespace Scanning
+{
+    /// <summary>
+    /// Reads robots.txt rules and gives the directives that apply to an address.
+    /// </summary>
+    interface IRobotsTxtService
+    {
+        RobotsDirectives Check(String requestUrl);
+
+        Robots GetRobots(Uri requestUrl);
+    }
+}

@@ -311,7 +311,7 @@ namespace Scanning
         /// </summary>
         private void OnNewVersionDialogUrlCommandCommandExecuted(object p)
         {
-            var viewModel = ServiceLocator.Get<NewVersionViewModel>();
+            var viewModel = ServiceLocator.Resolve<NewVersionViewModel>();
             ShowDialog(new NewVersionDialog(viewModel), false);
         }
         private void OnWebsiteDeveloperUrlCommandExecuted(object p)

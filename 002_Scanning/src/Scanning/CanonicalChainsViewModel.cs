@@ -265,7 +265,7 @@ namespace Scanning
         void SafeGoUrl(string url)
         {
             // Empty or invalid chain cells are ignored instead of opened.
-            if (!url.Valid()) return;
+            if (!UrlHelper.IsValidUrl(url)) return;
             GoUrl(url);
         }
 

@@ -60,7 +60,7 @@ namespace Scanning
                 try
                 {
                     var rows = dataGrid.Items.Cast<ModelBase>().ToList();
-                    ServiceLocator.ResolveKeyed<IRowsExporter>(exportType).Export(filePath, rows, columns, baseResourceKey);
+                    ServiceLocator.Resolve<IRowsExporter>(exportType).Export(filePath, rows, columns, baseResourceKey);
                     AlertService.RaiseAlertShown(Alert.ExportIsSuccess);
 
                     if (_settings.Roaming.OpenExportedFile) FileOpener.Open(filePath);

@@ -1,4 +1,4 @@
-using RobotsTxt;
+using VelbeZa;
 using VelneRio.Models.Scan;
 using VelneRio.Models.Types;
 using HtmlAgilityPack;
@@ -752,7 +752,7 @@ namespace Scanning
             // actions.
             model.HasUriFragment = !string.IsNullOrEmpty(model.PageUri.Fragment);
             model.IsInternal = WebHelper.IsSameUrl(model.Seed.AbsoluteUri, model.URL, _settings.Scan.IncludeSubDomains);
-            model.RobotsBotName = _settings.Scan.RobotsUserAgent == null ? null : RobotsBot.ParseBotName(_settings.Scan.RobotsUserAgent).ToLowerInvariant();
+            model.RobotsBotName = _settings.Scan.RobotsUserAgent == null ? null : UserAgentHelper.ExtractUserAgent(_settings.Scan.RobotsUserAgent).ToLowerInvariant();
             model.Status2xx = model.StatusCode >= 200 && model.StatusCode <= 299;
 
             if (model.Type == PageType.HTML && !model.HasUriFragment)

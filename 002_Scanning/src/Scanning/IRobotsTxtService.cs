@@ -1,5 +1,5 @@
 using System;
-using RobotsTxt;
+using VelbeZa;
 
 namespace Scanning
 {
@@ -10,6 +10,6 @@ namespace Scanning
     {
         RobotsDirectives Check(String requestUrl);
 
-        Robots GetRobots(Uri requestUrl);
+        IRobotsTxt GetRobots(Uri requestUrl);
     }
 }

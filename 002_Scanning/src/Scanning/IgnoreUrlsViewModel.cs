@@ -60,7 +60,7 @@ namespace Scanning
 
 		void _OpenDeletedURLs(object arg)
 		{
-			var vm = ServiceLocator.GetInstance<RestoreUrlsViewModel>();
+			var vm = ServiceLocator.Resolve<RestoreUrlsViewModel>();
 			ShowDialog(new VelneRio.Views.Dialogs.PageRank.IgnoreURLsPageRankDialog(vm), false);
 			// Raised whether or not the dialog saved, since the list may have been replaced there.
 			if (IgnoreURLsChanged != null)

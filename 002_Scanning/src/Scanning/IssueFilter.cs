@@ -27,7 +27,7 @@ namespace Scanning
             // handler still returns the previous state.
             private set
             {
-                EventInvoker.EventOnPropertyChanged(IsFilteredChanged, value);
+                EventInvoker.Raise(IsFilteredChanged, value);
                 _isFiltered = value;
             }
         }

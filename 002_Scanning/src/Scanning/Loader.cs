@@ -94,6 +94,14 @@ namespace Scanning
 
     internal static class UrlHelper
     {
+        /// <summary>
+        /// True for an absolute http or https address.
+        /// </summary>
+        public static bool IsValidUrl(string url)
+        {
+            return Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
+        }
+
         public static string UnescapeUrl(string url, bool tryConvertKnownJsToHtml = true)
         {
             try
@@ -159,7 +167,7 @@ namespace Scanning
 
         public static Uri ParseUriOrNull(string taskUrl)
         {
-            if (taskUrl.IsNullOrWhiteSpace())
+            if (taskUrl.IsBlank())
             {
                 return null;
             }
@@ -234,7 +242,7 @@ namespace Scanning
             // Credentials embedded as user info are turned into a single Base64 cookie header; no
             // user info yields null.
             var userInfo = Uri.UnescapeDataString(url.UserInfo);
-            if (userInfo.IsNullOrWhiteSpace()) return null;
+            if (userInfo.IsBlank()) return null;
 
             var result = new Dictionary<string, string>();
             result.Add("Cookie", "<prefix>" + Convert.ToBase64String(Encoding.UTF8.GetBytes(userInfo)));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 
@@ -15,7 +16,7 @@ namespace Scanning
         /// Raises the change event and the callback only when the value really differs, so setting
         /// an equal value is a no-op.
         /// </summary>
-        protected void SetProperty<T>(ref T field, T value, string propertyName, Action<T> onChanged = null)
+        protected void SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null, Action<T> onChanged = null)
         {
             if (EqualityComparer<T>.Default.Equals(field, value))
                 return;

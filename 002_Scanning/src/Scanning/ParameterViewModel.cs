@@ -142,7 +142,7 @@ namespace Scanning
         public void Save()
         {
             if (Filter != null)
-                _filterStateDictionary.SetValue(_parameterType, new FilterStateModel(Filter.CreateFilterModel(), IsFiltered));
+                _filterStateDictionary.AddOrReplace(_parameterType, new FilterStateModel(Filter.CreateFilterModel(), IsFiltered));
         }
 
         //PRIVATE

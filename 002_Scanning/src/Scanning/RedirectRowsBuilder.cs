@@ -64,7 +64,7 @@ namespace Scanning
 
         public List<RedirectResultRow> GetItems(int linkId)
         {
-            using (ILifetimeScope scope = ServiceLocator.BeginScope())
+            using (ILifetimeScope scope = ServiceLocator.BeginLifetimeScope())
             {
                 var repository = scope.Resolve<IReadOnlyDbContext>();
                 // A missing document yields an empty list, because ReadRedirects returns an empty
@@ -96,7 +96,7 @@ namespace Scanning
             {
                 throw EventMonitor.Instance(StringTable.Get(64122));
             }
-            using (ILifetimeScope scope = ServiceLocator.BeginScope())
+            using (ILifetimeScope scope = ServiceLocator.BeginLifetimeScope())
             {
                 var repository = scope.Resolve<IReadOnlyDbContext>();
 

@@ -107,7 +107,7 @@ namespace Scanning
 
 		void SafeGoUrl(string url)
 		{
-			if (url.IsNullOrWhiteSpace())
+			if (url.IsBlank())
 				return;
 
 			GoUrl(url);

@@ -315,11 +315,11 @@ namespace Scanning
             StatusNotifier.SetStatus(AppStatus.CalculatingPageRank);
             // If the calculation reports failure, no status change is made and no settings are
             // applied.
-            if (ServiceLocator.Get<IPageRankCalculator>().Calculate(_scanModel.Items) == false)
+            if (ServiceLocator.Resolve<IPageRankCalculator>().Calculate(_scanModel.Items) == false)
                 return;
 
             StatusNotifier.SetStatus(AppStatus.CalculatedPageRank);
-            ServiceLocator.Get<ISettingsApplier>().ApplySettings(new List<ParameterType> { ParameterType.PageRank });
+            ServiceLocator.Resolve<ISettingsApplier>().ApplySettings(new List<ParameterType> { ParameterType.PageRank });
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Scanning
                 // Subscribers are notified before the backing field changes, so reading IsFiltered
                 // inside a handler still returns the previous value. The event fires on every
                 // assignment, even when the value is unchanged.
-                IsFilteredChanged.SafeInvoke(value);
+                IsFilteredChanged.Raise(value);
                 _isFiltered = value;
             }
         }

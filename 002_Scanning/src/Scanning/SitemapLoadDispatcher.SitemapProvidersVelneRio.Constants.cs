@@ -79,7 +79,7 @@ namespace Scanning
             {
                 container.SeedURL = grouped[0].Key;
 
-                List<RobotsTxt.Sitemap> robotsSitemaps = InstanceHolder459.a(_robotsService.GetRobots(new Uri(container.SeedURL)));
+                List<string> robotsSitemaps = InstanceHolder459.a(_robotsService.GetRobots(new Uri(container.SeedURL)));
 
                 // The container is marked active only when that site's robots file does not list
                 // this sitemap.
@@ -98,7 +98,7 @@ namespace Scanning
         /// Compares the address listed in robots with the fetched address; when the listed address
         /// gives no URI, a null string is compared.
         /// </summary>
-        private static bool IsSameSitemap(RobotsTxt.Sitemap sitemap, UrlResolver web)
+        private static bool IsSameSitemap(string sitemap, UrlResolver web)
         {
             Uri sitemapUri = InstanceHolder468.a(sitemap);
             string sitemapUrl = sitemapUri == null ? null : CloudWriter.a(sitemapUri);

@@ -110,7 +110,7 @@ namespace Scanning
                                                               PageType.GZIP);
             // The file counts as processed when the site's robots file lists this same address as
             // a sitemap; otherwise the flag is left unchanged.
-            List<RobotsTxt.Sitemap> sitemaps = InstanceHolder459.a(_robotsService.GetRobots(web.Url));
+            List<string> sitemaps = InstanceHolder459.a(_robotsService.GetRobots(web.Url));
             if (sitemaps != null)
             {
                 web.IsProcessed = sitemaps.Any(sitemap => IsSameSitemap(sitemap, web));

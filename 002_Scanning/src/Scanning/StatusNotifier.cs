@@ -33,7 +33,7 @@ namespace Scanning {
 		static void RaiseStatusChanged() {
 			InvokeOnDispatcher(
 				delegate {
-					EventInvoker.a(StatusMessageChanged, MeshFilter.a(Resources.ResourceManager,
+					EventInvoker.Raise(StatusMessageChanged, MeshFilter.a(Resources.ResourceManager,
 						LogFilter.a(StringTable.a(9956), Status)));
 				});
 		}

@@ -56,7 +56,7 @@ namespace VelneRio.Models.Settings
 
         private static ISettingsStorage GetService()
         {
-            var result = ServiceLocator.Get<ISettingsStorage>();
+            var result = ServiceLocator.Resolve<ISettingsStorage>();
             // Every call opens the store under the "LocalSettings" key, so loading and saving
             // always use the same entry.
             result.Initialize("LocalSettings", true);

@@ -263,7 +263,7 @@ namespace VelneRio.Models.Settings
 
         private static ISettingsStorage GetService()
         {
-            var service = ServiceLocator.Get<ISettingsStorage>();
+            var service = ServiceLocator.Resolve<ISettingsStorage>();
             // Every load and save re-initializes the storage with the same file name, so both
             // always use AppSettings.json.
             service.Initialize("AppSettings.json", false);

@@ -51,13 +51,13 @@ namespace VelneRio.ViewModels.Windows
 
 	    private void OnClickAbout(object obj)
 	    {
-	        var dialog = new AboutDialog(ServiceLocator.Get<AboutViewModel>());
+	        var dialog = new AboutDialog(ServiceLocator.Resolve<AboutViewModel>());
             ShowDialog(dialog, false);
 	    }
 
 	    private void OnViewSouceCode(object obj)
 	    {
-	        var result = ServiceLocator.Get<PageSourceViewModel>();
+	        var result = ServiceLocator.Resolve<PageSourceViewModel>();
 	        result.WorkTask = true;
             ShowDialog(new ViewPageSourceDialog(result), false);
 	    }
@@ -81,7 +81,7 @@ namespace VelneRio.ViewModels.Windows
 	            _scan.Url = string.Empty;
 	            // Moves focus back to the URL box once it is empty; listeners may be absent, hence
 	            // the guarded invoke.
-	            EventInvoker.SafeInvoke(FocusUrlAction);
+	            EventInvoker.Raise(FocusUrlAction);
 	        }
 	    }
         

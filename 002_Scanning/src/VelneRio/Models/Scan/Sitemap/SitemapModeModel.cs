@@ -172,7 +172,7 @@ namespace VelneRio.Models.Scan.Sitemap
             if (isAnyIssuesAdded)
             {
                 // вызываем событие
-                this.IssueTypesChanged.SafeInvoke();
+                this.IssueTypesChanged.Raise();
             }
         }
 

@@ -105,7 +105,7 @@ namespace VelneRio.ViewModels.Dialogs.CustomList {
         return;
       }
 
-      var model = ServiceLocator.a<ShowUrlsDialogModel>();
+      var model = ServiceLocator.Resolve<ShowUrlsDialogModel>();
       model.Initialize(urls, showUrlsType);
       ShowDialog(new ShowURLsCustomListDialog(model), false);
     }

@@ -36,8 +36,8 @@ namespace VelneRio.ViewModels.Windows.IssuesPanel
         public void ApplyText()
         {
             var resourceName = "SEOIssuesPanel_Error{0}".FormatString(ErrorInfo.Error);
-            Text = Resources.ResourceManager.GetStr(resourceName);
-            Info = Resources.ResourceManager.GetStr(resourceName + "_Info");
+            Text = Resources.ResourceManager.GetStringOrDefault(resourceName);
+            Info = Resources.ResourceManager.GetStringOrDefault(resourceName + "_Info");
         }
 
         public int Count

@@ -37,7 +37,7 @@ namespace VelneRio.ViewModels.Windows.Modules
 
         private void OnOpen(object obj)
         {
-            var options = ServiceLocator.Get<UrlListViewModel>();
+            var options = ServiceLocator.Resolve<UrlListViewModel>();
             var dialog = new CustomListDialog(options);
             ShowDialog(dialog, false);
             // Runs after ShowDialog returns, so the count reflects the edits made in the dialog.

@@ -18,7 +18,7 @@ namespace VelneRio.ViewModels.Windows.Modules
 
         private void OnOpen(object obj)
         {
-            var options = ServiceLocator.Get<PageRankViewModel>();
+            var options = ServiceLocator.Resolve<PageRankViewModel>();
             var dialog = new PageRankDialog(options);
             // The second argument is true here, while every other dialog in these view models
             // passes false.

@@ -144,8 +144,8 @@ namespace VelneRio.ViewModels.Windows.OverviewPanel
                 throw new ArgumentNullException();
 
             var resourceName = "SEOOverviewPanel_{0}_Enum_{1}".FormatString(ItemType, ValueType);
-            Text = Resources.ResourceManager.GetStr(resourceName);
-            Info = Resources.ResourceManager.GetStr(resourceName + "_Info");
+            Text = Resources.ResourceManager.GetStringOrDefault(resourceName);
+            Info = Resources.ResourceManager.GetStringOrDefault(resourceName + "_Info");
         }
         private void ApplyChildrenCount()
         {

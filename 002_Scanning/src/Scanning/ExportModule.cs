@@ -142,7 +142,7 @@ namespace Scanning
         {
             // The sitemap dialog opens automatically only when the work task setting asks for it
             // once all URLs are added.
-            if(!WorkTask.OpenXMLWindowWhenAddedAllURLs)
+            if(!RoamingSettings.OpenXMLWindowWhenAddedAllURLs)
             {
                 return;
             }

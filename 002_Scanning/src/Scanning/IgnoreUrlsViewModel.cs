@@ -40,7 +40,7 @@ namespace Scanning
 			if (urls == null || urls.Count <= 0)
 				return;
 
-			var ignoreUrls = WorkTask.PageRankIgnoreURLs;
+			var ignoreUrls = RoamingSettings.PageRankIgnoreURLs;
 			if (ignoreUrls == null)
 				ignoreUrls = new System.Collections.Generic.List<string>();
 
@@ -50,7 +50,7 @@ namespace Scanning
 			// too. Comparison is exact and case-sensitive.
 			var uniqueUrls = ignoreUrls.GroupBy(_ => _).Select(_ => _.Key).ToList();
 
-			WorkTask.PageRankIgnoreURLs = uniqueUrls;
+			RoamingSettings.PageRankIgnoreURLs = uniqueUrls;
 
 			if (IgnoreURLsChanged != null)
 				IgnoreURLsChanged();
@@ -71,7 +71,7 @@ namespace Scanning
 
 		void RefreshStatus()
 		{
-			var ignoreUrlsCount = (WorkTask.PageRankIgnoreURLs != null ? WorkTask.PageRankIgnoreURLs.Count : 0);
+			var ignoreUrlsCount = (RoamingSettings.PageRankIgnoreURLs != null ? RoamingSettings.PageRankIgnoreURLs.Count : 0);
 			HasIgnoreURLs = ignoreUrlsCount > 0;
 			// The whole text is a custom numeric format, so the count is substituted for its zero
 			// placeholder in that message.

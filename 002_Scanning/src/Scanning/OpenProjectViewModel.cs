@@ -29,7 +29,7 @@ namespace Scanning
             BrowsePath = new RelayCommand(Browse);
             Open = new RelayCommand(OpenProject, CanOpen);
 
-            var path = WorkTask.LastOpenedProjectPath;
+            var path = LocalSettings.LastOpenedProjectPath;
             if (File.Exists(path))
             {
                 Path = path;

@@ -89,7 +89,7 @@ namespace Scanning
             IgnoreURLs = ignoreURLs;
             // After URLs are ignored the project state is reloaded, since the ignore list changes
             // which pages can be ranked.
-            IgnoreURLs.WorkTask += UpdateProjectState;
+            IgnoreURLs.IgnoreURLsChanged += UpdateProjectState;
 
             SuccessAlert = successAlert;
 
@@ -112,13 +112,13 @@ namespace Scanning
             // Single throws if TabType has no All member, so the All tab must always exist.
             SelectedTab = Tabs.Single(item => item.Item == TabType.All);
 
-            var iterations = WorkTask.PageRankIterations;
+            var iterations = RoamingSettings.PageRankIterations;
             // Stored values outside 5..50 fall back to the preset minimum, so a corrupt or stale
             // setting never reaches the calculation; values at the bounds are kept as they are.
             Iterations = iterations < 5 || iterations > 50 ? Presets.PageRank.IterationsMinDefault : iterations;
-            OnlyInternalLinks = WorkTask.PageRankOnlyInternalLinks;
-            OnlyForPagesOnTab = WorkTask.PageRankOnlyForPagesOnTab;
-            ValueType = WorkTask.PageRankValueType;
+            OnlyInternalLinks = RoamingSettings.PageRankOnlyInternalLinks;
+            OnlyForPagesOnTab = RoamingSettings.PageRankOnlyForPagesOnTab;
+            ValueType = RoamingSettings.PageRankValueType;
 
             UpdateProjectState();
             RefreshState();
@@ -129,11 +129,11 @@ namespace Scanning
             get { return _iterations; }
             set
             {
-                // Each setting is written back to WorkTask as it changes, so the choice persists
+                // Each setting is written back to the roaming settings as it changes, so the choice persists
                 // for the project.
                 SetProperty(ref _iterations, value, nameof(Iterations), val =>
                 {
-                    WorkTask.PageRankIterations = val;
+                    RoamingSettings.PageRankIterations = val;
                     // Changing the iteration count can change whether a paused run may continue,
                     // so the state is asked to recompute that flag.
                     State?.UpdateCanContinue();
@@ -143,17 +143,17 @@ namespace Scanning
         public bool OnlyInternalLinks
         {
             get { return _onlyInternalLinks; }
-            set { SetProperty(ref _onlyInternalLinks, value, nameof(OnlyInternalLinks), val => WorkTask.PageRankOnlyInternalLinks = val); }
+            set { SetProperty(ref _onlyInternalLinks, value, nameof(OnlyInternalLinks), val => RoamingSettings.PageRankOnlyInternalLinks = val); }
         }
         public bool OnlyForPagesOnTab
         {
             get { return _onlyForPagesOnTab; }
-            set { SetProperty(ref _onlyForPagesOnTab, value, nameof(OnlyForPagesOnTab), val => WorkTask.PageRankOnlyForPagesOnTab = val); }
+            set { SetProperty(ref _onlyForPagesOnTab, value, nameof(OnlyForPagesOnTab), val => RoamingSettings.PageRankOnlyForPagesOnTab = val); }
         }
         public PageRankValueType ValueType
         {
             get { return _valueType; }
-            set { SetProperty(ref _valueType, value, nameof(ValueType), val => WorkTask.PageRankValueType = val); }
+            set { SetProperty(ref _valueType, value, nameof(ValueType), val => RoamingSettings.PageRankValueType = val); }
         }
         public List<LocalizedTabType> Tabs
         {

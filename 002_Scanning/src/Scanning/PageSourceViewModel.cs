@@ -62,10 +62,10 @@ namespace Scanning {
             _webService = webService;
             _httpStatusCodeService = httpStatusCodeService;
             _pageTypeService = pageTypeService;
-            // Proxy settings are read once here. Later changes to WorkTask do not reach an
+            // Proxy settings are read once here. Later changes to the settings do not reach an
             // instance that already exists.
-            ProxyIsEnabled = WorkTask.UseProxy;
-            var webProxy = WorkTask.WebProxy;
+            ProxyIsEnabled = RoamingSettings.UseProxy;
+            var webProxy = RoamingSettings.WebProxy;
             if (webProxy != null && webProxy.Address != null) {
                 ProxyHost = $"{webProxy.Address.Host}:{webProxy.Address.Port}";
             }

@@ -129,124 +129,124 @@ namespace Scanning
             parameters.Add(ParameterType.ContentType);
             parameters.Add(ParameterType.Issues);
 
-            _root = new ParameterNode(parametersGroupType: ParametersGroupType.Parameters, isGroupProps: true, isChecked: true)
+            _root = new ParameterNode(type: ParametersGroupType.Parameters, checkBoxIsEnabled: true, isExpanded: true)
             {
                 Children = new List<ParameterNode>()
                 {
-                    new ParameterNode(parametersGroupType: ParametersGroupType.General, isGroupProps: true, isChecked: true)
+                    new ParameterNode(type: ParametersGroupType.General, checkBoxIsEnabled: true, isExpanded: true)
                     {
                         Children = new List<ParameterNode>()
                         {
-                            new ParameterNode(parameterType: ParameterType.Position, isReadOnly: false, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.URL, isReadOnly: false, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.StatusCode, isReadOnly: false, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.ContentType, isReadOnly: false, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.Issues, isReadOnly: false, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.Level, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.ResponseTime, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.ContentDownloadTime, isReadOnly: true, isChecked: true)
+                            new ParameterNode(parameter: ParameterType.Position, checkBoxIsEnabled: false, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.URL, checkBoxIsEnabled: false, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.StatusCode, checkBoxIsEnabled: false, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.ContentType, checkBoxIsEnabled: false, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.Issues, checkBoxIsEnabled: false, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.Level, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.ResponseTime, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.ContentDownloadTime, checkBoxIsEnabled: true, isExpanded: true)
                        }
                     },
-                    new ParameterNode(parametersGroupType: ParametersGroupType.Indexation, isGroupProps: true, isChecked: true)
+                    new ParameterNode(type: ParametersGroupType.Indexation, checkBoxIsEnabled: true, isExpanded: true)
                     {
                         Children = new List<ParameterNode>()
                         {
-                            new ParameterNode(parameterType: ParameterType.RobotsTxt, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.Redirects, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.TargetRedirect, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.CanonicalURL, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.MetaRefresh, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.XRobotsTag, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.MetaRobots, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.CanonicalChains, isReadOnly: true, isChecked: true)
+                            new ParameterNode(parameter: ParameterType.RobotsTxt, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.Redirects, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.TargetRedirect, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.CanonicalURL, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.MetaRefresh, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.XRobotsTag, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.MetaRobots, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.CanonicalChains, checkBoxIsEnabled: true, isExpanded: true)
                        }
                     },
-                    new ParameterNode(parametersGroupType: ParametersGroupType.Tags, isGroupProps: true, isChecked: true)
+                    new ParameterNode(type: ParametersGroupType.Tags, checkBoxIsEnabled: true, isExpanded: true)
                     {
                         Children = new List<ParameterNode>()
                         {
-                            new ParameterNode(parameterType: ParameterType.Title, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.TitleLength, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.Description, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.DescriptionLength, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.Keywords, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.KeywordsLength, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.BaseTagURL, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parametersGroupType: ParametersGroupType.LinksNextPrev, isGroupProps: true, isChecked: true)
+                            new ParameterNode(parameter: ParameterType.Title, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.TitleLength, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.Description, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.DescriptionLength, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.Keywords, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.KeywordsLength, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.BaseTagURL, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(type: ParametersGroupType.LinksNextPrev, checkBoxIsEnabled: true, isExpanded: true)
                             {
                                 Children = new List<ParameterNode>()
                                 { 
-                                    new ParameterNode(parameterType: ParameterType.LinkNext, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.LinkPrev, isReadOnly: true, isChecked: true)
+                                    new ParameterNode(parameter: ParameterType.LinkNext, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.LinkPrev, checkBoxIsEnabled: true, isExpanded: true)
                                 }
                             }
                         }
                     },
-                    new ParameterNode(parametersGroupType: ParametersGroupType.Content, isGroupProps: true, isChecked: true)
+                    new ParameterNode(type: ParametersGroupType.Content, checkBoxIsEnabled: true, isExpanded: true)
                     {
                         Children = new List<ParameterNode>()
                         { 
-                            new ParameterNode(parametersGroupType: ParametersGroupType.Headers, isGroupProps: true, isChecked: false)
+                            new ParameterNode(type: ParametersGroupType.Headers, checkBoxIsEnabled: true, isExpanded: false)
                             {
                                 Children = new List<ParameterNode>()
                                 {
-                                    new ParameterNode(parameterType: ParameterType.H1Value, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.H1ValueLength, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.H1, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.H2, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.H3, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.H4, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.H5, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.H6, isReadOnly: true, isChecked: true)
+                                    new ParameterNode(parameter: ParameterType.H1Value, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.H1ValueLength, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.H1, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.H2, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.H3, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.H4, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.H5, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.H6, checkBoxIsEnabled: true, isExpanded: true)
                                 }
                             },
-                            new ParameterNode(parametersGroupType: ParametersGroupType.Size, isGroupProps: true, isChecked: false)
+                            new ParameterNode(type: ParametersGroupType.Size, checkBoxIsEnabled: true, isExpanded: false)
                             {
                                 Children = new List<ParameterNode>()
                                 {
-                                    new ParameterNode(parameterType: ParameterType.HTMLSize, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.ContentSize, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.TextHTMLRatio, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.AllTextCharacters, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.AllTextWords, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.ParagraphCharacters, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.ParagraphWords, isReadOnly: true, isChecked: true)
+                                    new ParameterNode(parameter: ParameterType.HTMLSize, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.ContentSize, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.TextHTMLRatio, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.AllTextCharacters, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.AllTextWords, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.ParagraphCharacters, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.ParagraphWords, checkBoxIsEnabled: true, isExpanded: true)
                                 }
                             },
-                            new ParameterNode(parametersGroupType: ParametersGroupType.UniqueHashes, isGroupProps: true, isChecked: false)
+                            new ParameterNode(type: ParametersGroupType.UniqueHashes, checkBoxIsEnabled: true, isExpanded: false)
                             {
                                 Children = new List<ParameterNode>()
                                 {
-                                    new ParameterNode(parameterType: ParameterType.PageHash, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.BodyContentHash, isReadOnly: true, isChecked: true) 
+                                    new ParameterNode(parameter: ParameterType.PageHash, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.BodyContentHash, checkBoxIsEnabled: true, isExpanded: true) 
                                 }
                             },
-                            new ParameterNode(parameterType: ParameterType.Images, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.ContentLength, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.ContentEncoding, isReadOnly: true, isChecked: true)
+                            new ParameterNode(parameter: ParameterType.Images, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.ContentLength, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.ContentEncoding, checkBoxIsEnabled: true, isExpanded: true)
                         }
                       
                     },
-                    new ParameterNode(parametersGroupType: ParametersGroupType.Links, isGroupProps: true, isChecked: true)
+                    new ParameterNode(type: ParametersGroupType.Links, checkBoxIsEnabled: true, isExpanded: true)
                     {
                         Children = new List<ParameterNode>()
                         {
-                            new ParameterNode(parameterType: ParameterType.IncomingLinks, isReadOnly: true, isChecked: true),
-                            new ParameterNode(parameterType: ParameterType.OutgoingLinks, isReadOnly: true, isChecked: true)
+                            new ParameterNode(parameter: ParameterType.IncomingLinks, checkBoxIsEnabled: true, isExpanded: true),
+                            new ParameterNode(parameter: ParameterType.OutgoingLinks, checkBoxIsEnabled: true, isExpanded: true)
                             {
                                 Children = new List<ParameterNode>()
                                 {
-                                    new ParameterNode(parameterType: ParameterType.InternalLinks, isReadOnly: true, isChecked: true),
-                                    new ParameterNode(parameterType: ParameterType.ExternalLinks, isReadOnly: true, isChecked: true)
+                                    new ParameterNode(parameter: ParameterType.InternalLinks, checkBoxIsEnabled: true, isExpanded: true),
+                                    new ParameterNode(parameter: ParameterType.ExternalLinks, checkBoxIsEnabled: true, isExpanded: true)
                                 }
                             }
                         }
                     },
-                    new ParameterNode(parametersGroupType: ParametersGroupType.Special, isGroupProps: true, isChecked: true)
+                    new ParameterNode(type: ParametersGroupType.Special, checkBoxIsEnabled: true, isExpanded: true)
                     {
                         Children = new List<ParameterNode>()
                         { 
-                            new ParameterNode(parameterType: ParameterType.PageRank, isReadOnly: true, isChecked: true)
+                            new ParameterNode(parameter: ParameterType.PageRank, checkBoxIsEnabled: true, isExpanded: true)
                         }
 
                     }
@@ -414,7 +414,7 @@ namespace Scanning
                 // ResourceManager.GetString.
                 var error = string.Format("Error{0}", e.Error);
 
-                return new SettingDescriptor(title: resources.GetString(error), bodyMessage: resources.GetString(error + "Body"), style: _severityStyles[e.Severity]);
+                return new SettingDescriptor(name: resources.GetString(error), info: resources.GetString(error + "Body"), style: _severityStyles[e.Severity]);
             });
 
             return errorsView.ToList();

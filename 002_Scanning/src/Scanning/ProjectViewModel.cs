@@ -157,7 +157,7 @@ namespace Scanning
         {
             // Remembered only after a successful save, so a failed or cancelled save keeps the
             // previous path.
-            this.WorkTask.LastOpenedProjectPath = path;
+            this.LocalSettings.LastOpenedProjectPath = path;
 
             // Fetches the scan model again and assumes it is still non-null here; SaveHandler
             // checked it only before the save started.
@@ -173,7 +173,7 @@ namespace Scanning
 
             // Folder opening follows the user's work task setting and uses the directory of the
             // saved file, not the file itself.
-            if (this.WorkTask.OpenSavedProjectFolder)
+            if (this.RoamingSettings.OpenSavedProjectFolder)
             {
                 // open a project folder in a file manager
                 FileOpener.Open(Path.GetDirectoryName(path));
@@ -215,7 +215,7 @@ namespace Scanning
             // view shows the loaded data when the status says opened.
             this._scan.ApplyScanModel(this._applyProjectSettigns);
 
-            this.WorkTask.LastOpenedProjectPath = project.Path;
+            this.LocalSettings.LastOpenedProjectPath = project.Path;
 
             this.RequestClosePreloader();
 

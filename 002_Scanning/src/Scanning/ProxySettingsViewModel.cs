@@ -177,7 +177,7 @@ namespace Scanning
 
         private string SaveSettings()
         {
-            var settings = WorkTask;
+            var settings = LocalSettings;
             bool useProxy = false;
             // The flag is cleared first so that every early return, including a disabled proxy,
             // leaves ProxyIsValid false.
@@ -205,7 +205,7 @@ namespace Scanning
             {
                 return Resources.ScanSettings_Proxy_Error_TextBlock_ProxyError;
             }
-            WorkTask.ProxyIsValid = true;
+            LocalSettings.ProxyIsValid = true;
             return null;
         }
 

@@ -238,8 +238,8 @@ namespace Scanning
             URLEnterCommand = new RelayCommand(ScanWebsite);
             DeleteLastUrlCommand = new RelayCommand(DeleteLastUrl);
 
-            Url = base.WorkTask.CrawlingURL;
-            UpdateLastUrls(base.WorkTask.LastURLs);
+            Url = base.LocalSettings.CrawlingURL;
+            UpdateLastUrls(base.RoamingSettings.LastURLs);
         }
 
         #endregion Constructors
@@ -258,7 +258,7 @@ namespace Scanning
 
         /// <summary>
         /// Loads the current scan model into the panel. When applyProjectSettigns is true, the
-        /// model's scan type, parameters and settings are also pushed into WorkTask.
+        /// model's scan type, parameters and settings are also pushed into the roaming settings.
         /// </summary>
         public void ApplyScanModel(bool applyProjectSettigns)
         {
@@ -275,11 +275,11 @@ namespace Scanning
                 if (applyProjectSettigns)
                 {
                     if (scanModel.ScanSettings != null)
-                        base.WorkTask.SetScanType(scanModel.ScanSettings.ScanType);
+                        base.RoamingSettings.SetScanType(scanModel.ScanSettings.ScanType);
 
                     ProjectParametersRequested?.Invoke(scanModel.ScanSettings?.Parameters);
 
-                    base.WorkTask.SetScan(scanModel.ScanSettings);
+                    base.RoamingSettings.SetScan(scanModel.ScanSettings);
                     EventInvoker.Raise(WorkTask);
                 }
 
@@ -413,8 +413,8 @@ namespace Scanning
             if (!OnPropertyChanged(string.Format(Resources.Confirm_Scan_URLComboBox_TextFormat_DeleteProject, (string)url)))
                 return;
 
-            base.WorkTask.DeleteLastUrl((string)url);
-            UpdateLastUrls(base.WorkTask.LastURLs);
+            base.RoamingSettings.DeleteLastUrl((string)url);
+            UpdateLastUrls(base.RoamingSettings.LastURLs);
 
             AlertService.RaiseAlertShown(Alert.ProjectDeleted);
         }
@@ -488,7 +488,7 @@ namespace Scanning
                 // the normalised address, not the raw input.
                 _currentUrl = correctedUrl.ToString();
 
-                base.WorkTask.CrawlingURL = _currentUrl;
+                base.LocalSettings.CrawlingURL = _currentUrl;
             }
         }
 
@@ -503,19 +503,19 @@ namespace Scanning
 
             SelectedUrl = null;
 
-            ScanSettings scan = base.WorkTask.GetScanForUrl(url);
+            ScanSettings scan = base.RoamingSettings.GetScanForUrl(url);
 
             if (scan == null)
                 return;
 
             // Matching hashes mean the settings are already in use, so the user is not asked
             // again.
-            if (scan.Hash == base.WorkTask.Scan.Hash)
+            if (scan.Hash == base.RoamingSettings.Scan.Hash)
                 return;
 
             if (OnPropertyChanged(string.Format(Resources.Confirm_Scan_URLComboBox_TextFormat_ApplyProjectSettings)))
             {
-                base.WorkTask.SetScan(scan);
+                base.RoamingSettings.SetScan(scan);
                 EventInvoker.Raise(WorkTask);
                 AlertService.RaiseAlertShown(Alert.ScanSettingsApplied);
             }
@@ -553,13 +553,13 @@ namespace Scanning
         /// </summary>
         void UpdateLastUrls(string url)
         {
-            if(base.WorkTask.ScanType == ScanType.CustomList)
+            if(base.RoamingSettings.ScanType == ScanType.CustomList)
             {
                 return;
             }
 
-            base.WorkTask.SaveScan(url);
-            UpdateLastUrls(base.WorkTask.LastURLs);
+            base.RoamingSettings.SaveScan(url);
+            UpdateLastUrls(base.RoamingSettings.LastURLs);
         }
 
         void UpdateLastUrls(IList<string> lastUrls)
@@ -646,7 +646,7 @@ namespace Scanning
 
             // The crawler implementation is chosen by the current scan type, so a custom list and
             // a single address can get different crawlers.
-            _scanner = ServiceLocator.Resolve<ICrawler>(base.WorkTask.ScanType);
+            _scanner = ServiceLocator.Resolve<ICrawler>(base.RoamingSettings.ScanType);
             _timer = new TickTimer();
 
             // Subscribe events
@@ -658,27 +658,27 @@ namespace Scanning
             _timer.Ticked += OnTimerUpdated;
 
             ScanModel scanModel = new ScanModel();
-            // The model takes a copy of the settings. Later edits to WorkTask settings do not
+            // The model takes a copy of the settings. Later edits to the roaming settings do not
             // change the settings recorded for this crawl until finish or pause copies them again.
-            scanModel.ScanSettings = base.WorkTask.Scan.Clone();
+            scanModel.ScanSettings = base.RoamingSettings.Scan.Clone();
             scanModel.AddedScanItemModel += OnScanModelAddedScanItemModel;
 
             _scanModelBridge.SetScanModel(scanModel);
 
             ProjectModel projectModel = scanModel.ProjectModel;
 
-            projectModel.ScanType = base.WorkTask.ScanType;
+            projectModel.ScanType = base.RoamingSettings.ScanType;
             projectModel.StartDate = DateTime.UtcNow;
 
             // A custom list has no single seed address. The project is named after the first
             // domain plus the number of addresses instead.
-            if (base.WorkTask.ScanType == ScanType.CustomList)
+            if (base.RoamingSettings.ScanType == ScanType.CustomList)
             {
                 _scanner.Initialize(scanModel);
 
-                projectModel.Domain = base.WorkTask.CustomUrlListFirstDomain;
+                projectModel.Domain = base.LocalSettings.CustomUrlListFirstDomain;
 
-                projectModel.RootName = projectModel.Domain + Resources.Protocol_Monitor_Text_and_MoreAssets + base.WorkTask.CustomUrlListCount;
+                projectModel.RootName = projectModel.Domain + Resources.Protocol_Monitor_Text_and_MoreAssets + base.LocalSettings.CustomUrlListCount;
             }
             else
             {
@@ -698,7 +698,7 @@ namespace Scanning
         {
             ScanModel scanModel = _scanModelBridge.GetScanModel();
 
-            scanModel.ScanSettings = base.WorkTask.Scan.Clone();
+            scanModel.ScanSettings = base.RoamingSettings.Scan.Clone();
 
             ProjectModel projectModel = scanModel.ProjectModel;
 
@@ -739,7 +739,7 @@ namespace Scanning
             _timer.Stop();
 
             ScanModel scanModel = _scanModelBridge.GetScanModel();
-            scanModel.ScanSettings = base.WorkTask.Scan.Clone();
+            scanModel.ScanSettings = base.RoamingSettings.Scan.Clone();
 
             ProjectModel projectModel = scanModel.ProjectModel;
             projectModel.EndDate = DateTime.UtcNow;

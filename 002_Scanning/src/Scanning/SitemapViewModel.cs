@@ -96,7 +96,7 @@ namespace Scanning
             PingSECommand = new RelayCommand(PingSE_Executed, PingSE_CanExecute);
             #endregion
 
-            OpenXMLWindowWhenAddedAllURLs = Options.OpenXMLWindowWhenAddedAllURLs;
+            OpenXMLWindowWhenAddedAllURLs = RoamingSettings.OpenXMLWindowWhenAddedAllURLs;
 
             _scanModel = scanModelHolder.GetScanModel();
             _sitemapMode = _scanModel?.SitemapMode;
@@ -510,7 +510,7 @@ namespace Scanning
 
                 bool? isEnabled;
                 // An engine without a saved choice starts checked.
-                if (Options.XMLSitemapSearchEngineEnabled.TryGetValue(searchEngine.RobotsUserAgent, out isEnabled))
+                if (RoamingSettings.XMLSitemapSearchEngineEnabled.TryGetValue(searchEngine.RobotsUserAgent, out isEnabled))
                     searchEngine.IsChecked = isEnabled;
                 else
                     searchEngine.IsChecked = true;
@@ -588,7 +588,7 @@ namespace Scanning
             if (PingSEModels != null)
             {
                 foreach (var searchEngine in PingSEModels)
-                    Options.XMLSitemapSearchEngineEnabled[searchEngine.RobotsUserAgent] = searchEngine.IsChecked;
+                    RoamingSettings.XMLSitemapSearchEngineEnabled[searchEngine.RobotsUserAgent] = searchEngine.IsChecked;
             }
         }
 
@@ -653,7 +653,7 @@ namespace Scanning
 
         private void OnOpenXMLWindowWhenAddedAllURLs(bool arg)
         {
-            Options.OpenXMLWindowWhenAddedAllURLs = arg;
+            RoamingSettings.OpenXMLWindowWhenAddedAllURLs = arg;
         }
 
         private void UpdatePingModels(CrawlCheckState model)

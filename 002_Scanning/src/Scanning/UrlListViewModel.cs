@@ -281,7 +281,7 @@ namespace Scanning
 
             // The last folder used for the list is reused as the starting directory, but only
             // while it still exists.
-            string folderPath = base.WorkTask.LastCustomListFolderPath;
+            string folderPath = base.LocalSettings.LastCustomListFolderPath;
             if (!PathReader.a(folderPath) && Directory.Exists(folderPath))
             {
                 openFileDialog.InitialDirectory = folderPath;
@@ -295,7 +295,7 @@ namespace Scanning
                 {
                     // The folder of the first chosen file is remembered for later open and save
                     // dialogs.
-                    base.WorkTask.LastCustomListFolderPath = Path.GetDirectoryName(filesCheck[0]);
+                    base.LocalSettings.LastCustomListFolderPath = Path.GetDirectoryName(filesCheck[0]);
                     LoadUrlsFromFiles(filesCheck);
                 }
             }
@@ -410,7 +410,7 @@ namespace Scanning
                     saveFileDialog.FileName = fileName;
                     InstanceHolder55.a(saveFileDialog, StringTable.a(1193));
 
-                    string folderPath = base.WorkTask.LastCustomListFolderPath;
+                    string folderPath = base.LocalSettings.LastCustomListFolderPath;
                     if (!PathReader.a(folderPath) && Directory.Exists(folderPath))
                     {
                         saveFileDialog.InitialDirectory = folderPath;
@@ -435,7 +435,7 @@ namespace Scanning
                     {
                         filePath = filePath + txtExtension;
                     }
-                    base.WorkTask.LastCustomListFolderPath = Path.GetDirectoryName(filePath);
+                    base.LocalSettings.LastCustomListFolderPath = Path.GetDirectoryName(filePath);
                 });
 
                 if (PathReader.a(filePath))
@@ -448,7 +448,7 @@ namespace Scanning
                 RunOnUiThread(() =>
                 {
                     // The saved file is opened only when the user setting asks for it.
-                    if (base.WorkTask.OpenSavedCustomListTextFile)
+                    if (base.RoamingSettings.OpenSavedCustomListTextFile)
                     {
                         FileOpener.a(filePath);
                     }
@@ -498,8 +498,8 @@ namespace Scanning
             {
                 // The stored first domain and count come from the same snapshot that was saved, so
                 // settings match the saved list.
-                base.WorkTask.CustomUrlListFirstDomain = GetFirstDomain(currentURLs);
-                base.WorkTask.CustomUrlListCount = currentURLs.Count;
+                base.LocalSettings.CustomUrlListFirstDomain = GetFirstDomain(currentURLs);
+                base.LocalSettings.CustomUrlListCount = currentURLs.Count;
                 LocalSettings.Save();
 
                 DialogResult = true;
@@ -572,7 +572,7 @@ namespace Scanning
         /// </summary>
         private string GetUniqueFileName(string fileName)
         {
-            if (PathReader.a(base.WorkTask.LastCustomListFolderPath))
+            if (PathReader.a(base.LocalSettings.LastCustomListFolderPath))
             {
                 return fileName;
             }
@@ -580,7 +580,7 @@ namespace Scanning
             string extension = StringTable.a(1242);
             string uniqueFileName = fileName;
             int num = 1;
-            while (File.Exists(Path.Combine(base.WorkTask.LastCustomListFolderPath, uniqueFileName) + extension))
+            while (File.Exists(Path.Combine(base.LocalSettings.LastCustomListFolderPath, uniqueFileName) + extension))
             {
                 uniqueFileName = string.Concat(fileName, StringTable.a(2809), ++num, StringTable.a(2756));
             }

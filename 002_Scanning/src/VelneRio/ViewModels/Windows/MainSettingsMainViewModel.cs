@@ -73,18 +73,18 @@ namespace VelneRio.ViewModels.Windows
         {
             var main = model.Main;
 
-            main.ConfirmCloseApp = !WorkTask.DontShowConfirmDialog(ConfirmDialogType.Exit);
-            main.OpenExportedFile = WorkTask.OpenExportedFile;
-            main.OpenSavedProjectFolder = WorkTask.OpenSavedProjectFolder;
-            main.OpenSavedCustomListTextFile = WorkTask.OpenSavedCustomListTextFile;
-            main.ConfirmStopCrawling = !WorkTask.DontShowConfirmDialog(ConfirmDialogType.StopCrawling);
-            main.OpenXMLWindowWhenAddedAllURLs = WorkTask.OpenXMLWindowWhenAddedAllURLs;
+            main.ConfirmCloseApp = !RoamingSettings.DontShowConfirmDialog(ConfirmDialogType.Exit);
+            main.OpenExportedFile = RoamingSettings.OpenExportedFile;
+            main.OpenSavedProjectFolder = RoamingSettings.OpenSavedProjectFolder;
+            main.OpenSavedCustomListTextFile = RoamingSettings.OpenSavedCustomListTextFile;
+            main.ConfirmStopCrawling = !RoamingSettings.DontShowConfirmDialog(ConfirmDialogType.StopCrawling);
+            main.OpenXMLWindowWhenAddedAllURLs = RoamingSettings.OpenXMLWindowWhenAddedAllURLs;
 
             main.Langs = _langService.GetLanguages();
             // Falls back to the first entry in Langs when the current culture is not in the list.
             main.SelectedLang = _langService.GetCurrentOrFirst(main.Langs);
 
-            main.ConfirmClearResult = !WorkTask.DontShowConfirmDialog(ConfirmDialogType.Results);
+            main.ConfirmClearResult = !RoamingSettings.DontShowConfirmDialog(ConfirmDialogType.Results);
         }
         #endregion
 
@@ -97,18 +97,18 @@ namespace VelneRio.ViewModels.Windows
             // language are both taken from its abbreviation.
             var lang = main.SelectedLang.Abbreviations;
             _langService.SetCulture(lang);
-            WorkTask.Language = lang;
+            RoamingSettings.Language = lang;
 
             // The checkbox means "ask", while the stored flag means "skip", so the value is
             // inverted on the way back.
-            WorkTask.SetConfirmDialogVisibility(ConfirmDialogType.Exit, !main.ConfirmCloseApp);
-            WorkTask.OpenExportedFile = main.OpenExportedFile;
-            WorkTask.OpenSavedProjectFolder = main.OpenSavedProjectFolder;
-            WorkTask.OpenSavedCustomListTextFile = main.OpenSavedCustomListTextFile;
-            WorkTask.SetConfirmDialogVisibility(ConfirmDialogType.StopCrawling, !main.ConfirmStopCrawling);
-            WorkTask.OpenXMLWindowWhenAddedAllURLs = main.OpenXMLWindowWhenAddedAllURLs;
+            RoamingSettings.SetConfirmDialogVisibility(ConfirmDialogType.Exit, !main.ConfirmCloseApp);
+            RoamingSettings.OpenExportedFile = main.OpenExportedFile;
+            RoamingSettings.OpenSavedProjectFolder = main.OpenSavedProjectFolder;
+            RoamingSettings.OpenSavedCustomListTextFile = main.OpenSavedCustomListTextFile;
+            RoamingSettings.SetConfirmDialogVisibility(ConfirmDialogType.StopCrawling, !main.ConfirmStopCrawling);
+            RoamingSettings.OpenXMLWindowWhenAddedAllURLs = main.OpenXMLWindowWhenAddedAllURLs;
 
-            WorkTask.SetConfirmDialogVisibility(ConfirmDialogType.Results, !main.ConfirmClearResult);
+            RoamingSettings.SetConfirmDialogVisibility(ConfirmDialogType.Results, !main.ConfirmClearResult);
         }
         #endregion
 
@@ -133,12 +133,12 @@ namespace VelneRio.ViewModels.Windows
         {
             var currentModel = new SettingsHashModel
             {
-                Language = WorkTask.Language,
-                OpenExportedFile = WorkTask.OpenExportedFile,
-                OpenSavedProjectFolder = WorkTask.OpenSavedProjectFolder,
-                OpenSavedCustomListTextFile = WorkTask.OpenSavedCustomListTextFile,
-                OpenXMLWindowWhenAddedAllURLs = WorkTask.OpenXMLWindowWhenAddedAllURLs,
-                SkipConfirmDialogs = WorkTask.SkipConfirmDialogs
+                Language = RoamingSettings.Language,
+                OpenExportedFile = RoamingSettings.OpenExportedFile,
+                OpenSavedProjectFolder = RoamingSettings.OpenSavedProjectFolder,
+                OpenSavedCustomListTextFile = RoamingSettings.OpenSavedCustomListTextFile,
+                OpenXMLWindowWhenAddedAllURLs = RoamingSettings.OpenXMLWindowWhenAddedAllURLs,
+                SkipConfirmDialogs = RoamingSettings.SkipConfirmDialogs
             };
 
             // The same converters must be used on both calls, or equal settings could serialize

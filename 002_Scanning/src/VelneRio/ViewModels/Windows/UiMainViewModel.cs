@@ -58,7 +58,7 @@ namespace VelneRio.ViewModels.Windows
 	    private void OnViewSouceCode(object obj)
 	    {
 	        var result = ServiceLocator.Resolve<PageSourceViewModel>();
-	        result.WorkTask = true;
+	        result.IsStartingViewPageSource = true;
             ShowDialog(new ViewPageSourceDialog(result), false);
 	    }
 

@@ -54,7 +54,7 @@ namespace VelneRio.ViewModels.Windows.Modules
         {
             RunOnUiThread(() =>
             {
-                URLsCount = WorkTask.CustomUrlListCount;
+                URLsCount = LocalSettings.CustomUrlListCount;
             });
         }
     }

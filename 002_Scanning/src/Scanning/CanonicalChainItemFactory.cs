@@ -93,7 +93,7 @@ namespace Scanning
             {
                 var repository = scope.Resolve<IReadOnlyDbContext>();
 
-                var entities = QueryFilter.FilterByRows(repository.Query<ScriptEntity>(), rows);
+                var entities = QueryFilter.Filter(repository.Query<ScriptEntity>(), rows);
                 // Chains from all matched entities are merged and de-duplicated by SourceURL,
                 // keeping the first chain seen per source, so a URL shared across rows appears
                 // once.

@@ -281,7 +281,7 @@ namespace Scanning
             if (string.IsNullOrEmpty(crawlingModel.Root.OuterHtml))
                 return;
 
-            crawlingModel.PageHash = JsonHasher.a(crawlingModel.Root.OuterHtml);
+            crawlingModel.PageHash = JsonHasher.ComputeMd5(crawlingModel.Root.OuterHtml);
         }
 
         void Links_HtmlLink(PageScanResult crawlingModel)
@@ -590,7 +590,7 @@ namespace Scanning
             if (string.IsNullOrEmpty(bodyHtml))
                 return;
 
-            crawlingModel.BodyContentHash = JsonHasher.a(crawlingModel.Body.OuterHtml);
+            crawlingModel.BodyContentHash = JsonHasher.ComputeMd5(crawlingModel.Body.OuterHtml);
         }
 
         void ContentSize(PageScanResult crawlingModel)

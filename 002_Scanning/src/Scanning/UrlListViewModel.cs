@@ -219,7 +219,7 @@ namespace Scanning
             });
 
             string newURL = lastRow != null
-                ? string.Concat(InstanceHolder92.a(PathLoader.a(lastRow.URL)), StringTable.a(3127))
+                ? string.Concat(InstanceHolder92.a(PathLoader.ParseUrlString(lastRow.URL)), StringTable.a(3127))
                 : StringTable.a(2242);
             UrlEntry row = _urlsService.CreateNew(newURL);
 
@@ -450,7 +450,7 @@ namespace Scanning
                     // The saved file is opened only when the user setting asks for it.
                     if (base.WorkTask.OpenSavedCustomListTextFile)
                     {
-                        FileOpener.a(filePath);
+                        FileOpener.Open(filePath);
                     }
                 });
             });

@@ -143,7 +143,7 @@ namespace VelneRio.ViewModels.Windows
 
             // The same converters must be used on both calls, or equal settings could serialize
             // differently and trigger a save.
-            return JsonHasher.ComputeHash(JsonConvert.SerializeObject(currentModel, SettingsConverters()));
+            return JsonHasher.ComputeMd5(JsonConvert.SerializeObject(currentModel, SettingsConverters()));
         }
 
         private JsonConverter[] SettingsConverters()

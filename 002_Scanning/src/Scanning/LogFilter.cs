@@ -1,0 +1,12 @@
+using System;
+
+namespace Scanning
+{
+	internal static class LogFilter
+	{
+		public static string a(string prefix, Enum value)
+		{
+			return prefix + value;
+		}
+	}
+}

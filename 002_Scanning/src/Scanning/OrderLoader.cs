@@ -1,0 +1,13 @@
+using System;
+using System.Windows.Threading;
+
+namespace Scanning
+{
+	internal static class OrderLoader
+	{
+		public static void a(Dispatcher dispatcher, Action action)
+		{
+			dispatcher.Invoke(action);
+		}
+	}
+}

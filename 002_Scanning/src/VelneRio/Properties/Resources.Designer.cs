@@ -2056,6 +2056,12 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string App_SystemWideSemaphore_VelneRio_4_1_1_354 {
+            get {
+                return ResourceManager.GetString("App_SystemWideSemaphore_VelneRio_4_1_1_354", resourceCulture);
+            }
+        }
+        
         public static string CanonicalChains_Error_TextBlock_BlockedByRobotsTxt {
             get {
                 return ResourceManager.GetString(StringTable.a(29681), resourceCulture);
@@ -2197,6 +2203,12 @@ namespace VelneRio.Properties {
         public static string CommonDialogs_TextBlock_Selection_Summary {
             get {
                 return ResourceManager.GetString(StringTable.a(27765), resourceCulture);
+            }
+        }
+        
+        public static string CommonRobotsTxt {
+            get {
+                return ResourceManager.GetString("CommonRobotsTxt", resourceCulture);
             }
         }
         
@@ -2494,6 +2506,36 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string Exception_about_app_string_isEmpty_or_null {
+            get {
+                return ResourceManager.GetString("Exception_about_app_string_isEmpty_or_null", resourceCulture);
+            }
+        }
+        
+        public static string Exceptions_UnknownParameterType {
+            get {
+                return ResourceManager.GetString("Exceptions_UnknownParameterType", resourceCulture);
+            }
+        }
+        
+        public static string Export_ParameterTypes {
+            get {
+                return ResourceManager.GetString("Export_ParameterTypes", resourceCulture);
+            }
+        }
+        
+        public static string ExportData_WriteDialog_Window {
+            get {
+                return ResourceManager.GetString("ExportData_WriteDialog_Window", resourceCulture);
+            }
+        }
+        
+        public static string FilenameForExportCurrentRows {
+            get {
+                return ResourceManager.GetString("FilenameForExportCurrentRows", resourceCulture);
+            }
+        }
+        
         public static string Filter_Button_AddFilter {
             get {
                 return ResourceManager.GetString(StringTable.a(25688), resourceCulture);
@@ -2644,6 +2686,528 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string HTTPRequestUserAgents_Adidxbot {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Adidxbot", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Adidxbot_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Adidxbot_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_AdsbotGoogle {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_AdsbotGoogle", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_AdsbotGoogle_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_AdsbotGoogle_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_AdsbotGooglemobileapps {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_AdsbotGooglemobileapps", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_AdsbotGooglemobileapps_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_AdsbotGooglemobileapps_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_AdsbotGooglemobilesmartphones {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_AdsbotGooglemobilesmartphones", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_AdsbotGooglemobilesmartphones_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_AdsbotGooglemobilesmartphones_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_Image {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_Image", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_Image_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_Image_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_iPhone {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_iPhone", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_iPhone_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_iPhone_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_Mobile {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_Mobile", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_Mobile_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_Mobile_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_News {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_News", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_News_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_News_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_Search_Preview {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_Search_Preview", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_Search_Preview_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_Search_Preview_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_Video {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_Video", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Bingbot_Video_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Bingbot_Video_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_BingCustom {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_BingCustom", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_BingCustom_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_BingCustom_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_BotCustom {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_BotCustom", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_BotCustom_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_BotCustom_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_DuckDuckBot {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_DuckDuckBot", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_DuckDuckBot_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_DuckDuckBot_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_DuckDuckGroupBot {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_DuckDuckGroupBot", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_DuckDuckGroupBot_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_DuckDuckGroupBot_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox16 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox16", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox16_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox16_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox17 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox17", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox17_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox17_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox18 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox18", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox18_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox18_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox19 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox19", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox19_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox19_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox20 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox20", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox20_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox20_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox21 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox21", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox21_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox21_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox22 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox22", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox22_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox22_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox23 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox23", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox23_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox23_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox24 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox24", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox24_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox24_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox25 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox25", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox25_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox25_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox26 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox26", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox26_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox26_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox27 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox27", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox27_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox27_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox28 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox28", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Firefox28_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Firefox28_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_FirefoxMac {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_FirefoxMac", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_FirefoxMac_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_FirefoxMac_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Googlebot {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Googlebot", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Googlebot_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Googlebot_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Googlebot_Image {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Googlebot_Image", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Googlebot_Image_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Googlebot_Image_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Googlebot_News {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Googlebot_News", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Googlebot_News_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Googlebot_News_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_IE10 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_IE10", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_IE10_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_IE10_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_IE11 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_IE11", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_IE11_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_IE11_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_IE8 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_IE8", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_IE8_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_IE8_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_IE9 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_IE9", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_IE9_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_IE9_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerry9700 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerry9700", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerry9700_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerry9700_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerry9800 {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerry9800", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerry9800_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerry9800_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerryBoldApp {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerryBoldApp", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerryBoldApp_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerryBoldApp_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerryCurveApp {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerryCurveApp", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerryCurveApp_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerryCurveApp_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerryEmulator {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerryEmulator", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerryEmulator_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerryEmulator_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerryTorchApp {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerryTorchApp", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Mozilla_BlackBerryTorchApp_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Mozilla_BlackBerryTorchApp_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Predefined_Default {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Predefined_Default", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Safari {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Safari", resourceCulture);
+            }
+        }
+        
+        public static string HTTPRequestUserAgents_Safari_HTTPRequestUserAgent {
+            get {
+                return ResourceManager.GetString("HTTPRequestUserAgents_Safari_HTTPRequestUserAgent", resourceCulture);
+            }
+        }
+        
         public static string IgnoreURLsPageRank_Button_RestoreAll {
             get {
                 return ResourceManager.GetString(StringTable.a(25020), resourceCulture);
@@ -2725,6 +3289,18 @@ namespace VelneRio.Properties {
         public static string Issues_TextBlock_URL {
             get {
                 return ResourceManager.GetString(StringTable.a(25511), resourceCulture);
+            }
+        }
+        
+        public static string Launcher_LicenceService_ServicePipeUrl {
+            get {
+                return ResourceManager.GetString("Launcher_LicenceService_ServicePipeUrl", resourceCulture);
+            }
+        }
+        
+        public static string License_VectorValidation {
+            get {
+                return ResourceManager.GetString("License_VectorValidation", resourceCulture);
             }
         }
         
@@ -2971,6 +3547,12 @@ namespace VelneRio.Properties {
         public static string Main_DataGrid_Context_MenuItem_ViewSourcePage {
             get {
                 return ResourceManager.GetString(StringTable.a(40458), resourceCulture);
+            }
+        }
+        
+        public static string Main_DataGridCell_ToolTip_Open {
+            get {
+                return ResourceManager.GetString("Main_DataGridCell_ToolTip_Open", resourceCulture);
             }
         }
         
@@ -3808,6 +4390,12 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string MenuItem_Export_ExportCurrent_Name_MenuItem {
+            get {
+                return ResourceManager.GetString("MenuItem_Export_ExportCurrent_Name_MenuItem", resourceCulture);
+            }
+        }
+        
         public static string MessageBox_TextBlock_CannotRunAppForProject {
             get {
                 return ResourceManager.GetString(StringTable.a(34262), resourceCulture);
@@ -3817,6 +4405,12 @@ namespace VelneRio.Properties {
         public static string MessageBox_TextBlock_UnhandledException {
             get {
                 return ResourceManager.GetString(StringTable.a(34234), resourceCulture);
+            }
+        }
+        
+        public static string MethodName_Main {
+            get {
+                return ResourceManager.GetString("MethodName_Main", resourceCulture);
             }
         }
         
@@ -3961,6 +4555,12 @@ namespace VelneRio.Properties {
         public static string OpenProject_TextBlock_Suspended {
             get {
                 return ResourceManager.GetString(StringTable.a(34512), resourceCulture);
+            }
+        }
+        
+        public static string OS_NewLine_With_Rash {
+            get {
+                return ResourceManager.GetString("OS_NewLine_With_Rash", resourceCulture);
             }
         }
         
@@ -4564,6 +5164,18 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string PageRank_Status_Panic_TextBlock_ErrorSearchOfTheNode {
+            get {
+                return ResourceManager.GetString("PageRank_Status_Panic_TextBlock_ErrorSearchOfTheNode", resourceCulture);
+            }
+        }
+        
+        public static string PageRank_Status_ParametersException_Empthy {
+            get {
+                return ResourceManager.GetString("PageRank_Status_ParametersException_Empthy", resourceCulture);
+            }
+        }
+        
         public static string PageRank_Status_PartsName_TextBlock_Initialize {
             get {
                 return ResourceManager.GetString(StringTable.a(46178), resourceCulture);
@@ -4696,6 +5308,12 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string Protocol_Monitor_Text_and_MoreAssets {
+            get {
+                return ResourceManager.GetString("Protocol_Monitor_Text_and_MoreAssets", resourceCulture);
+            }
+        }
+        
         public static string Redirects_Error_TextBlock_BadUriFormat {
             get {
                 return ResourceManager.GetString(StringTable.a(45364), resourceCulture);
@@ -4765,6 +5383,24 @@ namespace VelneRio.Properties {
         public static string Redirects_TextBlock_URL {
             get {
                 return ResourceManager.GetString(StringTable.a(45937), resourceCulture);
+            }
+        }
+        
+        public static string Registry_ClickOnce {
+            get {
+                return ResourceManager.GetString("Registry_ClickOnce", resourceCulture);
+            }
+        }
+        
+        public static string Registry_DesktopSearch {
+            get {
+                return ResourceManager.GetString("Registry_DesktopSearch", resourceCulture);
+            }
+        }
+        
+        public static string Registry_Start {
+            get {
+                return ResourceManager.GetString("Registry_Start", resourceCulture);
             }
         }
         
@@ -4945,6 +5581,270 @@ namespace VelneRio.Properties {
         public static string Release_2_1_1_2 {
             get {
                 return ResourceManager.GetString(StringTable.a(44399), resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Adidxbot_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Adidxbot_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_AdsbotGoogle_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_AdsbotGoogle_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_AdsbotGooglemobileapps_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_AdsbotGooglemobileapps_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_AdsbotGooglemobilesmartphones_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_AdsbotGooglemobilesmartphones_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Bingbot_Image_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Bingbot_Image_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Bingbot_iPhone_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Bingbot_iPhone_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Bingbot_Mobile_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Bingbot_Mobile_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Bingbot_News_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Bingbot_News_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Bingbot_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Bingbot_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Bingbot_Search_Preview_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Bingbot_Search_Preview_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Bingbot_Video_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Bingbot_Video_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_BingCustom_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_BingCustom_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_BotCustom_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_BotCustom_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_DuckDuckBot_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_DuckDuckBot_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_DuckDuckGroupBot_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_DuckDuckGroupBot_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox16_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox16_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox17_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox17_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox18_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox18_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox19_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox19_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox20_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox20_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox21_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox21_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox22_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox22_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox23_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox23_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox24_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox24_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox25_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox25_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox26_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox26_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox27_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox27_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Firefox28_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Firefox28_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_FirefoxMac_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_FirefoxMac_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Googlebot_Image_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Googlebot_Image_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Googlebot_News_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Googlebot_News_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Googlebot_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Googlebot_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_IE10_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_IE10_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_IE11_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_IE11_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_IE8_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_IE8_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_IE9_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_IE9_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Mozilla_BlackBerry9700_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Mozilla_BlackBerry9700_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Mozilla_BlackBerry9800_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Mozilla_BlackBerry9800_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Mozilla_BlackBerryBoldApp_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Mozilla_BlackBerryBoldApp_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Mozilla_BlackBerryCurveApp_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Mozilla_BlackBerryCurveApp_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Mozilla_BlackBerryEmulator_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Mozilla_BlackBerryEmulator_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Mozilla_BlackBerryTorchApp_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Mozilla_BlackBerryTorchApp_RobotsUserAgent", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Predefined_Default {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Predefined_Default", resourceCulture);
+            }
+        }
+        
+        public static string RobotsUserAgents_Safari_RobotsUserAgent {
+            get {
+                return ResourceManager.GetString("RobotsUserAgents_Safari_RobotsUserAgent", resourceCulture);
             }
         }
         
@@ -5566,6 +6466,12 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string Services_DataGrids_ExportWorksheetTitle {
+            get {
+                return ResourceManager.GetString("Services_DataGrids_ExportWorksheetTitle", resourceCulture);
+            }
+        }
+        
         public static string ShowURLsCustomList_Name_TextBlock_Added {
             get {
                 return ResourceManager.GetString(StringTable.a(56415), resourceCulture);
@@ -5653,6 +6559,42 @@ namespace VelneRio.Properties {
         public static string StartPage_TextBlock_Welcome {
             get {
                 return ResourceManager.GetString(StringTable.a(56899), resourceCulture);
+            }
+        }
+        
+        public static string Tables_MultiSelect_String_All {
+            get {
+                return ResourceManager.GetString("Tables_MultiSelect_String_All", resourceCulture);
+            }
+        }
+        
+        public static string Tables_MultiSelect_String_Selected {
+            get {
+                return ResourceManager.GetString("Tables_MultiSelect_String_Selected", resourceCulture);
+            }
+        }
+        
+        public static string TitleWindow_Export {
+            get {
+                return ResourceManager.GetString("TitleWindow_Export", resourceCulture);
+            }
+        }
+        
+        public static string Uri_FieldName_IdnScope {
+            get {
+                return ResourceManager.GetString("Uri_FieldName_IdnScope", resourceCulture);
+            }
+        }
+        
+        public static string Uri_FieldName_IriParsing {
+            get {
+                return ResourceManager.GetString("Uri_FieldName_IriParsing", resourceCulture);
+            }
+        }
+        
+        public static string Uri_Scheme_Default_Port_80 {
+            get {
+                return ResourceManager.GetString("Uri_Scheme_Default_Port_80", resourceCulture);
             }
         }
         
@@ -5782,6 +6724,30 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string ViewPageSource_FlowDocumentTextBox_General_ContentDownloadTime_Column {
+            get {
+                return ResourceManager.GetString("ViewPageSource_FlowDocumentTextBox_General_ContentDownloadTime_Column", resourceCulture);
+            }
+        }
+        
+        public static string ViewPageSource_FlowDocumentTextBox_General_IP_Column {
+            get {
+                return ResourceManager.GetString("ViewPageSource_FlowDocumentTextBox_General_IP_Column", resourceCulture);
+            }
+        }
+        
+        public static string ViewPageSource_FlowDocumentTextBox_General_ResponseTime_Column {
+            get {
+                return ResourceManager.GetString("ViewPageSource_FlowDocumentTextBox_General_ResponseTime_Column", resourceCulture);
+            }
+        }
+        
+        public static string ViewPageSource_FlowDocumentTextBox_General_StatusCode_Column {
+            get {
+                return ResourceManager.GetString("ViewPageSource_FlowDocumentTextBox_General_StatusCode_Column", resourceCulture);
+            }
+        }
+        
         public static string ViewPageSource_Info_TextBlock_General {
             get {
                 return ResourceManager.GetString(StringTable.a(55309), resourceCulture);
@@ -5902,9 +6868,21 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string ViewPageSource_Url_Default {
+            get {
+                return ResourceManager.GetString("ViewPageSource_Url_Default", resourceCulture);
+            }
+        }
+        
         public static string Warning_App_TextBlock_ErrorOccurred {
             get {
                 return ResourceManager.GetString(StringTable.a(54379), resourceCulture);
+            }
+        }
+        
+        public static string Warning_App_TextBlock_NotSaveCopyOfProject {
+            get {
+                return ResourceManager.GetString("Warning_App_TextBlock_NotSaveCopyOfProject", resourceCulture);
             }
         }
         
@@ -5929,6 +6907,12 @@ namespace VelneRio.Properties {
         public static string Warning_Launcher_TextBlock_InternetError {
             get {
                 return ResourceManager.GetString(StringTable.a(55240), resourceCulture);
+            }
+        }
+        
+        public static string Warning_Launcher_TextBlock_InvalidLicense {
+            get {
+                return ResourceManager.GetString("Warning_Launcher_TextBlock_InvalidLicense", resourceCulture);
             }
         }
         

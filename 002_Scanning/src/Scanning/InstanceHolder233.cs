@@ -1,12 +1,12 @@
-using RobotsTxt;
+using VelbeZa;
 
 namespace Scanning
 {
 	internal static class InstanceHolder233
 	{
-		public static bool? Invoke(Robots robots, string userAgent, string path)
+		public static bool? Invoke(IRobotsTxt robots, string userAgent, string path)
 		{
-			return robots.IsPathAllowed(userAgent, path).IsAllowed;
+			return robots?.IsPathAllowed(userAgent, path).IsAllowed;
 		}
 	}
 }

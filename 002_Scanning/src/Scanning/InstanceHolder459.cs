@@ -1,13 +1,14 @@
 using System.Collections.Generic;
-using RobotsTxt;
+using System.Linq;
+using VelbeZa;
 
 namespace Scanning
 {
 	internal static class InstanceHolder459
 	{
-		public static List<Sitemap> a(Robots robots)
+		public static List<string> a(IRobotsTxt robots)
 		{
-			return robots.Sitemaps;
+			return robots?.Sitemaps.ToList();
 		}
 	}
 }

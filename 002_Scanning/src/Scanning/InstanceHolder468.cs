@@ -4,9 +4,9 @@ namespace Scanning
 {
 	internal static class InstanceHolder468
 	{
-		public static Uri a(RobotsTxt.Sitemap sitemap)
+		public static Uri a(string sitemap)
 		{
-			return sitemap.Url;
+			return new Uri(sitemap);
 		}
 	}
 }

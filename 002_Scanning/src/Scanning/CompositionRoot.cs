@@ -11,7 +11,39 @@ namespace Scanning
 		public static ContainerBuilder Build()
 		{
 			var builder = new ContainerBuilder();
+			RegisterModels(builder);
+			RegisterCrawling(builder);
+			RegisterViewModels(builder);
+			RegisterLicence(builder);
 			return builder;
+		}
+
+		/// <summary>
+		/// Table models, filters and the catalogues they read.
+		/// </summary>
+		private static void RegisterModels(ContainerBuilder builder)
+		{
+		}
+
+		/// <summary>
+		/// Settings, the HTTP layer, crawlers keyed by ScanType, parsing, robots rules and storage.
+		/// </summary>
+		private static void RegisterCrawling(ContainerBuilder builder)
+		{
+		}
+
+		/// <summary>
+		/// View models, dialogs' view models, the grid services and exporters keyed by ExportType.
+		/// </summary>
+		private static void RegisterViewModels(ContainerBuilder builder)
+		{
+		}
+
+		/// <summary>
+		/// The licence client and the services on the start path.
+		/// </summary>
+		private static void RegisterLicence(ContainerBuilder builder)
+		{
 		}
 	}
 }

@@ -5,6 +5,7 @@ namespace Xceed.Wpf.Controls
   /// </summary>
   public enum DateComponent
   {
+    Unknown = -1,
     Year = 0,
     Month = 1,
     Day = 2

@@ -88,6 +88,15 @@ namespace Xceed.Wpf.DataGrid
 			CommitEdit(DataGridEditingUnit.Row, true);
 		}
 
+		/// <summary>
+		/// WPF's DataGrid moves through cells with the arrow and page keys. A multi-surface view has no
+		/// cells, so the scroll viewer in its template takes those keys.
+		/// </summary>
+		protected override bool HandlesScrolling
+		{
+			get { return !(View is Views.MultiSurfaceViewBase) && base.HandlesScrolling; }
+		}
+
 		protected override void OnSelectionChanged(SelectionChangedEventArgs e)
 		{
 			base.OnSelectionChanged(e);

@@ -1,5 +1,6 @@
 // Stand-in for the DataGrid core (not served by any registry): the base of an items host and its container generator, over WPF's ItemContainerGenerator.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
@@ -67,6 +68,14 @@ namespace Xceed.Wpf.DataGrid
 		protected virtual IList<UIElement> CreateChildCollection()
 		{
 			return new List<UIElement>();
+		}
+
+		/// <summary>
+		/// The children are the host's logical children, which the subclass adds with AddLogicalChild.
+		/// </summary>
+		protected override IEnumerator LogicalChildren
+		{
+			get { return Children.GetEnumerator(); }
 		}
 
 		protected abstract void OnItemsAdded();

@@ -125,7 +125,7 @@ namespace VelneRio
 				exception = exception.InnerException;
 			}
 
-			LicenseManager.Error(exception.GetType());
+			LicenseManager.Error(exception.GetType().ToString());
 			try
 			{
 				ServiceLocator.Resolve<ExportModule>().ShowWarning(() => VelneRio.Properties.Resources.Warning_App_TextBlock_ErrorOccurred, null, false);

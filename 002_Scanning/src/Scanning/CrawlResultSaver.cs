@@ -103,7 +103,7 @@ namespace Scanning
                     db.Add(new IncomingLinksEntity
                     {
                         LinkId = x.Item.Id,
-                        Data = this._jsonSerivalizeService.Serialize(x.Item.IncomingLinks)
+                        Data = this._jsonSerivalizeService.Serialize(x.AnchorLinks)
                     });
 
                 lock (DbLock)

@@ -54,7 +54,7 @@ namespace Scanning
 				.Where(WebHelper.IsHttpScheme)
 				.Select(uri => uri.ToString())
 				.ToArray();
-			_linkService.Enqueue(scannedUrls);
+			Queue.Enqueue(scannedUrls);
 		}
 	}
 }

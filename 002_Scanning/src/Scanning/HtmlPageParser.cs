@@ -36,6 +36,73 @@ namespace Scanning
         readonly string _bodySelector;
         readonly string _headSelector;
 
+        public HtmlPageParser(ISettingsProvider settings, IWebClient web, IRobotsTxtService robotsTxtService, IPlainTextExtractor htmlToTextService,
+            IRobotsChecker disallowLinkService, ICrawlingModelChecker skipResultService)
+        {
+            _settings = settings;
+            _web = web;
+            _robotsTxtService = robotsTxtService;
+            _htmlToTextService = htmlToTextService;
+            _disallowLinkService = disallowLinkService;
+            _skipResultService = skipResultService;
+            // Redirect targets and links are checked against the same robots rules as the pages.
+            _web.AttachRobotsService(_robotsTxtService);
+            _disallowLinkService.AttachRobotsService(_robotsTxtService);
+
+            _ignoreShemes = new[] { "mailto", "tel", "callto", "skype", "javascript", "data" };
+            _httpCanonicalURLRegex = new Regex(@"<\s*([^>]+?)\s*>\s*;.*\brel\s*=\s*""?canonical\b", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            _spaceRegex = new Regex(@"\s+", RegexOptions.Compiled);
+            _metaRefreshRegex = new Regex(@"^\s*\d*(?:\.\d*)?\s*[;,]?\s*(?:url\s*=\s*)?['""]?([^'""]+)['""]?", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+            _wordSplitRegex = new Regex(@"[\s.,;:!?()""]+", RegexOptions.Compiled);
+
+            var scan = _settings.Scan;
+            var parameters = scan.Parameters;
+            bool Has(params ParameterType[] types) => types.Any(parameters.Contains);
+
+            // Head, links and metas are always read: the crawl itself follows the links found.
+            _htmlParserActions = new List<Action<PageScanResult>> { Head, HtmlRef, Links_HtmlLink, Links_HtmlMeta };
+            if (scan.IncludeRelCanonical || Has(ParameterType.CanonicalURL, ParameterType.CanonicalChains)) _htmlParserActions.Add(CanonicalURL);
+            if (Has(ParameterType.LinkNext)) _htmlParserActions.Add(LinkNext);
+            if (Has(ParameterType.LinkPrev)) _htmlParserActions.Add(LinkPrev);
+            if (Has(ParameterType.PageHash)) _htmlParserActions.Add(Hash);
+            if (Has(ParameterType.BodyContentHash)) _htmlParserActions.Add(BodyHash);
+            if (Has(ParameterType.Title, ParameterType.TitleLength)) _htmlParserActions.Add(Titles);
+            if (Has(ParameterType.Description, ParameterType.DescriptionLength)) _htmlParserActions.Add(Descriptions);
+            if (Has(ParameterType.Keywords, ParameterType.KeywordsLength)) _htmlParserActions.Add(Keywords);
+            if (scan.IncludeMetaNameRobots || Has(ParameterType.MetaRobots)) _htmlParserActions.Add(MetaRobots);
+            if (scan.IncludeMetaRefresh || Has(ParameterType.MetaRefresh)) _htmlParserActions.Add(MetaRefresh);
+            if (Has(ParameterType.H1, ParameterType.H1Value, ParameterType.H1ValueLength)) _htmlParserActions.Add(H1);
+            if (Has(ParameterType.H2)) _htmlParserActions.Add(H2);
+            if (Has(ParameterType.H3)) _htmlParserActions.Add(H3);
+            if (Has(ParameterType.H4)) _htmlParserActions.Add(H4);
+            if (Has(ParameterType.H5)) _htmlParserActions.Add(H5);
+            if (Has(ParameterType.H6)) _htmlParserActions.Add(H6);
+            _htmlParserActions.Add(OutgoingLinks);
+            if (Has(ParameterType.ContentSize, ParameterType.TextHTMLRatio)) _htmlParserActions.Add(ContentSize);
+            if (Has(ParameterType.AllTextWords)) _htmlParserActions.Add(AllTextWords);
+            if (Has(ParameterType.AllTextCharacters)) _htmlParserActions.Add(AllTextCharacters);
+            if (Has(ParameterType.ParagraphWords)) _htmlParserActions.Add(Paragraphs);
+            if (Has(ParameterType.ParagraphCharacters)) _htmlParserActions.Add(ParagraphCharacters);
+
+            // Links runs last, after every step that adds to the page's links.
+            _commonParserActions = new List<Action<PageScanResult>>();
+            if (scan.IncludeRobotsTxt || Has(ParameterType.RobotsTxt)) _commonParserActions.Add(RobotsTxt);
+            if (scan.IncludeXRobotsTag || Has(ParameterType.XRobotsTag)) _commonParserActions.Add(XRobotsTag);
+            if (scan.IncludeMetaRefresh || Has(ParameterType.MetaRefresh)) _commonParserActions.Add(XRefresh);
+            _commonParserActions.Add(Links);
+
+            _addLinksActions = new List<Action<PageScanResult, List<AnchorLink>>> { LinkRedirect };
+            if (scan.IncludeRelCanonical) _addLinksActions.Add(LinkCanonical);
+            if (scan.IncludeMetaRefresh || Has(ParameterType.MetaRefresh)) _addLinksActions.Add(ParseMetaRedirect);
+            if (scan.IncludeImages) _addLinksActions.Add(ParseImageLinks);
+
+            _additionalParsingActions = new List<Action<PageScanResult>>();
+            if (Has(ParameterType.CanonicalChains)) _additionalParsingActions.Add(CanonicalChains);
+
+            _bodySelector = scan.IncludeJavaScript ? "a, img, link, script" : "a, img, link";
+            _headSelector = scan.IncludeJavaScript ? "link, script" : "link";
+        }
+
         public void Initialize(Uri startURL)
         {
             if (startURL == null) return;
@@ -100,7 +167,7 @@ namespace Scanning
                     // Bot-scoped values are used only when the page is set to honour its own
                     // robots rules, and only when the prefix, trimmed and lowercased, equals
                     // RobotsBotName. Other prefixed values are dropped.
-                    if (crawlingModel.IsSelfRobotsIgnore)
+                    if (!crawlingModel.IsAllowed)
                     {
                         if (string.Equals(tag.Substring(0, semicolonIndex).Trim().ToLowerInvariant(), crawlingModel.RobotsBotName))
                             tags.Add(tag.Substring(semicolonIndex + 1));
@@ -194,7 +261,7 @@ namespace Scanning
             var links = htmlLinks.Where(link => !string.IsNullOrEmpty(link.OriginURL))
                                  .Select(link => new LinkTarget
                                                  {
-                                                     TargetUri = WebHelper.CombineUri(WebUtility.HtmlDecode(link.OriginURL), crawlingModel.PageUri, crawlingModel.BaseUri),
+                                                     TargetUri = WebHelper.CombineUri(WebUtility.HtmlDecode(link.OriginURL), crawlingModel.URI, crawlingModel.BaseUri),
                                                      Link = link
                                                  })
                                  .Where(ValidateRelativeOrIgnored)
@@ -219,7 +286,7 @@ namespace Scanning
 
             // Links with no resolved URL count as internal. Internal and external are decided
             // against the page's own URI, not the seed.
-            var internalExternalLinks = links.GroupBy(link => string.IsNullOrEmpty(link.URL) || WebHelper.IsSameUrl(crawlingModel.PageUri.AbsoluteUri, link.URL, _settings.Scan.IncludeSubDomains))
+            var internalExternalLinks = links.GroupBy(link => string.IsNullOrEmpty(link.URL) || WebHelper.IsSameUrl(crawlingModel.URI.AbsoluteUri, link.URL, _settings.Scan.IncludeSubDomains))
                                               .ToDictionary(grouping => grouping.Key, grouping => grouping.ToArray());
 
             // A group with no links never appears in the dictionary, so InternalLinks or
@@ -314,8 +381,8 @@ namespace Scanning
 
             // Unlike next/prev, the canonical is resolved to an absolute URI against the page and
             // <base>. Unresolvable hrefs are dropped.
-            var links = crawlingModel.HtmlLinks.Where(link => link.Rel == StringTable.a(64504))
-                                               .Select(link => WebHelper.CombineUri(WebUtility.HtmlDecode(link.Node.GetAttributeValue("href", null)), crawlingModel.PageUri, crawlingModel.BaseUri))
+            var links = crawlingModel.HtmlLinks.Where(link => link.Url == StringTable.a(64504))
+                                               .Select(link => WebHelper.CombineUri(WebUtility.HtmlDecode(link.Node.GetAttributeValue("href", null)), crawlingModel.URI, crawlingModel.BaseUri))
                                                .Where(uri => uri != null)
                                                .Select(uri => uri.ToString())
                                                .ToList();
@@ -330,7 +397,7 @@ namespace Scanning
 
             // Next/prev hrefs are only normalized, not resolved against the page, so relative
             // values stay relative.
-            var links = crawlingModel.HtmlLinks.Where(link => link.Rel == StringTable.a(64483))
+            var links = crawlingModel.HtmlLinks.Where(link => link.Url == StringTable.a(64483))
                                                .Select(link => WebHelper.NormalizeUrl(WebUtility.HtmlDecode(link.Node.GetAttributeValue("href", null))))
                                                .Where(href => !string.IsNullOrEmpty(href))
                                                .ToList();
@@ -343,7 +410,7 @@ namespace Scanning
             if (crawlingModel.HtmlLinks == null)
                 return;
 
-            var links = crawlingModel.HtmlLinks.Where(link => link.Rel == StringTable.a(64488))
+            var links = crawlingModel.HtmlLinks.Where(link => link.Url == StringTable.a(64488))
                                                .Select(link => WebHelper.NormalizeUrl(WebUtility.HtmlDecode(link.Node.GetAttributeValue("href", null))))
                                                .Where(href => !string.IsNullOrEmpty(href))
                                                .ToList();
@@ -385,7 +452,7 @@ namespace Scanning
 
             // Bot-specific meta tags are read only when the page is set to honour its own robots
             // rules, and they are combined with the generic robots tag.
-            if (crawlingModel.IsSelfRobotsIgnore)
+            if (!crawlingModel.IsAllowed)
                 metaRobots.AddRange(htmlMetas.Where(meta => meta.Name == crawlingModel.RobotsBotName));
 
             metaRobots.AddRange(htmlMetas.Where(meta => meta.Name == StringTable.a(64479)));
@@ -567,7 +634,7 @@ namespace Scanning
             if (crawlingModel.HtmlMetas == null)
                 return;
 
-            var refreshMeta = crawlingModel.HtmlMetas.FirstOrDefault(meta => meta.HttpEquiv == StringTable.a(64422));
+            var refreshMeta = crawlingModel.HtmlMetas.FirstOrDefault(meta => meta.Href == StringTable.a(64422));
             if (refreshMeta == null)
                 return;
 
@@ -683,7 +750,7 @@ namespace Scanning
             if (string.IsNullOrEmpty(crawlModel.RefreshOriginURL))
                 return;
 
-            Uri uri = WebHelper.CombineUri(WebUtility.HtmlDecode(crawlModel.RefreshOriginURL), crawlModel.PageUri, crawlModel.BaseUri);
+            Uri uri = WebHelper.CombineUri(WebUtility.HtmlDecode(crawlModel.RefreshOriginURL), crawlModel.URI, crawlModel.BaseUri);
             // RefreshURL is set only for an HTTP target, but the raw origin is added as a link
             // either way. Links resolves it again later.
             if (uri != null && WebHelper.IsHttpScheme(uri))
@@ -702,8 +769,8 @@ namespace Scanning
 
         /// <summary>
         /// Follows canonical targets hop by hop, up to CanonicalsLimit fetches. It stops on a
-        /// repeated source canonical (loop), on a page that is not self-canonical, or on a timeout
-        /// when robots.txt is included.
+        /// repeated source canonical (loop), on a page with no other canonical, or on a page that
+        /// robots.txt disallows when robots.txt is included.
         /// </summary>
         void CanonicalChains(PageScanResult output)
         {
@@ -721,22 +788,22 @@ namespace Scanning
 
                 // Each hop is fetched one iteration deeper. The original page URI is passed as the
                 // seed, so internal checks stay relative to the starting page.
-                var result = LoadAndParse(new VelneRio.Models.Scan.Link(source.CanonicalURL, source.Iteration + 1), output.PageUri);
+                var result = LoadAndParse(new VelneRio.Models.Scan.Link(source.CanonicalURL, source.Depth + 1), output.URI);
 
                 if (!result.IsSelfCanonical)
                     break;
 
-                var isTimeOut = result.IsTimeOutException;
+                var isDisallowed = result.IsDisallowed;
 
                 var canonicalChain = new CanonicalChain(source.URL,
                                                         source.CanonicalURL,
                                                         result.CanonicalURL,
                                                         result.ContentType,
-                                                        result.IsTimeOutException);
+                                                        result.IsDisallowed);
 
                 output.CanonicalChains.Add(canonicalChain);
 
-                if (isTimeOut && _settings.Scan.IncludeRobotsTxt)
+                if (isDisallowed && _settings.Scan.IncludeRobotsTxt)
                     break;
 
                 source = result;
@@ -750,8 +817,8 @@ namespace Scanning
             var model = _web.GetCrawlingModel(link, seed, PageType.HTML, false);
             // Pages whose URI has a fragment skip HTML parsing entirely and get only the common
             // actions.
-            model.HasUriFragment = !string.IsNullOrEmpty(model.PageUri.Fragment);
-            model.IsInternal = WebHelper.IsSameUrl(model.Seed.AbsoluteUri, model.URL, _settings.Scan.IncludeSubDomains);
+            model.HasUriFragment = !string.IsNullOrEmpty(model.URI.Fragment);
+            model.IsInternal = WebHelper.IsSameUrl(model.StartUri.AbsoluteUri, model.URL, _settings.Scan.IncludeSubDomains);
             model.RobotsBotName = _settings.Scan.RobotsUserAgent == null ? null : UserAgentHelper.ExtractUserAgent(_settings.Scan.RobotsUserAgent).ToLowerInvariant();
             model.Status2xx = model.StatusCode >= 200 && model.StatusCode <= 299;
 
@@ -779,7 +846,7 @@ namespace Scanning
             // URL stays null here and is filled later in Links from OriginURL.
             if (!_settings.Scan.IncludeImages)
             {
-                var uri = WebHelper.CombineUri(WebUtility.HtmlDecode(originURL), crawlingModel.PageUri, crawlingModel.BaseUri);
+                var uri = WebHelper.CombineUri(WebUtility.HtmlDecode(originURL), crawlingModel.URI, crawlingModel.BaseUri);
                 if (uri != null)
                     url = uri.ToString();
             }

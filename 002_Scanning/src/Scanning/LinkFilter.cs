@@ -27,7 +27,7 @@ namespace Scanning
             // false and IsDisallowed always returns false.
             if (!DefaultValues.DefaultScanTypes.Contains(scanSettings.Scan.ScanType))
             {
-                _rulesIsEnabled = !_skipUrlService.IsActive && !scanSettings.Scan.RulesScanFiltered;
+                _rulesIsEnabled = _skipUrlService.IsActive && !scanSettings.Scan.RulesScanFiltered;
                 _robotsTxtIsEnabled = scanSettings.Scan.IncludeRobotsTxt;
                 IsEnabled = _rulesIsEnabled || _robotsTxtIsEnabled;
             }
@@ -44,7 +44,7 @@ namespace Scanning
         {
             // AddURL runs only when rules are enabled; a false result means the link is skipped.
             // The robots.txt check is reached only if the rules check passed.
-            return _rulesIsEnabled && !_skipUrlService.AddURL(link.Url) || _robotsTxtIsEnabled && !_robotsTxtService.Check(link.Url).IsAllowed;
+            return _rulesIsEnabled && !_skipUrlService.AddURL(link.Url) || _robotsTxtIsEnabled && !_robotsTxtService.Check(link.Url).IsFollowable;
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Scanning {
                     if (_index.TryGetValue(pair.Key, out var parent)) {
                         // The incoming count comes from the anchors held when the target was
                         // indexed. The new anchors in pair.Value go only to Save.
-                        parent.Item.SetIncomingLinks(parent.Anchors.Count);
+                        parent.Item.SetIncomingLinks(parent.AnchorLinks.Count);
                         _saveLinkService.Save(parent.Item, pair.Value);
                     }
                     if (enqueue) {
@@ -75,7 +75,7 @@ namespace Scanning {
         }
 
         public void Enqueue(string url, int level = 0) {
-            if (!UrlUtils.IsWebUrl(url)) {
+            if (!UrlHelper.IsValidUrl(url)) {
                 return;
             }
             lock (QueueLock) {
@@ -100,7 +100,7 @@ namespace Scanning {
                 // Enqueue. Keep that order in both methods so they cannot deadlock.
                 lock (AnchorsBufferLock) {
                     anchors = _anchorsBuffer
-                        .Where(_ => XString.Equals(_.URL, url))
+                        .Where(_ => string.Equals(_.URL, url))
                         .ToList();
                     foreach (var anchor in anchors) {
                         _anchorsBuffer.Remove(anchor);

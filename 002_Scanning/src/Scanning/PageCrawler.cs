@@ -40,7 +40,7 @@ namespace Scanning
 		/// </summary>
 		protected override void StartDispatch()
 		{
-			_linkService.Initialize(null);
+			HtmlParser.Initialize(null);
 			_additionThread = new Thread(AdditionMethod) { IsBackground = true };
 			Interlocked.Increment(ref BusyWorkers);
 			_additionThread.Start();
@@ -117,10 +117,10 @@ namespace Scanning
 			var nextUri = WebHelper.CombineUri(nextUrlAttributeValue, response.ResponseUri, null);
 			if (nextUri == null)
 				return;
-			var r = _helper.GetWebResponse(_helper.CreateWebRequest(nextUri, _cookies));
+			var r = WebClient.GetWebResponse(WebClient.CreateWebRequest(nextUri, _cookies));
 			if (r == null || r.StatusCode != HttpStatusCode.OK)
 				return;
-			var bytes = _helper.GetResponseBytes(r);
+			var bytes = WebClient.GetResponseBytes(r);
 			// The taskbar shows the error state only while the dialog waits for the user.
 			SetTaskbarState(TaskbarItemProgressState.Error);
 			CaptchaResult result = _dialogs.ShowCaptchaDialog(bytes);
@@ -171,7 +171,7 @@ namespace Scanning
 			string html = string.Empty;
 			try
 			{
-				html = _helper.GetString(response);
+				html = WebClient.GetString(response);
 			}
 			catch (Exception)
 			{
@@ -199,6 +199,6 @@ namespace Scanning
 		private static readonly CookieContainer _cookies = new CookieContainer();
 
 		private bool ContainsInternal(AnchorLink link) 
-			=> WebHelper.IsSameUrl(Seed.HostName, link.URL, Settings.Scan.IncludeSubDomains);
+			=> WebHelper.IsSameUrl(Seed.Host, link.URL, Settings.Scan.IncludeSubDomains);
 	}
 }

@@ -2,9 +2,7 @@ using HtmlAgilityPack;
 using System;
 using System.Collections.Generic;
 using System.Net;
-using VelneRio.Helpers.Infrastructure.Robots;
 using VelneRio.Models.Types;
-using VelneRio.Controllers;
 
 namespace Scanning
 {
@@ -156,14 +154,15 @@ namespace Scanning
         }
 
         /// <summary>
-        /// Ordinal, case-sensitive match against the address text; any difference in case or
-        /// trailing slash counts as not self-canonical.
+        /// True when the page names a canonical other than itself. Ordinal, case-sensitive match
+        /// against the address text; any difference in case or trailing slash counts as another
+        /// address.
         /// </summary>
         public bool IsSelfCanonical
         {
             get
             {
-                return !String.IsNullOrEmpty(CanonicalURL) && String.Equals(CanonicalURL, URL);
+                return !String.IsNullOrEmpty(CanonicalURL) && !String.Equals(CanonicalURL, URL);
             }
         }
 
@@ -174,7 +173,7 @@ namespace Scanning
         {
             get
             {
-                return !String.IsNullOrEmpty(RefreshURL) && String.Equals(RefreshURL, URL);
+                return !String.IsNullOrEmpty(RefreshURL) && !String.Equals(RefreshURL, URL);
             }
         }
 

@@ -1,6 +1,5 @@
 using System.IO;
 using HtmlAgilityPack;
-using VelneRio.Scanner.HtmlAnalysis;
 
 namespace Scanning
 {

@@ -220,7 +220,7 @@ namespace Scanning
             scanItem.IsInternal = crawlingModel.IsInternal;
             scanItem.StatusCode = crawlingModel.StatusCode;
             scanItem.LastStatusCode = crawlingModel.LastStatusCode;
-            scanItem.Disallowed = crawlingModel.b;
+            scanItem.Disallowed = crawlingModel.IsDisallowed;
             scanItem.Canonicalized = crawlingModel.IsSelfCanonical;
             scanItem.RefreshRedirected = crawlingModel.IsSelfRefresh;
             scanItem.Noindex = crawlingModel.IsNoIndex;
@@ -231,9 +231,9 @@ namespace Scanning
 
             if (crawlingModel.IsResultIncluded)
             {
-                // When a result is included only because it points to itself through a canonical
-                // link or a meta refresh, the HTML checks are skipped. This prevents errors about
-                // content that belongs to another URL.
+                // When a page points to another address through a canonical link or a meta
+                // refresh, the HTML checks are skipped. This prevents errors about content that
+                // belongs to another URL.
                 bool skipHtml = (_settings.Scan.IncludeRelCanonical && crawlingModel.IsSelfCanonical)
                     || (_settings.Scan.IncludeMetaRefresh && crawlingModel.IsSelfRefresh);
                 // HTML actions run only for HTML pages without a fragment. Common actions have
@@ -262,7 +262,7 @@ namespace Scanning
             // URLs over 2000 characters are flagged, whatever the response status.
             if (crawling.URL.Length > 2000)
                 scanItem.Errors.Add(ErrorType.MaxURLLength);
-            if (UnitMonitor.a(crawling.a) != Uri.UriSchemeHttps)
+            if (UnitMonitor.a(crawling.URI) != Uri.UriSchemeHttps)
                 scanItem.Errors.Add(ErrorType.URLProtocolIsNotHttps);
         }
 
@@ -376,7 +376,7 @@ namespace Scanning
             List<string> flags = new List<string>();
             // Only one of the first three flags is ever shown. The noindex and nofollow flags can
             // appear together, but only when none of the first three applies.
-            if (crawling.b)
+            if (crawling.IsDisallowed)
             {
                 flags.Add(DefaultValues.LookupText04);
             }
@@ -617,7 +617,7 @@ namespace Scanning
             InstanceHolder1172.a(scanItem.Params, ParameterType.TargetRedirect, destination);
             // The comparison takes the subdomain setting into account, so a redirect to a
             // subdomain is external only when subdomains are excluded.
-            if (!WebHelper.IsSameUrl(TaskMonitor.a(crawling.a), destination, _settings.Scan.IncludeSubDomains))
+            if (!WebHelper.IsSameUrl(TaskMonitor.a(crawling.URI), destination, _settings.Scan.IncludeSubDomains))
                 scanItem.Errors.Add(ErrorType.ExternalRedirect);
         }
 
@@ -749,7 +749,7 @@ namespace Scanning
 
         private void Level(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.Level, crawling.a);
+            InstanceHolder1172.a(scanItem.Params, ParameterType.Level, crawling.Depth);
         }
 
         private void MetaRefresh(PageScanResult crawling, ScanItemModel scanItem)

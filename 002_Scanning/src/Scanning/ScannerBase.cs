@@ -18,7 +18,7 @@ namespace Scanning
 
         private readonly ICrawlQueue _queueService;
         private readonly ICrawlingStorage _saveLinkService;
-        private readonly IHtmlParser _parserService;
+        protected readonly IHtmlParser _parserService;
         private readonly IScanItemAdder _scanItemService;
 
         private readonly bool _includeExternalLinks;

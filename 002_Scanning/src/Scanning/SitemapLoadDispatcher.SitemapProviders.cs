@@ -12,7 +12,7 @@ namespace Scanning
         private bool XMLSitemaps(UrlResolver web, SitemapUrl sitemap)
         {
             HtmlDocument html = new HtmlDocument();
-            html.LoadHtml(web.Result.ResultString ?? string.Empty);
+            html.LoadHtml(web.ParentScan.ResultString ?? string.Empty);
             HtmlNode urls = InstanceHolder449.a(html.DocumentNode, StringTable.a(63854));
 
             return UrlProvider(urls, web, sitemap);
@@ -20,7 +20,7 @@ namespace Scanning
 
         private UrlResolver GetWebResult(string url, PageType pageType)
         {
-            PageScanResult result = Options.GetCrawlingModel(new Link(url, 0), null, pageType, true);
+            PageScanResult result = WebClient.GetCrawlingModel(new Link(url, 0), null, pageType, true);
             Uri redirectUri = null;
 
             // A failed fetch returns without redirect info; only one of the two status codes has

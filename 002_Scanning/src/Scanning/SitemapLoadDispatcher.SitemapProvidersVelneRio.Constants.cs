@@ -59,13 +59,13 @@ namespace Scanning
 
             // One matching URL is enough to treat the whole list as belonging to the parent's
             // site.
-            if (urls.Any(item => item.uri != null && TaskTimer.a(TaskMonitor.a(item.uri), TaskMonitor.a(parent.Url))))
+            if (urls.Any(item => item.uri != null && TaskTimer.a(TaskMonitor.a(item.uri), TaskMonitor.a(parent.Uri))))
             {
                 foreach (var item in urls)
                 {
                     T model = item.model;
                     if (!PathReader.a(model.URL))
-                        model.IsAllowedURL = InstanceHolder852.a(model.URL, parent.Url);
+                        model.IsAllowedURL = InstanceHolder852.a(model.URL, parent.Uri);
                 }
                 return;
             }
@@ -102,7 +102,7 @@ namespace Scanning
         {
             Uri sitemapUri = InstanceHolder468.a(sitemap);
             string sitemapUrl = sitemapUri == null ? null : CloudWriter.a(sitemapUri);
-            return TaskTimer.a(sitemapUrl, CloudWriter.a(web.Url));
+            return TaskTimer.a(sitemapUrl, CloudWriter.a(web.Uri));
         }
 
         private static SitemapUrl ParseSitemap(HtmlNode node)

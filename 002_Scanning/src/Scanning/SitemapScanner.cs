@@ -69,7 +69,7 @@ namespace Scanning
 
         protected override void StartDispatch()
         {
-            Options.Initialize(null);
+            HtmlParser.Initialize(null);
 
             // One background thread feeds sitemap pages into the crawl queue; being a background
             // thread, it never keeps the process alive on exit.
@@ -89,7 +89,7 @@ namespace Scanning
 
         protected override PageScanResult Parse(Link link)
         {
-            return Options.Parse(link, new Uri(link.Url));
+            return HtmlParser.Parse(link, new Uri(link.Url));
         }
 
         protected override int GetAdditionThreads()
@@ -110,13 +110,13 @@ namespace Scanning
                                                               PageType.GZIP);
             // The file counts as processed when the site's robots file lists this same address as
             // a sitemap; otherwise the flag is left unchanged.
-            List<string> sitemaps = InstanceHolder459.a(_robotsService.GetRobots(web.Url));
+            List<string> sitemaps = InstanceHolder459.a(_robotsService.GetRobots(web.Uri));
             if (sitemaps != null)
             {
                 web.IsProcessed = sitemaps.Any(sitemap => IsSameSitemap(sitemap, web));
             }
 
-            switch (web.Result.Type)
+            switch (web.ParentScan.Type)
             {
                 case PageType.PlainText:
                     RobotsSitemapsProvider(web);
@@ -154,7 +154,7 @@ namespace Scanning
 
             // A child that did not come back as XML, including a gzip file whose inner type could
             // not be found, keeps its IsActive value and contributes no URLs.
-            if (web.Result.Type == PageType.XML)
+            if (web.ParentScan.Type == PageType.XML)
                 sitemap.IsActive = XMLSitemaps(web, sitemap);
 
             _sitemapModelItemService.Add(sitemap, web);
@@ -167,7 +167,7 @@ namespace Scanning
         private void XMLSitemapProvider(UrlResolver web)
         {
             HtmlDocument html = new HtmlDocument();
-            html.LoadHtml(web.Result.ResultString ?? string.Empty);
+            html.LoadHtml(web.ParentScan.ResultString ?? string.Empty);
             HtmlNode rootNode = html.DocumentNode;
             HtmlNode sitemaps = InstanceHolder449.a(rootNode, StringTable.a(63897));
             HtmlNode urls = InstanceHolder449.a(rootNode, StringTable.a(63854));
@@ -198,7 +198,7 @@ namespace Scanning
             SitemapLinkSet parsed = new SitemapLinkSet();
             parsed.Sitemaps = new List<SitemapLink>();
 
-            using (StringReader reader = new StringReader(web.Result.ResultString ?? string.Empty))
+            using (StringReader reader = new StringReader(web.ParentScan.ResultString ?? string.Empty))
             {
                 string line;
                 while ((line = reader.ReadLine()) != null)
@@ -245,7 +245,7 @@ namespace Scanning
             if (urls == null || urls.Count == 0)
                 return;
 
-            string url = CloudWriter.a(parent.Url);
+            string url = CloudWriter.a(parent.Uri);
             List<AnchorLink> links = new List<AnchorLink>();
 
             T[] urlsArray = urls.ToArray();
@@ -276,7 +276,7 @@ namespace Scanning
 
             // All allowed links go in one batch under the parent file's address at depth 0, then
             // one worker is woken.
-            Options.Enqueue(new Link(url, 0), InstanceHolder1232.a(links), true);
+            Queue.Enqueue(new Link(url, 0), InstanceHolder1232.a(links), true);
             AutoReset.Set();
         }
 

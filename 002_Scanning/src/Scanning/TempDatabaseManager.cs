@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using VelneRio.Extensions;
 
 namespace Scanning
 {

@@ -95,7 +95,7 @@ namespace Scanning
 
             // With a null uri, ParentScan and its Uri must be non-null, or GetBasePath fails on
             // uri.
-            this.Uri = this.HasOwnUri ? uri : this.ParentScan.Uri;
+            this.Uri = this.HasOwnUri ? uri : this.ParentScan.URI;
 
             this.BasePath = GetBasePath(this.Uri);
         }

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using VelneRio.Models.Db;
 using System.Windows;
 using VelneRio.Models.Types;
 using Newtonsoft.Json;
-using VelneRio.Controllers;
 using Scanning;
 
 namespace VelneRio.Models.Scan

@@ -152,8 +152,8 @@ namespace Scanning
                 {
                     case ParameterType.OutgoingLinks:
                         {
-                            var internalDictionary = GetArrayDictionaryFromEntityList(db.Query<InternalLinksEntity>().WhereRows(rows).ToList());
-                            var externalDictionary = GetArrayDictionaryFromEntityList(db.Query<ExternalLinksEntity>().WhereRows(rows).ToList());
+                            var internalDictionary = GetArrayDictionaryFromEntityList(QueryFilter.Filter(db.Query<InternalLinksEntity>(), rows).ToList());
+                            var externalDictionary = GetArrayDictionaryFromEntityList(QueryFilter.Filter(db.Query<ExternalLinksEntity>(), rows).ToList());
                             // Appends all external arrays after all internal ones. Rows are
                             // therefore grouped as every page's internal links, then every page's
                             // external links, not interleaved per page.
@@ -162,13 +162,13 @@ namespace Scanning
                             break;
                         }
                     case ParameterType.InternalLinks:
-                        anchorsList = GetArrayDictionaryFromEntityList(db.Query<InternalLinksEntity>().WhereRows(rows).ToList());
+                        anchorsList = GetArrayDictionaryFromEntityList(QueryFilter.Filter(db.Query<InternalLinksEntity>(), rows).ToList());
                         break;
                     case ParameterType.ExternalLinks:
-                        anchorsList = GetArrayDictionaryFromEntityList(db.Query<ExternalLinksEntity>().WhereRows(rows).ToList());
+                        anchorsList = GetArrayDictionaryFromEntityList(QueryFilter.Filter(db.Query<ExternalLinksEntity>(), rows).ToList());
                         break;
                     case ParameterType.Images:
-                        anchorsList = GetArrayDictionaryFromEntityList(db.Query<ResourceEntity>().WhereRows(rows).ToList());
+                        anchorsList = GetArrayDictionaryFromEntityList(QueryFilter.Filter(db.Query<ResourceEntity>(), rows).ToList());
                         break;
                     case ParameterType.IncomingLinks:
                         var scanModel = _scanModelBridge.GetScanModel();
@@ -181,7 +181,7 @@ namespace Scanning
                         }
                         else
                         {
-                            anchorsList = GetArrayDictionaryFromEntityList(db.Query<IncomingLinksEntity>().WhereRows(rows).ToList());
+                            anchorsList = GetArrayDictionaryFromEntityList(QueryFilter.Filter(db.Query<IncomingLinksEntity>(), rows).ToList());
                         }
                         break;
                     default:

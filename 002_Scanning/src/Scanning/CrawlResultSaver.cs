@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using VelneRio.DomainModel.Entities;
+using VelneRio.Models.Scan;
 using VelneRio.Models.Types;
 using Autofac;
 
@@ -73,6 +74,23 @@ namespace Scanning
 
                 // Records are added without the lock. Only Push is serialized, through a static
                 // lock shared by every instance.
+                lock (DbLock)
+                {
+                    db.Push();
+                }
+            }
+        }
+
+        public void Save(ScanItemModel scanItem, List<AnchorLink> anchors)
+        {
+            using (var scope = ServiceLocator.BeginLifetimeScope())
+            {
+                var db = scope.Resolve<IWritableDbContext>();
+                db.Add(new IncomingLinksEntity
+                {
+                    LinkId = scanItem.Id,
+                    Data = this._jsonSerivalizeService.Serialize(anchors)
+                });
                 lock (DbLock)
                 {
                     db.Push();

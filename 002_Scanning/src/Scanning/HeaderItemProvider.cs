@@ -101,27 +101,27 @@ namespace Scanning
                 switch (parameter)
                 {
                     case ParameterType.H1:
-                        data = GetEntries(es.Query<StylesheetEntity>().FilterRows(rows).ToList());
+                        data = GetEntries(QueryFilter.Filter(es.Query<StylesheetEntity>(), rows).ToList());
                         break;
 
                     case ParameterType.H2:
-                        data = GetEntries(es.Query<ImageEntity>().FilterRows(rows).ToList());
+                        data = GetEntries(QueryFilter.Filter(es.Query<ImageEntity>(), rows).ToList());
                         break;
 
                     case ParameterType.H3:
-                        data = GetEntries(es.Query<FontEntity>().FilterRows(rows).ToList());
+                        data = GetEntries(QueryFilter.Filter(es.Query<FontEntity>(), rows).ToList());
                         break;
 
                     case ParameterType.H4:
-                        data = GetEntries(es.Query<RedirectEntity>().FilterRows(rows).ToList());
+                        data = GetEntries(QueryFilter.Filter(es.Query<RedirectEntity>(), rows).ToList());
                         break;
 
                     case ParameterType.H5:
-                        data = GetEntries(es.Query<CanonicalEntity>().FilterRows(rows).ToList());
+                        data = GetEntries(QueryFilter.Filter(es.Query<CanonicalEntity>(), rows).ToList());
                         break;
 
                     case ParameterType.H6:
-                        data = GetEntries(es.Query<ContentEntity>().FilterRows(rows).ToList());
+                        data = GetEntries(QueryFilter.Filter(es.Query<ContentEntity>(), rows).ToList());
                         break;
 
                     default:
@@ -138,7 +138,7 @@ namespace Scanning
                 return
                     data.Select(item =>
                     {
-                        // Every entry came from the same rows through FilterRows, so its LinkId is
+                        // Every entry came from the same rows through QueryFilter.Filter, so its LinkId is
                         // expected to be a key; a missing one throws KeyNotFoundException.
                         var fromUrl = urlsDictionary[item.LinkId];
                         return item.Items.Select(h =>
@@ -180,7 +180,7 @@ namespace Scanning
 
         private List<LinkEntry> GetEntries<BDE>(List<BDE> data) where BDE : BaseDataEntity
         {
-            // FilterRows(...).ToList() never returns null, so this guards only direct misuse.
+            // QueryFilter.Filter(...).ToList() never returns null, so this guards only direct misuse.
             if (data == null) throw new ArgumentNullException("data");
             return data.Select(GetEntry).ToList();
         }

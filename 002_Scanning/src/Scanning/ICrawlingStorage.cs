@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using VelneRio.Models.Scan;
 
 namespace Scanning
 {
@@ -13,6 +14,11 @@ namespace Scanning
         void WarmingUp();
 
         void Save(PageScanResult crawlingModel);
+
+        /// <summary>
+        /// Stores anchors found for an item after it was indexed.
+        /// </summary>
+        void Save(ScanItemModel scanItem, List<AnchorLink> anchors);
 
         /// <summary>
         /// Stores incoming links for the given queue indexes as one batch.

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -6,6 +7,8 @@ using System.Threading;
 using System.Windows.Shell;
 using HtmlAgilityPack;
 using VelneRio.Models.Scan;
+using VelneRio.Models.Types;
+using VelneRio.Models.Settings;
 using static System.Web.HttpUtility;
 
 namespace Scanning
@@ -63,7 +66,7 @@ namespace Scanning
 		{
 			if (sourceUrl == null)
 			{
-				return PathLoader.ParseUrlString($"https://www.google.de/search?q=site:{queryValue}&start={start}&num={num}");
+				return PathLoader.ParseUrlString($"{RuntimeSettings.SearchUrl}?q=site:{queryValue}&start={start}&num={num}");
 			}
 			var queryString = ParseQueryString(sourceUrl.Query);
 			queryString["start"] = start.ToString();
@@ -103,7 +106,7 @@ namespace Scanning
 			HtmlNode formNode = zwNode.SelectSingleNode(StringTable.Get(63952));
 			var eventDictionary = zwNode
 				.Descendants("script")
-				.Select(x => new KeyValuePairBase<string, string>(
+				.Select(x => new KeyValuePair<string, string>(
 					x.GetAttributeValue(StringTable.Get(63928), null)?.Trim(),
 					HtmlDecode(x.GetAttributeValue(StringTable.Get(65337), null))))
 				.Where(x => !string.IsNullOrWhiteSpace(x.Key))
@@ -191,6 +194,65 @@ namespace Scanning
 			if (!string.IsNullOrWhiteSpace(s))
 			s = _spaceRegex.Replace(s, " ").Trim();
 			return s;
+		}
+
+		/// <summary>
+		/// Pages through the search results for the seed's host: each result page's links to the
+		/// site are queued, a redirect is followed, and a captcha page is shown to the user. The
+		/// walk ends on a page with no link to the site, on a failed request or on pause.
+		/// </summary>
+		private void AdditionMethod()
+		{
+			try
+			{
+				_start = 0;
+				var url = BuildNextUrl(Seed.Host, _start, Number);
+				while (!Paused)
+				{
+					var request = WebClient.CreateWebRequest(url, _cookies);
+					using (var response = WebClient.GetWebResponse(request))
+					{
+						if (response == null)
+							return;
+						var statusCode = (int)response.StatusCode;
+						if (statusCode >= 300 && statusCode < 400)
+						{
+							HandleCurrentUrl(ref url, request, response, out bool noLocation);
+							if (noLocation)
+								return;
+							continue;
+						}
+						if (response.StatusCode != HttpStatusCode.OK)
+						{
+							HandleNextUrl(ref url, request, response, out bool continueInternal, out bool exit);
+							if (exit || continueInternal)
+								return;
+							continue;
+						}
+						var urls = GetDocumentNode(response).Descendants("a")
+							.Select(node => new AnchorLink(LinkType.Link)
+							{
+								URL = WebHelper.CombineUri(HtmlDecode(node.GetAttributeValue("href", string.Empty)), response.ResponseUri)?.ToString(),
+								Anchor = ParseHtml(node)
+							})
+							.Where(link => link.URL != null && ContainsInternal(link))
+							.Select(link => link.URL)
+							.Distinct()
+							.ToArray();
+						if (urls.Length == 0)
+							return;
+						Queue.Enqueue(urls);
+						AutoReset.Set();
+						_start += Number;
+						url = BuildNextUrl(Seed.Host, _start, Number, url);
+					}
+				}
+			}
+			finally
+			{
+				Interlocked.Decrement(ref BusyWorkers);
+				AutoReset.Set();
+			}
 		}
 
 		/// <summary>

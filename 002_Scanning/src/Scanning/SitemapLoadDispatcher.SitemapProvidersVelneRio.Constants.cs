@@ -15,12 +15,12 @@ namespace Scanning
         {
             if (htmlNode == null) return false;
 
-            sitemap.Urls = InstanceHolder431.a(htmlNode, StringTable.a(63869))
+            sitemap.Entries = InstanceHolder431.a(htmlNode, StringTable.a(63869))
                 .Select(node => ParseEntry(node))
                 .ToList();
 
-            UrlProvider(sitemap, sitemap.Urls, parent, true);
-            AddUrlsToUrlQueue(sitemap.Urls, parent);
+            UrlProvider(sitemap, sitemap.Entries, parent, true);
+            AddUrlsToUrlQueue(sitemap.Entries, parent);
 
             return true;
         }
@@ -113,7 +113,7 @@ namespace Scanning
             return new SitemapUrl
             {
                 Location = loc != null ? InstanceHolder469.a(loc) : null,
-                LastModified = lastmod != null ? InstanceHolder469.a(lastmod) : null
+                Role = lastmod != null ? InstanceHolder469.a(lastmod) : null
             };
         }
 

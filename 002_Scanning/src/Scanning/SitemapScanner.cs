@@ -58,6 +58,7 @@ namespace Scanning
         {
             base.OnInitialized(scanModel);
             _scanModel = scanModel;
+            _scanModel.CreateModeModel(ScanType.XmlSitemap);
             _sitemapModelItemService.Initialize(scanModel);
 
             // The seed is queued as Root, so the first fetch may be a robots file, an index file
@@ -196,7 +197,7 @@ namespace Scanning
         private void RobotsSitemapsProvider(UrlResolver web)
         {
             SitemapLinkSet parsed = new SitemapLinkSet();
-            parsed.Sitemaps = new List<SitemapLink>();
+            parsed.Links = new List<SitemapLink>();
 
             using (StringReader reader = new StringReader(web.ParentScan.ResultString ?? string.Empty))
             {
@@ -205,13 +206,13 @@ namespace Scanning
                 {
                     // Blank lines are dropped, so "a\n\nb" gives two links.
                     if (!string.IsNullOrWhiteSpace(line))
-                        parsed.Sitemaps.Add(new SitemapLink { Source = InstanceHolder35.a(line) });
+                        parsed.Links.Add(new SitemapLink { Source = InstanceHolder35.a(line) });
                 }
             }
 
             // Plain-text lines are not HTML-decoded, unlike XML locations.
-            UrlProvider(parsed, parsed.Sitemaps, web, false);
-            AddUrlsToUrlQueue(parsed.Sitemaps, web);
+            UrlProvider(parsed, parsed.Links, web, false);
+            AddUrlsToUrlQueue(parsed.Links, web);
             _sitemapModelItemService.Add(parsed, web);
         }
 
@@ -220,14 +221,14 @@ namespace Scanning
             if (htmlNode == null) return;
 
             SitemapUrlSet parsed = new SitemapUrlSet();
-            parsed.Sitemaps = InstanceHolder431.a(htmlNode, StringTable.a(63861))
+            parsed.Urls = InstanceHolder431.a(htmlNode, StringTable.a(63861))
                 .Select(node => ParseSitemap(node))
                 .ToList();
 
-            UrlProvider(parsed, parsed.Sitemaps, parent, true);
+            UrlProvider(parsed, parsed.Urls, parent, true);
             _sitemapModelItemService.Add(parsed, parent);
 
-            SitemapUrl[] sitemaps = parsed.Sitemaps.ToArray();
+            SitemapUrl[] sitemaps = parsed.Urls.ToArray();
             // Every child entry is queued, including those over the limit, so that DispatchSitemap
             // still records them as skipped.
             for (int sitemapsCount = 0; sitemapsCount < sitemaps.Length; sitemapsCount++)
@@ -278,6 +279,32 @@ namespace Scanning
             // one worker is woken.
             Queue.Enqueue(new Link(url, 0), InstanceHolder1232.a(links), true);
             AutoReset.Set();
+        }
+
+        /// <summary>
+        /// Reads the sitemap files in the order they were queued until none is left or the scan
+        /// pauses; a resumed scan goes on with the files still queued.
+        /// </summary>
+        private void Additionget()
+        {
+            try
+            {
+                while (!Paused && _sitemapQueue.Count != 0)
+                {
+                    var sitemapItem = _sitemapQueue.Dequeue();
+                    if (sitemapItem.Type == SitemapEntryKind.Root)
+                        DispatchSitemapRoot(sitemapItem);
+                    else
+                        DispatchSitemap(sitemapItem);
+                }
+                ClosePreloaderIfHasSitemapItems();
+            }
+            finally
+            {
+                // Gives back the count taken off in StartDispatch.
+                Interlocked.Increment(ref BusyWorkers);
+                AutoReset.Set();
+            }
         }
 
         private void ClosePreloaderIfHasSitemapItems()

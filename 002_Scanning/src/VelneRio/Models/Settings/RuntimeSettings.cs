@@ -9,5 +9,10 @@ namespace VelneRio.Models.Settings
         /// Null until first set; readers must handle that.
         /// </summary>
         public static string PathToFile { get; set; }
+
+        /// <summary>
+        /// The search page the site: query is sent to.
+        /// </summary>
+        public static string SearchUrl { get; set; } = "https://www.google.de/search";
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelneRio.Helpers;
+using Scanning;
 using VelneRio.Models.Types;
 
 namespace VelneRio.Models.Scan.Sitemap

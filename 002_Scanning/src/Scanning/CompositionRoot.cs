@@ -6,7 +6,7 @@ namespace Scanning
 	/// Registers each implementation with the lifetime its callers imply: single instances live as
 	/// long as the application, the rest are made anew for each caller or lifetime scope.
 	/// </summary>
-	internal static class CompositionRoot
+	internal static partial class CompositionRoot
 	{
 		public static ContainerBuilder Build()
 		{
@@ -30,7 +30,22 @@ namespace Scanning
 		/// </summary>
 		private static void RegisterCrawling(ContainerBuilder builder)
 		{
+			builder.RegisterType<JsonFileStore>().As<ISettingsStorage>().SingleInstance();
+			builder.RegisterType<PlainTextExtractor>().As<IPlainTextExtractor>();
+			builder.RegisterType<JsonGZipSerializer>().As<ISerializer>().SingleInstance();
+			builder.RegisterType<TempDatabaseManager>().As<IDatabaseManager>().SingleInstance();
+			builder.RegisterType<DbConnectionFactory>().As<IDbConnectionProvider>().SingleInstance();
+			builder.RegisterType<SchemaInitializer>().As<IDbContextInitializer>().SingleInstance();
+			builder.RegisterType<SpiderDbContext>().As<IReadOnlyDbContext>().As<IWritableDbContext>().InstancePerLifetimeScope()
+				.OnActivated(e => e.Context.Resolve<IDbContextInitializer>().Initialize(e.Instance));
+			builder.RegisterType<StatusCodeTextProvider>().As<IStatusCodeTextProvider>().SingleInstance();
+			builder.RegisterType<PageTypeTextProvider>().As<IPageTypeTextProvider>().SingleInstance();
+			builder.RegisterType<SitemapItemTextProvider>().As<ISitemapItemTextProvider>().SingleInstance();
+			// Crawlers, parsing and the readers, once the types they need are built.
+			RegisterCrawlingServices(builder);
 		}
+
+		static partial void RegisterCrawlingServices(ContainerBuilder builder);
 
 		/// <summary>
 		/// View models, dialogs' view models, the grid services and exporters keyed by ExportType.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using VelneRio.DomainModel.Entities;
+using VelneRio.Models.Scan;
 using VelneRio.Models.Types;
 using Autofac;
 
@@ -80,6 +81,23 @@ namespace Scanning
             }
         }
 
+        public void Save(ScanItemModel scanItem, List<AnchorLink> anchors)
+        {
+            using (var scope = ServiceLocator.BeginLifetimeScope())
+            {
+                var db = scope.Resolve<IWritableDbContext>();
+                db.Add(new IncomingLinksEntity
+                {
+                    LinkId = scanItem.Id,
+                    Data = this._jsonSerivalizeService.Serialize(anchors)
+                });
+                lock (DbLock)
+                {
+                    db.Push();
+                }
+            }
+        }
+
         public void SaveIncomingLinks(List<ScanItemLinks> queueIndexes)
         {
             // A null or empty list returns early, so the existing incoming-link records are kept
@@ -103,7 +121,7 @@ namespace Scanning
                     db.Add(new IncomingLinksEntity
                     {
                         LinkId = x.Item.Id,
-                        Data = this._jsonSerivalizeService.Serialize(x.Item.IncomingLinks)
+                        Data = this._jsonSerivalizeService.Serialize(x.AnchorLinks)
                     });
 
                 lock (DbLock)

@@ -15,12 +15,12 @@ namespace Scanning
         {
             if (htmlNode == null) return false;
 
-            sitemap.Urls = InstanceHolder431.a(htmlNode, StringTable.a(63869))
+            sitemap.Entries = InstanceHolder431.a(htmlNode, StringTable.a(63869))
                 .Select(node => ParseEntry(node))
                 .ToList();
 
-            UrlProvider(sitemap, sitemap.Urls, parent, true);
-            AddUrlsToUrlQueue(sitemap.Urls, parent);
+            UrlProvider(sitemap, sitemap.Entries, parent, true);
+            AddUrlsToUrlQueue(sitemap.Entries, parent);
 
             return true;
         }
@@ -59,13 +59,13 @@ namespace Scanning
 
             // One matching URL is enough to treat the whole list as belonging to the parent's
             // site.
-            if (urls.Any(item => item.uri != null && TaskTimer.a(TaskMonitor.a(item.uri), TaskMonitor.a(parent.Url))))
+            if (urls.Any(item => item.uri != null && TaskTimer.a(TaskMonitor.a(item.uri), TaskMonitor.a(parent.Uri))))
             {
                 foreach (var item in urls)
                 {
                     T model = item.model;
                     if (!PathReader.a(model.URL))
-                        model.IsAllowedURL = InstanceHolder852.a(model.URL, parent.Url);
+                        model.IsAllowedURL = InstanceHolder852.a(model.URL, parent.Uri);
                 }
                 return;
             }
@@ -102,7 +102,7 @@ namespace Scanning
         {
             Uri sitemapUri = InstanceHolder468.a(sitemap);
             string sitemapUrl = sitemapUri == null ? null : CloudWriter.a(sitemapUri);
-            return TaskTimer.a(sitemapUrl, CloudWriter.a(web.Url));
+            return TaskTimer.a(sitemapUrl, CloudWriter.a(web.Uri));
         }
 
         private static SitemapUrl ParseSitemap(HtmlNode node)
@@ -113,7 +113,7 @@ namespace Scanning
             return new SitemapUrl
             {
                 Location = loc != null ? InstanceHolder469.a(loc) : null,
-                LastModified = lastmod != null ? InstanceHolder469.a(lastmod) : null
+                Role = lastmod != null ? InstanceHolder469.a(lastmod) : null
             };
         }
 

@@ -58,6 +58,7 @@ namespace Scanning
         {
             base.OnInitialized(scanModel);
             _scanModel = scanModel;
+            _scanModel.CreateModeModel(ScanType.XmlSitemap);
             _sitemapModelItemService.Initialize(scanModel);
 
             // The seed is queued as Root, so the first fetch may be a robots file, an index file
@@ -69,7 +70,7 @@ namespace Scanning
 
         protected override void StartDispatch()
         {
-            Options.Initialize(null);
+            HtmlParser.Initialize(null);
 
             // One background thread feeds sitemap pages into the crawl queue; being a background
             // thread, it never keeps the process alive on exit.
@@ -89,7 +90,7 @@ namespace Scanning
 
         protected override PageScanResult Parse(Link link)
         {
-            return Options.Parse(link, new Uri(link.Url));
+            return HtmlParser.Parse(link, new Uri(link.Url));
         }
 
         protected override int GetAdditionThreads()
@@ -110,13 +111,13 @@ namespace Scanning
                                                               PageType.GZIP);
             // The file counts as processed when the site's robots file lists this same address as
             // a sitemap; otherwise the flag is left unchanged.
-            List<string> sitemaps = InstanceHolder459.a(_robotsService.GetRobots(web.Url));
+            List<string> sitemaps = InstanceHolder459.a(_robotsService.GetRobots(web.Uri));
             if (sitemaps != null)
             {
                 web.IsProcessed = sitemaps.Any(sitemap => IsSameSitemap(sitemap, web));
             }
 
-            switch (web.Result.Type)
+            switch (web.ParentScan.Type)
             {
                 case PageType.PlainText:
                     RobotsSitemapsProvider(web);
@@ -154,7 +155,7 @@ namespace Scanning
 
             // A child that did not come back as XML, including a gzip file whose inner type could
             // not be found, keeps its IsActive value and contributes no URLs.
-            if (web.Result.Type == PageType.XML)
+            if (web.ParentScan.Type == PageType.XML)
                 sitemap.IsActive = XMLSitemaps(web, sitemap);
 
             _sitemapModelItemService.Add(sitemap, web);
@@ -167,7 +168,7 @@ namespace Scanning
         private void XMLSitemapProvider(UrlResolver web)
         {
             HtmlDocument html = new HtmlDocument();
-            html.LoadHtml(web.Result.ResultString ?? string.Empty);
+            html.LoadHtml(web.ParentScan.ResultString ?? string.Empty);
             HtmlNode rootNode = html.DocumentNode;
             HtmlNode sitemaps = InstanceHolder449.a(rootNode, StringTable.a(63897));
             HtmlNode urls = InstanceHolder449.a(rootNode, StringTable.a(63854));
@@ -196,22 +197,22 @@ namespace Scanning
         private void RobotsSitemapsProvider(UrlResolver web)
         {
             SitemapLinkSet parsed = new SitemapLinkSet();
-            parsed.Sitemaps = new List<SitemapLink>();
+            parsed.Links = new List<SitemapLink>();
 
-            using (StringReader reader = new StringReader(web.Result.ResultString ?? string.Empty))
+            using (StringReader reader = new StringReader(web.ParentScan.ResultString ?? string.Empty))
             {
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
                     // Blank lines are dropped, so "a\n\nb" gives two links.
                     if (!string.IsNullOrWhiteSpace(line))
-                        parsed.Sitemaps.Add(new SitemapLink { Source = InstanceHolder35.a(line) });
+                        parsed.Links.Add(new SitemapLink { Source = InstanceHolder35.a(line) });
                 }
             }
 
             // Plain-text lines are not HTML-decoded, unlike XML locations.
-            UrlProvider(parsed, parsed.Sitemaps, web, false);
-            AddUrlsToUrlQueue(parsed.Sitemaps, web);
+            UrlProvider(parsed, parsed.Links, web, false);
+            AddUrlsToUrlQueue(parsed.Links, web);
             _sitemapModelItemService.Add(parsed, web);
         }
 
@@ -220,14 +221,14 @@ namespace Scanning
             if (htmlNode == null) return;
 
             SitemapUrlSet parsed = new SitemapUrlSet();
-            parsed.Sitemaps = InstanceHolder431.a(htmlNode, StringTable.a(63861))
+            parsed.Urls = InstanceHolder431.a(htmlNode, StringTable.a(63861))
                 .Select(node => ParseSitemap(node))
                 .ToList();
 
-            UrlProvider(parsed, parsed.Sitemaps, parent, true);
+            UrlProvider(parsed, parsed.Urls, parent, true);
             _sitemapModelItemService.Add(parsed, parent);
 
-            SitemapUrl[] sitemaps = parsed.Sitemaps.ToArray();
+            SitemapUrl[] sitemaps = parsed.Urls.ToArray();
             // Every child entry is queued, including those over the limit, so that DispatchSitemap
             // still records them as skipped.
             for (int sitemapsCount = 0; sitemapsCount < sitemaps.Length; sitemapsCount++)
@@ -245,7 +246,7 @@ namespace Scanning
             if (urls == null || urls.Count == 0)
                 return;
 
-            string url = CloudWriter.a(parent.Url);
+            string url = CloudWriter.a(parent.Uri);
             List<AnchorLink> links = new List<AnchorLink>();
 
             T[] urlsArray = urls.ToArray();
@@ -276,8 +277,34 @@ namespace Scanning
 
             // All allowed links go in one batch under the parent file's address at depth 0, then
             // one worker is woken.
-            Options.Enqueue(new Link(url, 0), InstanceHolder1232.a(links), true);
+            Queue.Enqueue(new Link(url, 0), InstanceHolder1232.a(links), true);
             AutoReset.Set();
+        }
+
+        /// <summary>
+        /// Reads the sitemap files in the order they were queued until none is left or the scan
+        /// pauses; a resumed scan goes on with the files still queued.
+        /// </summary>
+        private void Additionget()
+        {
+            try
+            {
+                while (!Paused && _sitemapQueue.Count != 0)
+                {
+                    var sitemapItem = _sitemapQueue.Dequeue();
+                    if (sitemapItem.Type == SitemapEntryKind.Root)
+                        DispatchSitemapRoot(sitemapItem);
+                    else
+                        DispatchSitemap(sitemapItem);
+                }
+                ClosePreloaderIfHasSitemapItems();
+            }
+            finally
+            {
+                // Gives back the count taken off in StartDispatch.
+                Interlocked.Increment(ref BusyWorkers);
+                AutoReset.Set();
+            }
         }
 
         private void ClosePreloaderIfHasSitemapItems()

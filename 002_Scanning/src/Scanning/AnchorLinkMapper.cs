@@ -123,7 +123,7 @@ namespace Scanning
                 var position = 0;
                 return anchors.Select(anchor =>
                 {
-                    var item = new ItemModel { [LinkParameterType.Number] = ++position };
+                    var item = new ItemModel { [LinkParameterType.Position] = ++position };
                     foreach (var linkItemCreator in _itemCreators)
                     {
                         linkItemCreator(anchor, item);
@@ -193,7 +193,7 @@ namespace Scanning
                 // With two pages of 3 and 2 links, the rows are numbered 1 to 5.
                 return anchorsList.SelectMany(anchors => anchors.Select(anchor =>
                 {
-                    var item = new ItemModel { [LinkParameterType.Number] = ++position };
+                    var item = new ItemModel { [LinkParameterType.Position] = ++position };
                     foreach (var linkItemCreator in _itemCreators)
                     {
                         linkItemCreator(anchor, item);

@@ -36,7 +36,7 @@ namespace Scanning
             string paramName = "SubscanColumn_" + resParamType;
             this.SetColumnHeader(paramName, col);
             // No gets 60, parameters listed in _mainWidth get 325, and all others get 160.
-            col.Width = resParamType == CanonicalChainParameterType.No ? 60 : this._mainWidth.Contains(resParamType) ? 325 : 160;
+            col.Width = resParamType == CanonicalChainParameterType.Position ? 60 : this._mainWidth.Contains(resParamType) ? 325 : 160;
             dataGrid.Columns.Add(col);
         }
     }
@@ -51,7 +51,7 @@ namespace Scanning
             BaseDataGridTextColumn column;
             switch (columnType)
             {
-                case ColumnType.Common:
+                case ColumnType.Text:
                     column = new BaseDataGridTextColumn(propertyBindPath, type);
                     break;
                 case ColumnType.LinkText:

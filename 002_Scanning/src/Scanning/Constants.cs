@@ -6,6 +6,8 @@ namespace Scanning
 		public const string HttpRequestUserAgent = "VelneRioBot/2.1; +https://crawlerbot.example/spider";
 		public const string RobotsUserAgent = "VelneRioBot";
 		public const int LoadingSleep = 250;
+		public const int DefaultProxyPort = 8080;
+		public const string DataGridFieldPrefix = "Parameters_";
 		public const string Res_Parameter = "All_Parameter_TextBlock_";
 		public const string Res_ParametersGroup = "All_ParametersGroup_TextBlock_";
 		public const string Res_Error = "All_Error_TextBlock_";

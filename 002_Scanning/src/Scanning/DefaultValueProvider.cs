@@ -12,7 +12,7 @@ namespace Scanning
         {
             switch (headerParameterType)
             {
-                case HeaderParameterType.N:
+                case HeaderParameterType.Position:
                 case HeaderParameterType.Length:
                     return 0;
                 default:

@@ -81,7 +81,7 @@ namespace Scanning
                     // ToList takes a snapshot of the dialog's filters so the service holds its own
                     // list rather than the dialog view model's collection.
                     _filterService.SetFilter(viewModel.FilterLogic, viewModel.Filters.ToList());
-                    AlertService.RaiseAlertShown(Alert.Successful);
+                    AlertService.RaiseAlertShown(Alert.FilterApplied);
                 }
                 else
                 {

@@ -34,7 +34,7 @@ namespace Scanning
             // other type falls back to 130.
             switch (headerParameterType)
             {
-                case HeaderParameterType.Number:
+                case HeaderParameterType.Position:
                     column.Width = new Xceed.Wpf.DataGrid.ColumnWidth(60);
                     break;
                 case HeaderParameterType.Value:

@@ -84,7 +84,7 @@ namespace Scanning
                 return data.Select(item =>
                 {
                     var dd = new ListItem();
-                    dd.Values[HeaderParameterType.N] = ++position;
+                    dd.Values[HeaderParameterType.Position] = ++position;
                     _itemCreators.ForEach(c => c(item, dd));
                     return dd;
                 }).ToList();
@@ -144,7 +144,7 @@ namespace Scanning
                         return item.Items.Select(h =>
                         {
                             var dd = new ListItem();
-                            dd.Values[HeaderParameterType.N] = ++position;
+                            dd.Values[HeaderParameterType.Position] = ++position;
                             dd.Values[HeaderParameterType.FromURL] = fromUrl;
                             _itemCreators.ForEach(c => c(h, dd));
                             return dd;

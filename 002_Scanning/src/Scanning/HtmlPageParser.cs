@@ -494,7 +494,7 @@ namespace Scanning
                             if (image != null)
                                 alt = WebUtility.HtmlDecode(GetAttribute(image, StringTable.a(63516)));
 
-                            anchors.Add(new AnchorLink(image == null ? LinkType.Link : LinkType.ImageLink)
+                            anchors.Add(new AnchorLink(image == null ? LinkType.Ahref : LinkType.AhrefWithImg)
                                         {
                                             OriginURL = htmlNode.GetAttributeValue("href", null),
                                             Anchor = GetPlainText(htmlNode),

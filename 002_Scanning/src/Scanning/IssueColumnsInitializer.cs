@@ -34,7 +34,7 @@ namespace Scanning
 			// Widths: Number is 60, FromURL is 275, and every other type is 250.
 			switch (issueParameterType)
 			{
-				case IssueParameterType.Number:
+				case IssueParameterType.Position:
 					column.Width = new Xceed.Wpf.DataGrid.ColumnWidth(60);
 					break;
 				case IssueParameterType.FromURL:

@@ -159,7 +159,7 @@ namespace Scanning
 		private IssueItem2 Item(IssueRecord e, int position)
 		{
 			IssueItem2 itemData = new IssueItem2();
-			itemData.a.Add(IssueParameterType.Number, position);
+			itemData.a.Add(IssueParameterType.Position, position);
 			
 			for (int i = 0; i < _itemCreators.Count; i++) 
 				(_itemCreators[i])(e, itemData);
@@ -170,7 +170,7 @@ namespace Scanning
 		private IssueItem2 Item(ItemGroup<object, IEnumerable<IssueRecord>> group, IssueRecord e, int position)
 		{
 			IssueItem2 itemData = new IssueItem2();
-			itemData.a.Add(IssueParameterType.Number, position);
+			itemData.a.Add(IssueParameterType.Position, position);
 			itemData.a.Add(VelneRio.Models.Types.IssueParameterType.FromURL, group.a);
 			
 			for (int i = 0; i < _itemCreators.Count; i++) 

@@ -64,13 +64,13 @@ namespace Scanning
                 CellType cellType;
                 // Only Uri parameters get long cells tied to the URL column visibility setting;
                 // the rest are short with no setting key.
-                if (new [] {IssueParameterType.Uri }.Contains(p))
+                if (new [] {IssueParameterType.FromURL }.Contains(p))
                 {
                     columnSettingKey = Resources.CellValue.UrlsColumnsVisibility;
                     cellType = CellType.Long;
                 }
                 else
-                    cellType = CellType.Short;
+                    cellType = CellType.String;
                 return new IssueParameterCell(p.ToString(), p, null, columnSettingKey, cellType);
             }).ToArray();
         }

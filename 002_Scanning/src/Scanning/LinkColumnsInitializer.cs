@@ -40,7 +40,7 @@ namespace Scanning
 			SetColumnHeader($"Parameters_{linkParameterType}", column);
 			// Number is checked first and gets 60. URL and FromURL get 275, OriginURL gets 375,
 			// and anything else gets 130.
-			if (linkParameterType == LinkParameterType.Number)
+			if (linkParameterType == LinkParameterType.Position)
 				column.Width = new Xceed.Wpf.DataGrid.ColumnWidth(60);
 			else if (_mainWidth.Contains(linkParameterType))
 				column.Width = new Xceed.Wpf.DataGrid.ColumnWidth(275);

@@ -9,7 +9,7 @@ namespace Scanning {
 
 		public object GetDefaultValue(LinkParameterType linkParameterType) {
 			// Boxed as object so the conditional can yield either an int or null.
-			return linkParameterType == LinkParameterType.PageSize ? (object) 0 : null;
+			return linkParameterType == LinkParameterType.Position ? (object) 0 : null;
 		}
 
 		public LinkDefaultsService() {
@@ -65,11 +65,11 @@ namespace Scanning {
 			// Columns other than OriginURL, Alt and Rel never get an error style.
 			Func<HashSet<LinkErrorType>, Style> errorFunc = e => null;
 
-			CellType cellType = CellType.Short;
+			CellType cellType = CellType.String;
 
-			// Only PageSize gets a long cell and a parameter name; every other column passes a
+			// Only Position gets a long cell and a parameter name; every other column passes a
 			// null name.
-			if(columnType == LinkParameterType.PageSize) {
+			if(columnType == LinkParameterType.Position) {
 				cellType = CellType.Long;
 				parameterName = StringTable.a(64261);
 			}
@@ -124,7 +124,7 @@ namespace Scanning {
 
 				object cellValue = null;
 				// A parameter missing from the row's data falls back to the column's default, so
-				// PageSize shows 0 and other columns show null.
+				// Position shows 0 and other columns show null.
 				bool res = row.Data.TryGetValue(column.LinkParameterType, out cellValue);
 				if(res == false) {
 					cellValue = column.DataValue;

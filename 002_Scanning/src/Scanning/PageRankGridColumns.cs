@@ -155,36 +155,36 @@ namespace Scanning
 			// that order.
 			var pageRankHeaders = new Dictionary<PageRankHeaderType, List<PageRankParameterType>>();
 
-			pageRankHeaders.Add(PageRankHeaderType.Basic, new List<PageRankParameterType>
+			pageRankHeaders.Add(PageRankHeaderType.Page, new List<PageRankParameterType>
 			{
 				PageRankParameterType.Position,
 				PageRankParameterType.Link,
 			});
 
-			pageRankHeaders.Add(PageRankHeaderType.Rank, new List<PageRankParameterType>
+			pageRankHeaders.Add(PageRankHeaderType.Iterations, new List<PageRankParameterType>
 			{
 				PageRankParameterType.PR0,
 			});
 
-			pageRankHeaders.Add(PageRankHeaderType.Links, new List<PageRankParameterType>
+			pageRankHeaders.Add(PageRankHeaderType.Relations, new List<PageRankParameterType>
 			{
 				PageRankParameterType.OutgoingLinks,
 				PageRankParameterType.IncomingLinks,
 			});
 
-			pageRankHeaders.Add(PageRankHeaderType.Anchor, new List<PageRankParameterType>
+			pageRankHeaders.Add(PageRankHeaderType.AlgorithmicAnalysis, new List<PageRankParameterType>
 			{
 				PageRankParameterType.LinkStatus,
 				PageRankParameterType.TargetLink,
 			});
 
-			pageRankHeaders.Add(PageRankHeaderType.Headers, new List<PageRankParameterType>
+			pageRankHeaders.Add(PageRankHeaderType.General, new List<PageRankParameterType>
 			{
 				PageRankParameterType.StatusCode,
 				PageRankParameterType.ContentType
 			});
 
-			pageRankHeaders.Add(PageRankHeaderType.Meta, new List<PageRankParameterType>
+			pageRankHeaders.Add(PageRankHeaderType.Indexation, new List<PageRankParameterType>
 			{
 				PageRankParameterType.RobotsTxt,
 				PageRankParameterType.TargetRedirect,

@@ -570,7 +570,7 @@ namespace Scanning
                     // page. Any link whose rel tokens include "nofollow" is dropped, compared
                     // without regard to case.
                     linkList = allLinksList.SelectMany(x => x)
-                        .Where(x => x.Type == LinkType.ATag || x.Type == LinkType.AhrefWithImg)
+                        .Where(x => x.Type == LinkType.Ahref || x.Type == LinkType.AhrefWithImg)
                         .Where(x => string.IsNullOrEmpty(x.Rel) || !x.Rel.Split(new[] { ' ' })
                             .Select(y => y.ToLower().Trim())
                             .Any(y => y == "nofollow"))

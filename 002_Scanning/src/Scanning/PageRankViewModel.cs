@@ -113,9 +113,9 @@ namespace Scanning
             SelectedTab = Tabs.Single(item => item.Item == TabType.All);
 
             var iterations = RoamingSettings.PageRankIterations;
-            // Stored values outside 5..50 fall back to the preset minimum, so a corrupt or stale
+            // Stored values outside 5..50 fall back to the preset count, so a corrupt or stale
             // setting never reaches the calculation; values at the bounds are kept as they are.
-            Iterations = iterations < 5 || iterations > 50 ? Presets.PageRank.IterationsMinDefault : iterations;
+            Iterations = iterations < 5 || iterations > 50 ? Presets.PageRank.PageRankIterations : iterations;
             OnlyInternalLinks = RoamingSettings.PageRankOnlyInternalLinks;
             OnlyForPagesOnTab = RoamingSettings.PageRankOnlyForPagesOnTab;
             ValueType = RoamingSettings.PageRankValueType;

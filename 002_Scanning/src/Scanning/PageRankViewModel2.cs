@@ -415,7 +415,7 @@ namespace Scanning
                 return;
             }
 
-            if (State.ValueType == PageRankValueType.Float)
+            if (State.ValueType == PageRankValueType.Real)
             {
                 const int defaultAccuracy = 4;
 

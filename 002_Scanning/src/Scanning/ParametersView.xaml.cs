@@ -53,7 +53,7 @@ namespace Scanning
             base.Reset();
 
             // Initialize adds the core parameters to the preset set it receives.
-            Initialize(parameters: Presets.Scan.GetParameters());
+            Initialize(parameters: Presets.Scan.Parameters());
         }
 
         private event System.Action CheckBoxChanged;

@@ -51,8 +51,8 @@ namespace Scanning
 			PageRank = new PageRankOptions<int, bool, bool, VelneRio.Models.Types.PageRankValueType>(15, true, false, VelneRio.Models.Types.PageRankValueType.Real);
 		}
 
-		public static object Main;
-		public static object Scan;
-		public static object PageRank;
+		public static dynamic Main;
+		public static dynamic Scan;
+		public static dynamic PageRank;
 	}
 }

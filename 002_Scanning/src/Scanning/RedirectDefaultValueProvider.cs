@@ -7,7 +7,7 @@ namespace Scanning
         public object GetDefaultValue(RedirectParameterType parameterType)
         {
             // Number defaults to 0; every other column defaults to null.
-            return (parameterType != RedirectParameterType.Number) ? null : (object)0;
+            return (parameterType != RedirectParameterType.Position) ? null : (object)0;
         }
     }
 }

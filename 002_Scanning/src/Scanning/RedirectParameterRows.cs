@@ -88,7 +88,7 @@ namespace Scanning
             RedirectParameterType[] longTypes = { RedirectParameterType.RobotsTxt };
 
             string headerText = null;
-            var cellType = CellType.Short;
+            var cellType = CellType.String;
             // Columns that no branch below matches never get a style.
             Func<HashSet<RedirectErrorType>, Style> getLinkStyle = _ => null;
 

@@ -79,7 +79,7 @@ namespace Scanning
                 return this.ReadRedirects(data).Select(new Func<Redirect, RedirectResultRow>(delegate(Redirect redirect)
                     {
                         RedirectResultRow row = new RedirectResultRow();
-                        row.Parameters.Add(RedirectParameterType.Number, ++num);
+                        row.Parameters.Add(RedirectParameterType.Position, ++num);
                         foreach (Action<Redirect, RedirectResultRow> itemCreator in _itemCreators)
                         {
                             itemCreator(redirect, row);
@@ -113,7 +113,7 @@ namespace Scanning
                 return uniqueRedirects.Select(delegate(Redirect redirect)
                 {
                     RedirectResultRow row = new RedirectResultRow();
-                    row.Parameters.Add(RedirectParameterType.Number, ++num);
+                    row.Parameters.Add(RedirectParameterType.Position, ++num);
                     foreach (Action<Redirect, RedirectResultRow> itemCreator in _itemCreators)
                     {
                         itemCreator(redirect, row);

@@ -22,11 +22,11 @@ namespace Scanning
         private ParameterColumn GetFillModel(ParameterType parameter)
         {
             // The column's CLR type chooses the cell kind and unit label; types other than Int32,
-            // Int64 and Decimal keep CellType.Default and no label.
+            // Int64 and Decimal keep CellType.String and no label.
             var parameterInfo = _parameters.GetInfo(parameter);
 
             Type type = parameterInfo.ColumnType;
-            var cellType = CellType.Default;
+            var cellType = CellType.String;
             string span = null;
 
             switch (Type.GetTypeCode(type))

@@ -81,13 +81,13 @@ namespace Scanning
 
         private List<EnumComboBoxItem> InitErrors()
         {
-            // Records whose Error is Default are dropped, and so are parameters whose provider
+            // Records whose Error is None are dropped, and so are parameters whose provider
             // returned null. Duplicates are kept, so an error shared by two parameters appears
             // twice.
             return _parameters.Select(GetErrors)
                               .Where(errors => errors != null)
                               .SelectMany(errors => errors)
-                              .Where(errorType => errorType.Error != SitemapErrorType.Default)
+                              .Where(errorType => errorType.Error != SitemapErrorType.None)
                               .OrderByDescending(errorType => errorType.Severity)
                               .ThenBy(errors => errors.Error)
                               .Select(errors => new EnumComboBoxItem(errors.Error, Resources.ResourceManager.GetString(

@@ -242,7 +242,7 @@ namespace Scanning
             // Each entry pairs a display name with a request string and a robots name. The two
             // strings are matched together in Initialize, so both must be changed together to keep
             // a saved choice recognisable.
-            result.Add(UserAgentsGroupType.Search, new List<UserAgent>
+            result.Add(UserAgentsGroupType.SearchEngines, new List<UserAgent>
             {
                 new UserAgent(Resources.HTTPRequestUserAgents_BotCustom, Resources.HTTPRequestUserAgents_BotCustom_HTTPRequestUserAgent, Resources.RobotsUserAgents_BotCustom_RobotsUserAgent),
                 new UserAgent(Resources.HTTPRequestUserAgents_BingCustom, Resources.HTTPRequestUserAgents_BingCustom_HTTPRequestUserAgent, Resources.RobotsUserAgents_BingCustom_RobotsUserAgent),
@@ -264,7 +264,7 @@ namespace Scanning
                 new UserAgent(Resources.HTTPRequestUserAgents_Googlebot_News, Resources.HTTPRequestUserAgents_Googlebot_News_HTTPRequestUserAgent, Resources.RobotsUserAgents_Googlebot_News_RobotsUserAgent),
             });
 
-            result.Add(UserAgentsGroupType.Mobile, new List<UserAgent>
+            result.Add(UserAgentsGroupType.Devices, new List<UserAgent>
             {
                 new UserAgent(Resources.HTTPRequestUserAgents_Mozilla_BlackBerry9700, Resources.HTTPRequestUserAgents_Mozilla_BlackBerry9700_HTTPRequestUserAgent, Resources.RobotsUserAgents_Mozilla_BlackBerry9700_RobotsUserAgent),
                 new UserAgent(Resources.HTTPRequestUserAgents_Mozilla_BlackBerry9800, Resources.HTTPRequestUserAgents_Mozilla_BlackBerry9800_HTTPRequestUserAgent, Resources.RobotsUserAgents_Mozilla_BlackBerry9800_RobotsUserAgent),
@@ -274,7 +274,7 @@ namespace Scanning
                 new UserAgent(Resources.HTTPRequestUserAgents_Mozilla_BlackBerryEmulator, Resources.HTTPRequestUserAgents_Mozilla_BlackBerryEmulator_HTTPRequestUserAgent, Resources.RobotsUserAgents_Mozilla_BlackBerryEmulator_RobotsUserAgent),
             });
 
-            result.Add(UserAgentsGroupType.Desktop, new List<UserAgent>
+            result.Add(UserAgentsGroupType.Browsers, new List<UserAgent>
             {
                 new UserAgent(Resources.HTTPRequestUserAgents_FirefoxMac, Resources.HTTPRequestUserAgents_FirefoxMac_HTTPRequestUserAgent, Resources.RobotsUserAgents_FirefoxMac_RobotsUserAgent),
                 new UserAgent(Resources.HTTPRequestUserAgents_Safari, Resources.HTTPRequestUserAgents_Safari_HTTPRequestUserAgent, Resources.RobotsUserAgents_Safari_RobotsUserAgent),

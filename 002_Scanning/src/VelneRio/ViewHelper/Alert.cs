@@ -22,6 +22,8 @@ namespace VelneRio.ViewHelper {
         SitemapIssuesSelectedCopy,
         SitemapIssuesCopyPlus,
         PageRankCalculationFinished,
-        PageRankSavedInScanResults 
+        PageRankSavedInScanResults,
+        Warning,
+        ScanningPageOnlyCouldBeApplied
     }
 }

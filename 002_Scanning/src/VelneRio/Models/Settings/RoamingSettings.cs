@@ -146,7 +146,7 @@ namespace VelneRio.Models.Settings
         {
             // These defaults apply only to values absent from the settings file; the storage fills
             // in the rest after construction.
-            dynamic mainPresets = Presets.Main.Default;
+            dynamic mainPresets = Presets.Main.Settings;
 
             // main settings
             Scan = new ScanSettings();
@@ -156,9 +156,9 @@ namespace VelneRio.Models.Settings
             // "skip".
             SkipConfirmDialogs = new Dictionary<ConfirmDialogType, bool>
             {
-                { ConfirmDialogType.ConfigurableListSwitcher, !mainPresets.ShowConfigurableListSwitcherDialog },
-                { ConfirmDialogType.AddingURLsToList, !mainPresets.ShowAddingURLsToListDialog },
-                { ConfirmDialogType.CloseProgram, !mainPresets.ShowCloseProgramDialog }
+                { ConfirmDialogType.Results, !mainPresets.ConfirmClearResult },
+                { ConfirmDialogType.StopCrawling, !mainPresets.ConfirmStopCrawling },
+                { ConfirmDialogType.Exit, !mainPresets.ConfirmCloseApp }
             };
             XMLSitemapSearchEngineEnabled = new Dictionary<string, bool?>();
 
@@ -170,8 +170,8 @@ namespace VelneRio.Models.Settings
             OpenXMLWindowWhenAddedAllURLs = mainPresets.OpenXMLWindowWhenAddedAllURLs;
 
             dynamic userAgentPresets = Presets.Scan.UserAgents;
-            CustomHTTPRequestUserAgent = userAgentPresets.CustomHTTPRequestUserAgent;
-            CustomRobotsUserAgent = userAgentPresets.CustomRobotsUserAgent;
+            CustomHTTPRequestUserAgent = userAgentPresets.HttpRequestUserAgent;
+            CustomRobotsUserAgent = userAgentPresets.RobotsUserAgent;
 
             dynamic proxyPresets = Presets.Scan.Proxy;
             UseProxy = proxyPresets.UseProxy;

@@ -3,6 +3,7 @@ namespace VelneRio.Models.Types {
     /// Ordered from least to most serious, so severities can be compared with relational operators.
     /// </summary>
     enum SeverityType {
+        Unknown = -1,
         Ignoring,
         Notice,
         Warning,

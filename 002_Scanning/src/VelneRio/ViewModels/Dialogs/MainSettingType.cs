@@ -3,6 +3,7 @@ namespace VelneRio.ViewModels.Dialogs {
     /// Pages of the main settings dialog.
     /// </summary>
     enum MainSettingType {
-        Main
+        Main,
+        None
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneRio.Models.Common;
 using VelneRio.Models.Types;
+using VelneRio.Models.Types.Filters;
 using VelneRio.Properties;
 
 namespace Scanning
@@ -66,10 +67,26 @@ namespace Scanning
         /// Clears the filter flag and returns the value of every record, unfiltered and in the
         /// input order.
         /// </summary>
-        public List<CanonicalChainValue> Reset(List<CanonicalChainRecord> items)
+        public List<ReportRow> Reset(List<ScanItem> items)
         {
             IsFiltered = false;
-            return items.Select(s => s.Value).ToList();
+            return items.Select(s => s.Data).ToList();
+        }
+
+        public List<ReportRow> Filter(List<ScanItem> items, FilterEditorViewModel filter)
+        {
+            var rows = FilterRows(items, filter, x => x.Parameters, x => x.Errors, x => x.Data);
+            IsFiltered = true;
+            return rows;
+        }
+
+        public override List<EnumComboBoxItem> GetCompares(Enum parameter, out FilterDataType dataType)
+        {
+            dataType = FilterDataType.None;
+            if (Equals(parameter, CommonFilterType.HasError))
+                return InitializeErrorTypes();
+
+            return GetValueCompares(parameter is CanonicalChainParameterType ? _defaultsService.GetDefaultValue((CanonicalChainParameterType)parameter)?.GetType() : null, out dataType);
         }
 
         /// <summary>

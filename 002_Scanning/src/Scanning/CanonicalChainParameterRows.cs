@@ -52,11 +52,11 @@ namespace Scanning
                 object value = null;
                 // A page that lacks this parameter gets the column's default value from the
                 // defaults provider, so every row has a cell for every requested column.
-                if (!item.Properties.TryGetValue(columnStyleDescriptor.ParameterType, out value)) value = columnStyleDescriptor.Default;
+                if (!item.Parameters.TryGetValue(columnStyleDescriptor.ParameterType, out value)) value = columnStyleDescriptor.DefaultValue;
                 // The cell is keyed by the column name, which is the parameter type's enum name,
                 // so writing it again on a later refresh replaces the old cell instead of adding
                 // another.
-                dictionary[columnStyleDescriptor.Name] = columnStyleDescriptor.Create(value, GetStyle(item.Errors, columnStyleDescriptor.Func));
+                dictionary[columnStyleDescriptor.Name] = columnStyleDescriptor.CreateCell(value, GetStyle(item.Errors, columnStyleDescriptor.Func));
             }
 
             item.Data = data;

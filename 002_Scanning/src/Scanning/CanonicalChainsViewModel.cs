@@ -244,17 +244,17 @@ namespace Scanning
 
         void SourceURL(ReportRow model)
         {
-            SafeGoUrl(model.Parameters[CanonicalChainParameterType.SourceURL]);
+            SafeGoUrl(model.Parameters.SourceURL.Value);
         }
 
         void SourceCanonicalURL(ReportRow model)
         {
-            SafeGoUrl(model.Parameters[CanonicalChainParameterType.SourceCanonicalURL]);
+            SafeGoUrl(model.Parameters.SourceCanonicalURL.Value);
         }
 
         void TargetCanonicalURL(ReportRow model)
         {
-            SafeGoUrl(model.Parameters[CanonicalChainParameterType.TargetCanonicalURL]);
+            SafeGoUrl(model.Parameters.TargetCanonicalURL.Value);
         }
 
         #endregion
@@ -276,12 +276,12 @@ namespace Scanning
 
         void ClickRowURL(object obj)
         {
-            GoUrl(ScanRow.Parameters[ScanElementType.Url]);
+            GoUrl(ScanRow.Url);
         }
 
         void CopyRowURL(object obj)
         {
-            Clipboard.SetText(ScanRow.Parameters[ScanElementType.Url]);
+            Clipboard.SetText(ScanRow.Url);
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -15,6 +16,22 @@ namespace Scanning
     internal abstract class ConditionFilterBase: IEnumFilterCompares
     {
         public abstract List<EnumComboBoxItem> GetCompares(Enum parameter, out FilterDataType dataType);
+
+        /// <summary>
+        /// Only the length comparison has a second comparer, which compares the length as a
+        /// number.
+        /// </summary>
+        public List<EnumComboBoxItem> GetSecondCompares(Enum compare, out FilterDataType? dataType)
+        {
+            if (compare is StringAdditionalCompareType)
+            {
+                dataType = FilterDataType.Long;
+                return GetComparableCompareItems();
+            }
+
+            dataType = null;
+            return null;
+        }
 
         protected List<EnumComboBoxItem> Conditions { get; private set; }
 
@@ -93,6 +110,100 @@ namespace Scanning
                     return (value, comparableFilter) => value.CompareTo(comparableFilter) < 0;
                 default:
                     throw new ArgumentOutOfRangeException("compareType", compareType, null);
+            }
+        }
+
+        /// <summary>
+        /// Returns a predicate over one value of a row, built from the editor's comparer and
+        /// value. A comparer from a list of choices matches the chosen value or its display text.
+        /// </summary>
+        protected virtual Func<object, bool> GetFilterFunc(FilterEditorViewModel filter)
+        {
+            var compare = filter.SelectedCompare.EnumKey;
+            var filterValue = filter.Value;
+
+            if (compare is StringCompareType)
+            {
+                var predicate = GetStringPredicate((StringCompareType)compare);
+                var text = filterValue?.ToString();
+                return value => predicate(value?.ToString(), text);
+            }
+
+            if (compare is StringAdditionalCompareType)
+            {
+                var predicate = GetComparablePredicate<long>((ComparableCompareType)filter.SelectedSecondCompare.EnumKey);
+                var length = Convert.ToInt64(filterValue);
+                return value => predicate((value?.ToString() ?? string.Empty).Length, length);
+            }
+
+            if (compare is ComparableCompareType && filter.DataType == FilterDataType.Double)
+            {
+                var predicate = GetComparablePredicate<double>((ComparableCompareType)compare);
+                var number = Convert.ToDouble(filterValue);
+                return value => value != null && predicate(Convert.ToDouble(value), number);
+            }
+
+            if (compare is ComparableCompareType)
+            {
+                var predicate = GetComparablePredicate<long>((ComparableCompareType)compare);
+                var number = Convert.ToInt64(filterValue);
+                return value => value != null && predicate(Convert.ToInt64(value), number);
+            }
+
+            var choiceText = filter.SelectedCompare.Text;
+            return value => Equals(value, compare) || (value as string) == choiceText;
+        }
+
+        /// <summary>
+        /// Keeps the rows of the items the filter selects: with Include the items that match,
+        /// with Exclude the others. HasError matches an item holding the chosen error, All an item
+        /// with any value that matches, and a parameter an item whose value for it matches.
+        /// </summary>
+        protected List<TRow> FilterRows<TItem, TKey, TRow>(List<TItem> items, FilterEditorViewModel filter, Func<TItem, Dictionary<TKey, object>> getValues, Func<TItem, IEnumerable> getErrors, Func<TItem, TRow> getRow)
+        {
+            var parameter = filter.SelectedParameter.EnumKey;
+            var include = Equals(filter.SelectedCondition.EnumKey, ConditionType.Include);
+            Func<TItem, bool> isMatch;
+
+            if (Equals(parameter, CommonFilterType.HasError))
+            {
+                var error = filter.SelectedCompare.EnumKey;
+                isMatch = item => getErrors(item).Cast<object>().Contains(error);
+            }
+            else if (Equals(parameter, CommonFilterType.All))
+            {
+                var func = GetFilterFunc(filter);
+                isMatch = item => getValues(item).Values.Any(func);
+            }
+            else
+            {
+                var func = GetFilterFunc(filter);
+                var key = (TKey)(object)parameter;
+                isMatch = item => func(getValues(item).TryGetValue(key, out var value) ? value : null);
+            }
+
+            return items.Where(item => isMatch(item) == include).Select(getRow).ToList();
+        }
+
+        /// <summary>
+        /// Whole numbers compare as Long, decimals as Double and anything else, a null type
+        /// included, as text.
+        /// </summary>
+        protected List<EnumComboBoxItem> GetValueCompares(Type valueType, out FilterDataType dataType)
+        {
+            switch (Type.GetTypeCode(valueType))
+            {
+                case TypeCode.Int32:
+                case TypeCode.Int64:
+                    dataType = FilterDataType.Long;
+                    return GetComparableCompareItems();
+                case TypeCode.Double:
+                case TypeCode.Decimal:
+                    dataType = FilterDataType.Double;
+                    return GetComparableCompareItems();
+                default:
+                    dataType = FilterDataType.String;
+                    return GetStringCompareItems();
             }
         }
 

@@ -58,13 +58,12 @@ namespace Scanning {
       DuplicatedUrlCommand = new RelayCommand(ShowDuplicatedUrls);
       WrongUrlCommand = new RelayCommand(ShowWrongUrls);
       DeletedUrlCommand = new RelayCommand(ShowDeletedUrls);
-      // The result's a, b, c and d fields map in that order to added, duplicated, wrong and
-      // deleted.
+      // The result's lists map in order to added, duplicated, wrong and deleted.
       if (result != null) {
-        SetAddedUrls(result.a);
-        SetDuplicatedUrls(result.b);
-        SetWrongUrls(result.c);
-        SetDeletedUrls(result.d);
+        SetAddedUrls(result.AddedNewURLs);
+        SetDuplicatedUrls(result.DuplicatesURLs);
+        SetWrongUrls(result.NotValid);
+        SetDeletedUrls(result.DeletedURLs);
       }
     }
 

@@ -88,6 +88,21 @@ namespace Scanning
         }
 
         /// <summary>
+        /// Ошибки и группы ссылок выбираются из списков, остальные параметры сравниваются по типу
+        /// значения столбца.
+        /// </summary>
+        public override List<EnumComboBoxItem> GetCompares(Enum parameter, out FilterDataType dataType)
+        {
+            dataType = FilterDataType.None;
+            if (Equals(parameter, CommonFilterType.HasError))
+                return _errorTypes;
+            if (Equals(parameter, ScanParametersFilterType.LinkGroup))
+                return _linkGroups;
+
+            return GetValueCompares(parameter is ParameterType ? _parametersInfo.GetInfo((ParameterType)parameter).ColumnType : null, out dataType);
+        }
+
+        /// <summary>
         /// Метод возвращает список объектов для фильтра.
         /// </summary>
         /// <returns>Список параметров фильтрации.</returns>

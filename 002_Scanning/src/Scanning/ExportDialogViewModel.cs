@@ -294,7 +294,7 @@ namespace Scanning
 
         private void FromURL(ParameterBag model)
         {
-            this.SafeGoUrl(model.Parameters.ToString());
+            this.SafeGoUrl(model.Parameters.FromURL.Value);
         }
 
         private void SafeGoUrl(string url)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneRio.Models.Common;
 using VelneRio.Models.Types;
+using VelneRio.Models.Types.Filters;
 using VelneRio.Properties;
 
 namespace Scanning
@@ -65,10 +66,26 @@ namespace Scanning
         /// Clears the filter flag and returns the value of every item, unfiltered and in the input
         /// order.
         /// </summary>
-        public List<HeaderValue> Reset(List<HeaderItem> items)
+        public List<ParameterBag> Reset(List<ListItem> items)
         {
             IsFiltered = false;
-            return items.Select(s => s.Value).ToList();
+            return items.Select(s => s.Cells).ToList();
+        }
+
+        public List<ParameterBag> Filter(List<ListItem> items, FilterEditorViewModel filter)
+        {
+            var rows = FilterRows(items, filter, x => x.Values, x => x.Errors, x => x.Cells);
+            IsFiltered = true;
+            return rows;
+        }
+
+        public override List<EnumComboBoxItem> GetCompares(Enum parameter, out FilterDataType dataType)
+        {
+            dataType = FilterDataType.None;
+            if (Equals(parameter, CommonFilterType.HasError))
+                return InitializeErrorTypes();
+
+            return GetValueCompares(parameter is HeaderParameterType ? _defaultsService.GetDefaultValue((HeaderParameterType)parameter)?.GetType() : null, out dataType);
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace Scanning
                 var headerIds = data.Select(c => c.LinkId).ToList();
                 // Only rows that have a stored entry are mapped. A duplicate Id among these rows
                 // makes ToDictionary throw.
-                var urlsDictionary = rows.Where(r => headerIds.Contains(r.Id)).ToDictionary(d => d.Id, d => (object)d.Parameters.FromURL.Value);
+                var urlsDictionary = rows.Where(r => headerIds.Contains(r.Id)).ToDictionary(d => d.Id, d => (object)d.Url);
                 var position = 0;
                 // Numbering runs across all pages, not per page: two pages with 2 and 3 headings
                 // give N values 1 to 5.
@@ -159,7 +159,7 @@ namespace Scanning
         {
             // An empty or null heading gets a MissingValue error instead of a Value entry.
             if (string.IsNullOrEmpty(h))
-                item.Errors.Set(HeaderErrorType.MissingValue);
+                item.Errors.Add(HeaderErrorType.MissingValue);
             else item.Values[HeaderParameterType.Value] = h;
         }
 
@@ -171,7 +171,7 @@ namespace Scanning
             item.Values[HeaderParameterType.Length] = h.Length;
             // A heading of 66 characters or more is flagged; exactly 65 is not.
             if (h.Length > 65)
-                item.Errors.Set(HeaderErrorType.MaxLength);
+                item.Errors.Add(HeaderErrorType.MaxLength);
         }
 
         #endregion

@@ -52,14 +52,14 @@ namespace Scanning
                 object value;
                 // If the item has no value for a parameter, the provider's default is shown
                 // instead, so every selected parameter gets a cell.
-                if (!badgerItem.Parameters.TryGetValue(badgerParameter.ParameterType, out value))
+                if (!badgerItem.Values.TryGetValue(badgerParameter.ParameterType, out value))
                 {
                     value = badgerParameter.DefaultValue;
                 }
 
                 // Assigning by header key overwrites any cell already stored under that header, so
                 // repeated refreshes replace values rather than adding duplicates.
-                parametersDictionary[badgerParameter.Header] = badgerParameter.GetTuple(
+                parametersDictionary[badgerParameter.Name] = badgerParameter.CreateCell(
                     value,
                     GetStyle(badgerItem.Errors, badgerParameter.GetStyle));
             }

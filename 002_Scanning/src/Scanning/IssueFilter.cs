@@ -72,7 +72,7 @@ namespace Scanning
         {
             List<EnumComboBoxItem> result = new List<EnumComboBoxItem>();
             IEnumerable<EnumComboBoxItem> parameters = GetCommonFilterItems()
-                .Where(param => Equals(param.Key, CommonFilterType.All));
+                .Where(param => Equals(param.EnumKey, CommonFilterType.All));
             result.AddRange(parameters);
             foreach (IssueParameterType parameter in _issueParameters)
             {
@@ -89,7 +89,31 @@ namespace Scanning
         public List<IssueRow> Reset(List<IssueItem2> items)
         {
             IsFiltered = false;
-            return items.Select(item => item.Errors).ToList();
+            return items.Select(item => item.RowData).ToList();
+        }
+
+        public List<IssueRow> Filter(List<IssueItem2> items, FilterEditorViewModel filter)
+        {
+            var rows = FilterRows(items, filter, x => x.Parameters, null, x => x.RowData);
+            IsFiltered = true;
+            return rows;
+        }
+
+        /// <summary>
+        /// Parameter, issue and severity are chosen from the names the item service gave; the
+        /// position compares as a number and the rest as text.
+        /// </summary>
+        public override List<EnumComboBoxItem> GetCompares(Enum parameter, out FilterDataType dataType)
+        {
+            dataType = FilterDataType.None;
+            if (Equals(parameter, IssueParameterType.Parameter))
+                return _parametersTypes;
+            if (Equals(parameter, IssueParameterType.Issue))
+                return _issuesTypes;
+            if (Equals(parameter, IssueParameterType.Severity))
+                return _severitiesTypes;
+
+            return GetValueCompares(Equals(parameter, IssueParameterType.Position) ? typeof(int) : null, out dataType);
         }
     }
 }

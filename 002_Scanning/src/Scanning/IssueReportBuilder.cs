@@ -109,18 +109,18 @@ namespace Scanning
 
 		private void Parameter(IssueRecord error, IssueItem2 item)
 		{
-			// The parameter column is keyed by IsDuplicate, matching how LoadNames groups it.
-			item.a.Add(IssueParameterType.Parameter, Parameters[error.IsDuplicate]);
+			// The parameter column is keyed by the issue's parameter, matching how LoadNames groups it.
+			item.Parameters.Add(IssueParameterType.Parameter, Parameters[error.Parameter]);
 		}
 
 		private void Issue(IssueRecord error, IssueItem2 item)
 		{
-			item.a.Add(IssueParameterType.Issue, Issues[error.Error]);
+			item.Parameters.Add(IssueParameterType.Issue, Issues[error.Error]);
 		}
 
 		private void Severity(IssueRecord error, IssueItem2 item)
 		{
-			item.a.Add(IssueParameterType.Severity, Severities[error.Severity]);
+			item.Parameters.Add(IssueParameterType.Severity, Severities[error.Severity]);
 		}
 
 		/// <summary>
@@ -136,7 +136,7 @@ namespace Scanning
 			Severities = new Dictionary<SeverityType, string>();
 
 			foreach (VelneRio.Models.Types.ParameterType item in from x in list
-																	  group x by x.IsDuplicate into x
+																	  group x by x.Parameter into x
 																	  select x.Key)
 				Parameters.Add(item, resourceManager.GetString(string.Format(StringTable.a(2545), item)));
 
@@ -159,7 +159,7 @@ namespace Scanning
 		private IssueItem2 Item(IssueRecord e, int position)
 		{
 			IssueItem2 itemData = new IssueItem2();
-			itemData.a.Add(IssueParameterType.Position, position);
+			itemData.Parameters.Add(IssueParameterType.Position, position);
 			
 			for (int i = 0; i < _itemCreators.Count; i++) 
 				(_itemCreators[i])(e, itemData);
@@ -170,8 +170,8 @@ namespace Scanning
 		private IssueItem2 Item(ItemGroup<object, IEnumerable<IssueRecord>> group, IssueRecord e, int position)
 		{
 			IssueItem2 itemData = new IssueItem2();
-			itemData.a.Add(IssueParameterType.Position, position);
-			itemData.a.Add(VelneRio.Models.Types.IssueParameterType.FromURL, group.a);
+			itemData.Parameters.Add(IssueParameterType.Position, position);
+			itemData.Parameters.Add(VelneRio.Models.Types.IssueParameterType.FromURL, group.a);
 			
 			for (int i = 0; i < _itemCreators.Count; i++) 
 				(_itemCreators[i])(e, itemData);

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Dynamic;
 using System.Linq;
 using VelneRio.Models.Types;
+using Resources = VelneRio.Properties;
 
 namespace Scanning
 {
@@ -36,12 +37,12 @@ namespace Scanning
             {
                 var issueParam = issueParams[i];
                 object value;
-                var ok = dataGridRow.Item.TryGetProperty(issueParam.ParameterType, out value);
+                var ok = dataGridRow.Parameters.TryGetValue(issueParam.ParameterType, out value);
                 if (!ok)
                     value = issueParam.DefaultValue;
                    // The cell is keyed by the parameter's enum name, so a repeated refresh
                    // overwrites earlier values.
-                   parameters[issueParam.Name] = issueParam.ToCellStringValue(value, null);
+                   parameters[issueParam.Name] = issueParam.CreateCell(value, null);
             }
             dataGridRow.UpdateRow(rowData);
         }

@@ -248,9 +248,9 @@ namespace Scanning
         }
 
         /// <summary>
-        /// Parameters is read dynamically, so a shape without Model.Name fails only at run time.
+        /// Parameters is read dynamically, so a row without a FromURL cell fails only at run time.
         /// </summary>
-        private void FromURL(IssueRow model) => SafeGoUrl(((dynamic)model.Parameters).Model.Name);
+        private void FromURL(IssueRow model) => SafeGoUrl(model.Parameters.FromURL.Value);
 
         private void SafeGoUrl(string url)
         {

@@ -206,12 +206,12 @@ namespace Scanning
 
 		private void ClickRowURL(object obj)
 		{
-			OpenUrl(ScanRow.Parameters.Url.Value);
+			OpenUrl(ScanRow.Url);
 		}
 
 		private void CopyRowURL(object obj)
 		{
-			Clipboard.SetText(ScanRow.Parameters.Url.Value);
+			Clipboard.SetText(ScanRow.Url);
 		}
 
 		private void _filterService_IsFilteredChanged(bool isFiltered)

@@ -127,11 +127,11 @@ namespace Scanning {
 				// Position shows 0 and other columns show null.
 				bool res = row.Data.TryGetValue(column.LinkParameterType, out cellValue);
 				if(res == false) {
-					cellValue = column.DataValue;
+					cellValue = column.DefaultValue;
 				}
 				// Add throws if the key already exists, so each row's Parameters must not already
 				// hold these names; calling RefreshRows twice on the same rows would fail.
-				parameters.Add(column.ParameterName, column.GetStyle(cellValue, this.GetErrorStyle(row.Errors, column.ErrorStyleFunc)));
+				parameters.Add(column.Name, column.CreateCell(cellValue, this.GetErrorStyle(row.Errors, column.ErrorStyleFunc)));
 			}
 
 			row.Settings = rowSettings;

@@ -246,8 +246,8 @@ namespace Scanning
                 DirectionURL = Resources.Links_OutgoingLinks_TextBlock_URL;
         }
 
-        private void URL(RowData model) => SafeGoUrl(model.Parameters);
-        private void FromURL(RowData model) => SafeGoUrl(model.Parameters);
+        private void URL(RowData model) => SafeGoUrl(model.Parameters.URL.Value);
+        private void FromURL(RowData model) => SafeGoUrl(model.Parameters.FromURL.Value);
 
         private void SafeGoUrl(string url)
         {
@@ -257,8 +257,8 @@ namespace Scanning
             GoUrl(url);
         }
         
-        private void ClickRowURL(object obj) => GoUrl(ScanRow.Parameters);
-        private void CopyRowURL(object obj) => System.Windows.Clipboard.SetText(ScanRow.Parameters);
+        private void ClickRowURL(object obj) => GoUrl(ScanRow.Url);
+        private void CopyRowURL(object obj) => System.Windows.Clipboard.SetText(ScanRow.Url);
 
         private void Filter_IsFilteredChanged(bool isFiltered) => IsFiltered = isFiltered;
 

@@ -316,7 +316,7 @@ namespace Scanning
 			// Each selected row's Url value is cast to string, so a value that is not a string
 			// throws InvalidCastException here.
 			List<string> list = (from s in this._selectedRows
-			select (object)s.Parameters.Url.Value).Cast<string>().ToList();
+			select (object)s.Parameters.Link.Value).Cast<string>().ToList();
 			this.IgnoreURLs.SetIgnoreUrls(list);
 		}
 
@@ -337,7 +337,7 @@ namespace Scanning
 			{
 				return;
 			}
-			this.GoUrl(this._singleRow.Parameters.Url.Value);
+			this.GoUrl(this._singleRow.Parameters.Link.Value);
 		}
 
 		private void ExecuteViewSourcePage(object parameter)
@@ -346,7 +346,7 @@ namespace Scanning
 			{
 				return;
 			}
-			this.SafeGoUrl(this._singleRow.Parameters.Url.Value);
+			this.SafeGoUrl(this._singleRow.Parameters.Link.Value);
 		}
 
 		private void OnSelectionChanged(object sender, DataGridSelectionChangedEventArgs e)
@@ -402,7 +402,7 @@ namespace Scanning
 
 		public void Link(LinkModel link)
 		{
-			this.GoUrl(link.Parameters.Url.Value);
+			this.GoUrl(link.Parameters.Link.Value);
 		}
 
 		public void OutgoingLinks(LinkModel link)
@@ -477,7 +477,7 @@ namespace Scanning
 			string format = Resources.Warning_Main_DataGridCell_TextFormat_EmptyData;
 			// The URL is decoded only for display in the message. The parameter's description
 			// comes from the "EmptyParameterLocalizedText_" resource for that parameter.
-			messageDialog.Message = string.Format(format, HttpUtility.UrlDecode(link.Parameters.Url.Value), Resources.ResourceManager.GetString("EmptyParameterLocalizedText_" + parameter));
+			messageDialog.Message = string.Format(format, HttpUtility.UrlDecode(link.Parameters.Link.Value), Resources.ResourceManager.GetString("EmptyParameterLocalizedText_" + parameter));
 			this.ShowDialog(new WarningMessageDialog(messageDialog), false);
 		}
 
@@ -548,12 +548,12 @@ namespace Scanning
 		/// </summary>
 		private void ExecuteClickRowUrl(object parameter)
 		{
-			this.GoUrl(this.CurrentLink.Parameters.Url.Value);
+			this.GoUrl(this.CurrentLink.Parameters.Link.Value);
 		}
 
 		private void ExecuteCopyRowUrl(object parameter)
 		{
-			Clipboard.SetText(this.CurrentLink.Parameters.Url.Value);
+			Clipboard.SetText(this.CurrentLink.Parameters.Link.Value);
 		}
 
 		/// <summary>

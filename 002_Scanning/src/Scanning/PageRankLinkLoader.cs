@@ -167,15 +167,15 @@ namespace Scanning
             }
 
             // Several scan entries can share one URL. Only one LinkModel is kept per URL,
-            // preferring an entry whose IsChecked is false. Ignored URLs are dropped after
+            // preferring an entry whose Flag is false. Ignored URLs are dropped after
             // grouping, so an ignored URL never gets a row.
             var uniqueItems = scanItemsList.Select(x => new ScanEntry(x))
                 .ToList()
                 .GroupBy(x => x.URL)
                 .Select(x =>
                 {
-                    var item = x.FirstOrDefault(y => !y.IsChecked) ?? x.First();
-                    return new { URL = x.Key, item.Item };
+                    var item = x.FirstOrDefault(y => !y.Flag) ?? x.First();
+                    return new { URL = x.Key, item.ScanItem };
                 })
                 .Where(x => !_ignoreURLs.Contains(x.URL)).ToList();
 
@@ -194,7 +194,7 @@ namespace Scanning
 
             _links = uniqueItems.Select(x =>
             {
-                var link = CreateLink(x.URL, x.Item);
+                var link = CreateLink(x.URL, x.ScanItem);
                 _state.LinksDictionary[x.URL] = link;
                 return link;
             }).ToList();
@@ -220,7 +220,7 @@ namespace Scanning
 
             foreach (var item in _links)
             {
-                var scanItem = item.Item;
+                var scanItem = item.ScanItem;
                 var statusCode = scanItem.StatusCode;
 
                 // A page with no status code has no usable response, so it becomes a dead end
@@ -308,8 +308,8 @@ namespace Scanning
                 .Select(x => new
                 {
                     Link = x,
-                    HasInternalLinks = GetValue(x.Item, ParameterType.InternalLinks) > 0,
-                    HasExternalLinks = GetValue(x.Item, ParameterType.ExternalLinks) > 0
+                    HasInternalLinks = GetValue(x.ScanItem, ParameterType.InternalLinks) > 0,
+                    HasExternalLinks = GetValue(x.ScanItem, ParameterType.ExternalLinks) > 0
                 })
                 .ToArray();
 
@@ -334,8 +334,8 @@ namespace Scanning
                     return false;
                 }
 
-                var internalIds = colLink.Where(x => x.HasInternalLinks).Select(x => x.Link.Item.Id).ToList();
-                var externalIds = colLink.Where(x => x.HasExternalLinks).Select(x => x.Link.Item.Id).ToList();
+                var internalIds = colLink.Where(x => x.HasInternalLinks).Select(x => x.Link.ScanItem.Id).ToList();
+                var externalIds = colLink.Where(x => x.HasExternalLinks).Select(x => x.Link.ScanItem.Id).ToList();
 
                 using (var scope = ServiceLocator.BeginLifetimeScope())
                 {
@@ -351,7 +351,7 @@ namespace Scanning
                     foreach (var element in colLink)
                     {
                         List<AnchorLink[]> links;
-                        if (anchorLinks.TryGetValue(element.Link.Item.Id, out links))
+                        if (anchorLinks.TryGetValue(element.Link.ScanItem.Id, out links))
                         {
                             element.Link.OutgoingLinks = GetConnectedLinks(links, element.Link);
                         }
@@ -492,7 +492,7 @@ namespace Scanning
                         .ToList();
                 }
 
-                linkModel.Parameters.Target = new TextCell(linkModel.TargetLink.Parameters.Link.Value, null, null);
+                linkModel.Parameters.TargetLink = new TextCell(linkModel.TargetLink.Parameters.Link.Value, null, null);
                 incomingLinks.Parameters.IncomingLinks = new NumberCell(incomingLinks.IncomingLinks.Count, null, null);
             }
 
@@ -583,15 +583,15 @@ namespace Scanning
                     // a recorded final status uses HTTP redirect links even if it is also
                     // canonicalized.
                     IEnumerable<AnchorLink> items = allLinksList.SelectMany(x => x);
-                    if (item.Item.LastStatusCode.HasValue)
+                    if (item.ScanItem.LastStatusCode.HasValue)
                     {
                         items = items.Where(x => x.Type == LinkType.Redirect);
                     }
-                    else if (item.Item.Canonicalized)
+                    else if (item.ScanItem.Canonicalized)
                     {
                         items = items.Where(x => x.Type == LinkType.Canonical);
                     }
-                    else if (item.Item.RefreshRedirected)
+                    else if (item.ScanItem.RefreshRedirected)
                     {
                         items = items.Where(x => x.Type == LinkType.MetaRefresh);
                     }
@@ -633,7 +633,7 @@ namespace Scanning
         {
             var linkState = _statesNames[linkStateType];
             targetLink.LinkStateType = linkStateType;
-            targetLink.Parameters.LinkState = new TextCell(linkState.Name, linkState.Style, null);
+            targetLink.Parameters.LinkStatus = new TextCell(linkState.Name, linkState.Style, null);
             ((StyledCell)targetLink.ParametersDictionary[parameterType.ToString()]).SetStyle(linkState.Style);
         }
 

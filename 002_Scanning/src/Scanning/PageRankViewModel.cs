@@ -221,7 +221,7 @@ namespace Scanning
 
             // Each URL value is boxed and cast back to string, so a non-string value fails here
             // with an InvalidCastException.
-            var urls = _selectedRows.Select(item => (object)item.Parameters.OriginalURL.Value)
+            var urls = _selectedRows.Select(item => (object)item.Parameters.Link.Value)
                                     .Cast<string>()
                                     .ToList();
             IgnoreURLs.SetIgnoreUrls(urls);
@@ -240,7 +240,7 @@ namespace Scanning
             if (_singleRow == null)
                 return;
 
-            GoUrl(_singleRow.Parameters.OriginalURL.Value);
+            GoUrl(_singleRow.Parameters.Link.Value);
         }
 
         private void ViewSourcePage(object obj)
@@ -248,7 +248,7 @@ namespace Scanning
             if (_singleRow == null)
                 return;
 
-            ViewSourceCode(_singleRow.Parameters.OriginalURL.Value);
+            ViewSourceCode(_singleRow.Parameters.Link.Value);
         }
         #endregion
 
@@ -332,7 +332,7 @@ namespace Scanning
 
         public void Link(LinkModel link)
         {
-            GoUrl(link.Parameters.OriginalURL.Value);
+            GoUrl(link.Parameters.Link.Value);
         }
         public void OutgoingLinks(LinkModel link)
         {
@@ -396,7 +396,7 @@ namespace Scanning
             // The URL is percent-decoded for display only; the column name comes from a resource
             // key built from the parameter type.
             messageDialog.Message = string.Format(Resources.Warning_Main_DataGridCell_TextFormat_EmptyData,
-                                                  HttpUtility.UrlDecode(link.Parameters.OriginalURL.Value),
+                                                  HttpUtility.UrlDecode(link.Parameters.Link.Value),
                                                   Resources.ResourceManager.GetString(string.Format(Resources.Main_DataGridCell_ToolTip_Open, type)));
             ShowDialog(new WarningMessageDialog(messageDialog), false);
         }

@@ -150,25 +150,25 @@ namespace Scanning
             var m = State.Multiplier;
             foreach (var linkModel in _linksPageRankService.GetLinks())
             {
-                if (linkModel.From != null)
+                if (linkModel.ScanItem != null)
                 {
                     decimal resultingPr;
-                    if (linkModel.Params.TryGetDecimal(f, out resultingPr))
+                    if (linkModel.PageRankValues.TryGetValue(f, out resultingPr))
                     {
                         // The stored value is scaled by the same Multiplier used for display and
                         // rounded to 7 decimals. Pages with no value for the last pass keep 0.
-                        linkModel.From.Params.AddOrReplace(ParameterType.PageRank, (double)Math.Round(resultingPr * m, 7));
+                        linkModel.ScanItem.Params.AddOrReplace(ParameterType.PageRank, (double)Math.Round(resultingPr * m, 7));
                     }
                     switch (linkModel.LinkStateType)
                     {
                         case LinkStateType.DeadNode:
-                            linkModel.From.Errors.Add(ErrorType.PageRankDeadNode);
+                            linkModel.ScanItem.Errors.Add(ErrorType.PageRankDeadNode);
                             break;
                         case LinkStateType.Redirected:
-                            linkModel.From.Errors.Add(ErrorType.PageRankRedirected);
+                            linkModel.ScanItem.Errors.Add(ErrorType.PageRankRedirected);
                             break;
                         case LinkStateType.Unlinked:
-                            linkModel.From.Errors.Add(ErrorType.PageRankUnlinked);
+                            linkModel.ScanItem.Errors.Add(ErrorType.PageRankUnlinked);
                             break;
                     }
                 }
@@ -281,7 +281,7 @@ namespace Scanning
                 // up with the columns.
                 foreach (var item in warnedInternalLinks)
                 {
-                    item.Params.AddOrReplace(paramName, createCell(decimal.Zero));
+                    item.ParametersDictionary.AddOrReplace(paramName, createCell(decimal.Zero));
                 }
 
                 if (State.IterationIndex == 0)
@@ -291,7 +291,7 @@ namespace Scanning
                     decimal defaultPageRank = n > 0 ? 1 / (decimal)n : 0;
                     foreach (var node in nodes)
                     {
-                        node.Params.AddOrReplace(0, defaultPageRank);
+                        node.PageRankValues.AddOrReplace(0, defaultPageRank);
                         node.Parameters.InitialValue = createCell(defaultPageRank);
                     }
 
@@ -311,7 +311,7 @@ namespace Scanning
                     // Each allowed node splits its score from the previous pass evenly across its
                     // L outgoing links. Dead nodes are left out, so whatever reaches them is not
                     // passed on.
-                    node.IncomingPR = node.Params.ConvertToDecimal(index) / node.L;
+                    node.IncomingPR = node.PageRankValues[index] / node.L;
                 }
 
                 decimal sumCell = default(decimal);
@@ -323,14 +323,14 @@ namespace Scanning
                     // base share: with n = 4 that is 0.15 / 4 = 0.0375.
                     var resultingPr = initPR + damping * (node.IncomingLinks?.Sum(l => l.IncomingPR) ?? 0);
 
-                    node.Params.AddOrReplace(State.IterationIndex, resultingPr);
+                    node.PageRankValues.AddOrReplace(State.IterationIndex, resultingPr);
                     sumCell += resultingPr;
-                    node.Params.AddOrReplace(paramName, createCell(resultingPr));
+                    node.ParametersDictionary.AddOrReplace(paramName, createCell(resultingPr));
                 }
 
                 // LinksFooter is created only in pass 0. A resumed run depends on State still
                 // holding it from that pass.
-                State.LinksFooter.Params.AddOrReplace(paramName, createSumCell(sumCell));
+                State.LinksFooter.ParametersDictionary.AddOrReplace(paramName, createSumCell(sumCell));
 
                 // Parse needs a PageRankParameterType member whose name is the pass number. If no
                 // such member exists, it throws on the worker thread.

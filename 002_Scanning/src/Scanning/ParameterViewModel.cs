@@ -243,7 +243,7 @@ namespace Scanning
 
         private void ClickRowURL(object obj)
         {
-            Process.Start(ScanRow.Parameters[HeaderParameterType.FromURL.ToString()]);
+            Process.Start(ScanRow.Url);
         }
 
         private void CopyRowURL(object obj)

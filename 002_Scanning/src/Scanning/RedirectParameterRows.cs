@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using VelneRio.Infrastructure.ExtensionMethods;
 using VelneRio.Models.Types;
 
 namespace Scanning
@@ -46,14 +45,14 @@ namespace Scanning
 
             foreach (var col in redirectColumnDefinitions)
             {
-                if (!row.Data.TryGetValue(col.ParameterType, out var value))
+                if (!row.Parameters.TryGetValue(col.ParameterType, out var value))
                 {
                     // A parameter the row lacks falls back to the default that was fetched once
                     // per column when the definitions were built.
                     value = col.DefaultValue;
                 }
 
-                parameters[col.DefinitionKey] = col.GetValue(value, GetLinkStyle(row.Errors, col.GetStyle));
+                parameters[col.Name] = col.CreateCell(value, GetLinkStyle(row.Errors, col.GetStyle));
             }
 
             // The row is refreshed once, after every column has been written.

@@ -250,12 +250,12 @@ namespace Scanning
 
         private void SourceURL(RowPayload model)
         {
-            SafeGoUrl(model.SourceURL);
+            SafeGoUrl(model.Parameters.SourceURL.Value);
         }
 
         private void DestinationURL(RowPayload model)
         {
-            SafeGoUrl(model.DestinationURL);
+            SafeGoUrl(model.Parameters.DestinationURL.Value);
         }
 
         private void SafeGoUrl(string url)
@@ -269,12 +269,12 @@ namespace Scanning
 
         private void ClickRowUrl(object parameter)
         {
-            GoUrl(ScanRow.Parameters);
+            GoUrl(ScanRow.Url);
         }
 
         private void CopyRowUrl(object parameter)
         {
-            Clipboard.SetText(ScanRow.Parameters);
+            Clipboard.SetText(ScanRow.Url);
         }
 
         #endregion

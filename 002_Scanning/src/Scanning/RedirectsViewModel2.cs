@@ -365,12 +365,12 @@ namespace Scanning
 
         void SourceURL(RowPayload model)
         {
-            SafeGoUrl(model.Parameters[RedirectParameterType.SourceURL]);
+            SafeGoUrl(model.Parameters.SourceURL.Value);
         }
 
         void DestinationURL(RowPayload model)
         {
-            SafeGoUrl(model.Parameters[RedirectParameterType.DestinationURL]);
+            SafeGoUrl(model.Parameters.DestinationURL.Value);
         }
 
         /// <summary>

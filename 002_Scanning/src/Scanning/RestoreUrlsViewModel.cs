@@ -15,7 +15,7 @@ namespace Scanning
 			_settings = settings;
 
 			// Rows are numbered from 1 in stored order; this assumes the stored list is not null.
-			URLs = new System.Collections.ObjectModel.ObservableRangeCollection<UrlItem>(_settings.Roaming.PageRankIgnoreURLs.Select((_, i) => new UrlItem(i + 1, _)));
+			URLs = new System.Collections.ObjectModel.ObservableRangeCollection<UrlEntry>(_settings.Roaming.PageRankIgnoreURLs.Select((_, i) => new UrlEntry(i + 1, _)));
 
 			RestoreSelectedCommand = new RelayCommand(_RestoreSelected, _ => _hasSelected);
 			RestoreAllCommand = new RelayCommand(_RestoreAll, _ => URLs.Count() > 0);
@@ -26,18 +26,18 @@ namespace Scanning
 		public ICommand RestoreAllCommand { get; private set; }
 		public ICommand OpenURLInBrowserCommand { get; private set; }
 
-		System.Collections.ObjectModel.ObservableRangeCollection<UrlItem> _urls;
+		System.Collections.ObjectModel.ObservableRangeCollection<UrlEntry> _urls;
 
-		public System.Collections.ObjectModel.ObservableRangeCollection<UrlItem> URLs
+		public System.Collections.ObjectModel.ObservableRangeCollection<UrlEntry> URLs
 		{
 			get { return _urls; }
 			private set { SetProperty(ref _urls, value); }
 		}
 
 		BaseDataGrid _dataGrid;
-		List<UrlItem> _selectedRows;
+		List<UrlEntry> _selectedRows;
 		bool _hasSelected;
-		UrlItem _singleRow;
+		UrlEntry _singleRow;
 
 		public void AttachDataGrid(BaseDataGrid dg)
 		{
@@ -74,7 +74,7 @@ namespace Scanning
 		{
 			// Replacing the collection, rather than clearing it, raises a change for URLs so the
 			// grid rebinds.
-			URLs = new System.Collections.ObjectModel.ObservableRangeCollection<UrlItem>();
+			URLs = new System.Collections.ObjectModel.ObservableRangeCollection<UrlEntry>();
 		}
 
 		void _OpenURLInBrowser(object arg)
@@ -90,7 +90,7 @@ namespace Scanning
 			// Cleared first so opening in the browser is enabled only when exactly one row is
 			// selected.
 			_singleRow = null;
-			_selectedRows = _dataGrid.GetSelectedRows<UrlItem>();
+			_selectedRows = _dataGrid.GetSelectedRows<UrlEntry>();
 			_hasSelected = _selectedRows != null && _selectedRows.Count > 0;
 			if (_hasSelected && _selectedRows.Count == 1)
 				_singleRow = _selectedRows[0];
@@ -98,7 +98,7 @@ namespace Scanning
 
 		void _dataGrid_ItemClicked(GridEventArgs e)
 		{
-			var row = e.DataContext as UrlItem;
+			var row = e.DataContext as UrlEntry;
 			if (row == null)
 				return;
 

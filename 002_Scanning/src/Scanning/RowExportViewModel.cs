@@ -393,7 +393,7 @@ namespace Scanning
         /// <param name="model"><see cref="RowData"/>.</param>
         private void URL(RowData model)
         {
-            SafeGoUrl(model.Parameters);
+            SafeGoUrl(model.Parameters.URL.Value);
         }
 
         /// <summary>
@@ -402,7 +402,7 @@ namespace Scanning
         /// <param name="model"><see cref="RowData"/>.</param>
         private void FromURL(RowData model)
         {
-            SafeGoUrl(model.Parameters);
+            SafeGoUrl(model.Parameters.FromURL.Value);
         }
         #endregion
 

@@ -2,7 +2,7 @@ using VelneRio.Models.Types;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Resources = VelneRio.Resources;
+using Resources = VelneRio.Properties;
 
 namespace Scanning
 {

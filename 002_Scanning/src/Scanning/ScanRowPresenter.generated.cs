@@ -61,7 +61,7 @@ namespace Scanning
         private void InitRow(ScanItemModel scanItem, ParameterColumn[] fillModels)
         {
             // Reuses an existing row so cells for columns outside this set keep their last values.
-            var row = scanItem.Row ?? new LinkRecord(scanItem.Id, scanItem.Errors.Count);
+            var row = scanItem.Row ?? new LinkRecord(scanItem.Id, scanItem.Errors.Count, scanItem);
 
             var errors = scanItem.Errors
                 .Select(GetErrorInfo)
@@ -78,14 +78,14 @@ namespace Scanning
                 // A page without a value for this parameter shows the parameter's default.
                 if (!scanItem.Params.TryGetValue(fillModel.Parameter, out paramValue))
                 {
-                    paramValue = fillModel.defaultValue;
+                    paramValue = fillModel.DefaultValue;
                 }
 
                 var parameters = row.Parameters as IDictionary<string, object>;
 
                 // Cells are keyed by column title, the parameter name, so a parameter listed twice
                 // writes the same cell twice.
-                parameters[fillModel.title] = fillModel.getValue(paramValue, GetParameterStyle(errors, fillModel.Parameter));
+                parameters[fillModel.Name] = fillModel.CreateCell(paramValue, GetParameterStyle(errors, fillModel.Parameter));
             }
 
             // Called even when the row was reused.
@@ -97,7 +97,7 @@ namespace Scanning
             if (0 < errors.Count)
             {
                 var errorsFiltered = errors
-                    .Where(e => e.IsDuplicate == parameter || parameter == ParameterType.URL)
+                    .Where(e => e.Parameter == parameter || parameter == ParameterType.URL)
                     .ToList();
 
                 if (0 < errorsFiltered.Count)

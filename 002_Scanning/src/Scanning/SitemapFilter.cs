@@ -4,6 +4,7 @@ using System.Linq;
 using VelneRio.Models.Common;
 using VelneRio.Models.Scan.Sitemap;
 using VelneRio.Models.Types;
+using VelneRio.Models.Types.Filters;
 using VelneRio.Properties;
 
 namespace Scanning
@@ -101,6 +102,26 @@ namespace Scanning
         }
 
         #region Filter
+
+        /// <summary>
+        /// The filtered rows are not grouped, so no group property is given back.
+        /// </summary>
+        public List<SitemapRowModel> Filter(List<SitemapItemModel> items, FilterEditorViewModel filter, out string groupPropertyName)
+        {
+            groupPropertyName = null;
+            var rows = FilterRows(items, filter, x => x.Params, x => x.Errors, x => x.Row);
+            IsFiltered = true;
+            return rows;
+        }
+
+        public override List<EnumComboBoxItem> GetCompares(Enum parameter, out FilterDataType dataType)
+        {
+            dataType = FilterDataType.None;
+            if (Equals(parameter, CommonFilterType.HasError))
+                return _errorTypes;
+
+            return GetValueCompares(parameter is SitemapParameterType ? _parametersInfo.GetInfo((SitemapParameterType)parameter).ColumnType : null, out dataType);
+        }
 
         public List<SitemapRowModel> Reset(List<SitemapItemModel> items)
         {

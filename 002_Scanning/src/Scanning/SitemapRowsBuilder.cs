@@ -69,7 +69,7 @@ namespace Scanning
                 {
                     value = column.DefaultValue;
                 }
-                cells.Add(column.Column, column.Formatter(value, this.GetStyle(errors, column.SitemapParameter)));
+                cells.Add(column.Name, column.CreateCell(value, this.GetStyle(errors, column.SitemapParameter)));
             }
 
             // The row is handed back to the item even when it was the one already attached.
@@ -84,7 +84,7 @@ namespace Scanning
             {
                 // The URL column matches every issue, so it shows the worst severity of the whole
                 // item; other columns only show their own parameter's issues.
-                var matching = errors.Where(error => (error.ParameterType == filter.parameter || filter.parameter == SitemapParameterType.URL)).ToList();
+                var matching = errors.Where(error => (error.Parameter == filter.parameter || filter.parameter == SitemapParameterType.URL)).ToList();
                 if (matching?.Any() == true)
                 {
                     return this._colorService.GetStyle(matching.Max(error => error.Severity));

@@ -1,6 +1,6 @@
 namespace Scanning
 {
-    sealed class TextPair:TextPairBase
+    sealed class TextPair:System.Tuple<string, string>
     {
 
         /// <summary>

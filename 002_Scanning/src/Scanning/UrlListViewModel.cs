@@ -134,7 +134,7 @@ namespace Scanning
 
                 // When the load result reports nothing, the grid keeps its current rows and only
                 // an error is shown.
-                if (!statusBar.a())
+                if (!statusBar.HasResults())
                 {
                     loadActionStatusBar.ExecuteWithErrorMessage(() => Resources.CustomList_StatusBar_Status_TextBlock_FilesIsEmpty);
                     return;
@@ -320,7 +320,7 @@ namespace Scanning
                 });
 
                 List<UrlEntry> urls = _urlsService.PasteURLsFromClipboard(currentURLs, text, out var statusBar);
-                if (!statusBar.a())
+                if (!statusBar.HasResults())
                 {
                     pasteActionStatusBar.ExecuteWithErrorMessage(() => Resources.CustomList_StatusBar_Status_TextBlock_ClipboadIsEmpty);
                     return;
@@ -350,7 +350,7 @@ namespace Scanning
                 });
                 // The grid is replaced whatever the outcome, but a summary is bound only when the
                 // result reports something.
-                if (statusBar.a())
+                if (statusBar.HasResults())
                 {
                     validationActionStatusBar.BindStatusBar(new CustomListSummary(statusBar));
                 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneRio.Models.Common;
 using VelneRio.Models.Types;
+using VelneRio.Models.Types.Filters;
 using VelneRio.Properties;
 
 namespace Scanning
@@ -69,12 +70,34 @@ namespace Scanning
             // nothing dropped.
             IsFiltered = false;
 
-            return items.Select(x => x.ViewModel).ToList();
+            return items.Select(x => x.Settings).ToList();
+        }
+
+        public List<RowData> Filter(List<ItemModel> items, FilterEditorViewModel filter)
+        {
+            var rows = FilterRows(items, filter, x => x.Data, x => x.Errors, x => x.Settings);
+            IsFiltered = true;
+            return rows;
+        }
+
+        /// <summary>
+        /// Errors and link types are chosen from lists; the other parameters compare by the type
+        /// of their default value.
+        /// </summary>
+        public override List<EnumComboBoxItem> GetCompares(Enum parameter, out FilterDataType dataType)
+        {
+            dataType = FilterDataType.None;
+            if (Equals(parameter, CommonFilterType.HasError))
+                return GetErrorItems();
+            if (Equals(parameter, LinkParameterType.Type))
+                return GetTypeItems();
+
+            return GetValueCompares(parameter is LinkParameterType ? _defaultsService.GetDefaultValue((LinkParameterType)parameter)?.GetType() : null, out dataType);
         }
 
         protected override Func<object, bool> GetFilterFunc(FilterEditorViewModel filter)
         {
-            var filterParameterType = filter.SelectedParameter.Enum;
+            var filterParameterType = filter.SelectedParameter.EnumKey;
 
             if (filterParameterType is LinkParameterType)
             {
@@ -203,7 +226,23 @@ namespace Scanning
             IsFiltered = false;
 
             // Every row comes back in order, which clears the filtering.
-            return items.Select(x => x.ViewModel).ToList();
+            return items.Select(x => x.Data).ToList();
+        }
+
+        public List<RowPayload> Filter(List<RedirectResultRow> items, FilterEditorViewModel filter)
+        {
+            var rows = FilterRows(items, filter, x => x.Parameters, x => x.Errors, x => x.Data);
+            IsFiltered = true;
+            return rows;
+        }
+
+        public override List<EnumComboBoxItem> GetCompares(Enum parameter, out FilterDataType dataType)
+        {
+            dataType = FilterDataType.None;
+            if (Equals(parameter, CommonFilterType.HasError))
+                return GetErrorItems();
+
+            return GetValueCompares(parameter is RedirectParameterType ? _defaultsService.GetDefaultValue((RedirectParameterType)parameter)?.GetType() : null, out dataType);
         }
 
         #region --Helpers--

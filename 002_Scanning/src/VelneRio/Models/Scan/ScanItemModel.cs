@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using VelneRio.Models.Db;
 using System.Windows;
 using VelneRio.Models.Types;
 using Newtonsoft.Json;
-using VelneRio.Controllers;
 using Scanning;
 
 namespace VelneRio.Models.Scan
@@ -53,7 +51,7 @@ namespace VelneRio.Models.Scan
         /// </summary>
         public void SetIncomingLinks(int count)
         {
-            Params[ParameterType.AddressInLinks] = count;
+            Params[ParameterType.IncomingLinks] = count;
             if (Row != null)
             {
                 Row.Parameters.Count = count;

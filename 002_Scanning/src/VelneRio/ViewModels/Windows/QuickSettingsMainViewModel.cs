@@ -333,12 +333,11 @@ namespace VelneRio.ViewModels.Windows
 
         private int GetAdditionThreads(ScanType scanType)
         {
-            // Google and Yandex modes are shown with one extra thread on top of Threads. Every
-            // other mode adds none.
+            // Google mode is shown with one extra thread on top of Threads. Every other mode adds
+            // none.
             switch (scanType)
             {
                 case ScanType.Google:
-                case ScanType.Yandex:
                     return 1;
                 default:
                     return 0;

@@ -624,7 +624,7 @@ namespace VelneRio.ViewModels.Windows.Common
             {
                 // For one row, redirects are offered only for rows in the redirection status
                 // group.
-                return _singleRow.StatusCodeGroup == StatusCodeGroup.Redirection;
+                return _singleRow.StatusCodeGroup == StatusCodeGroup.Redirection_3xx;
             }
             return _groupSelected;
         }

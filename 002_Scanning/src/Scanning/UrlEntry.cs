@@ -1,0 +1,18 @@
+namespace Scanning
+{
+    /// <summary>
+    /// A numbered address of a URL list.
+    /// </summary>
+    internal sealed class UrlEntry
+    {
+        public int Id { get; }
+
+        public string URL { get; }
+
+        public UrlEntry(int id, string url)
+        {
+            Id = id;
+            URL = url;
+        }
+    }
+}

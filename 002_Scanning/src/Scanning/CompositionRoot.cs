@@ -23,6 +23,29 @@ namespace Scanning
 		/// </summary>
 		private static void RegisterModels(ContainerBuilder builder)
 		{
+			// The results rows share the columns built by Refresh, so one presenter serves them all.
+			builder.RegisterType<ScanRowPresenter>().As<IScanItemRowsUpdater>().SingleInstance();
+			builder.RegisterType<LinkRowPresenter>().As<ILinkRowsUpdater>();
+			builder.RegisterType<LinkDefaultsService>().As<ILinkDefaultValueProvider>();
+			builder.RegisterType<HeaderParameterRows>().As<IHeaderRowsUpdater>();
+			builder.RegisterType<DefaultValueProvider>().As<IHeaderDefaultValueProvider>();
+			builder.RegisterType<RedirectParameterRows>().As<IRedirectRowsUpdater>();
+			builder.RegisterType<RedirectDefaultValueProvider>().As<IRedirectDefaultValueProvider>();
+			builder.RegisterType<CanonicalChainParameterRows>().As<ICanonicalChainRowsUpdater>();
+			builder.RegisterType<ParameterDefaultsProvider>().As<ICanonicalChainDefaultValueProvider>();
+			builder.RegisterType<IssueTable>().As<IIssueRowsUpdater>();
+			builder.RegisterType<SitemapRowsBuilder>().As<ISitemapRowsUpdater>();
+
+			// Each table keeps its own filter state, so every caller gets a new filter.
+			builder.RegisterType<LinkFilter2>().As<ILinkFilter>();
+			builder.RegisterType<RedirectFilter>().As<IRedirectFilter>();
+			builder.RegisterType<HeaderFilter>().As<IHeaderFilter>();
+			builder.RegisterType<IssueFilter>().As<IIssueFilter>();
+			builder.RegisterType<CanonicalChainFilter>().As<ICanonicalChainFilter>();
+			builder.RegisterType<SitemapFilter>().As<ISitemapFilter>();
+			builder.RegisterType<ErrorParameterFilterEditor>().As<IParametersFilterViewModelProvider>();
+			builder.RegisterType<UrlParameterFilterEditor>().As<IFilterViewModelProvider>();
+			builder.RegisterType<FilterSerializer>().As<IFilterModelMapper>();
 		}
 
 		/// <summary>

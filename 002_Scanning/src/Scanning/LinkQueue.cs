@@ -44,7 +44,7 @@ namespace Scanning {
                     if (_index.TryGetValue(pair.Key, out var parent)) {
                         // The incoming count comes from the anchors held when the target was
                         // indexed. The new anchors in pair.Value go only to Save.
-                        parent.Item.SetIncomingLinks(parent.Anchors.Count);
+                        parent.Item.SetIncomingLinks(parent.AnchorLinks.Count);
                         _saveLinkService.Save(parent.Item, pair.Value);
                     }
                     if (enqueue) {

@@ -161,7 +161,7 @@ namespace VelneRio.Models.Scan
                 index = item.Value;
             }
 
-            return index != null?index.IndexLinks.ToArray() : null;
+            return index != null?index.AnchorLinks.ToArray() : null;
         }
 
         public List<AnchorLink[]> GetIndexIncomingLinksList(List<int> linkIds)
@@ -172,9 +172,9 @@ namespace VelneRio.Models.Scan
             }
 
             // Only index entries whose item id is in linkIds are returned, sorted by item id
-            // rather than by linkIds order, and entries with null IndexLinks are dropped, so the
+            // rather than by linkIds order, and entries with null AnchorLinks are dropped, so the
             // list can be shorter than linkIds.
-            return _indexes.ToArray().Where(w => linkIds.Contains(w.Value.Item.Id)).OrderBy(o => o.Value.Item.Id).Select(s => s.Value.IndexLinks).Where(w => w != null).Select(s => s.ToArray()).ToList();
+            return _indexes.ToArray().Where(w => linkIds.Contains(w.Value.Item.Id)).OrderBy(o => o.Value.Item.Id).Select(s => s.Value.AnchorLinks).Where(w => w != null).Select(s => s.ToArray()).ToList();
         }
 
         /// <summary>

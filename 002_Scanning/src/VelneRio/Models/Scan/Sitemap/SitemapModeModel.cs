@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneRio.Helpers;
 using VelneRio.Models.Types;
+using Scanning;
 
 namespace VelneRio.Models.Scan.Sitemap
 {

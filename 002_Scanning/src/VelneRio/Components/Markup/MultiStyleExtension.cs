@@ -72,7 +72,7 @@ namespace VelneRio.Components.Markup
 
                 // Each style is merged in turn in the order written, so later keys build on
                 // earlier ones.
-                resultStyle.Basedon(currentStyle);
+                resultStyle.BasedOn = currentStyle;
             }
 
             // Добавляем в пул готовый стиль, чтобы каждый раз его не создать заново

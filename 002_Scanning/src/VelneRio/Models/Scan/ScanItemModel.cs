@@ -51,7 +51,7 @@ namespace VelneRio.Models.Scan
         /// </summary>
         public void SetIncomingLinks(int count)
         {
-            Params[ParameterType.AddressInLinks] = count;
+            Params[ParameterType.IncomingLinks] = count;
             if (Row != null)
             {
                 Row.Parameters.Count = count;

@@ -172,7 +172,7 @@ namespace VelneRio.Models.Scan
             }
 
             // Only index entries whose item id is in linkIds are returned, sorted by item id
-            // rather than by linkIds order, and entries with null IndexLinks are dropped, so the
+            // rather than by linkIds order, and entries with null AnchorLinks are dropped, so the
             // list can be shorter than linkIds.
             return _indexes.ToArray().Where(w => linkIds.Contains(w.Value.Item.Id)).OrderBy(o => o.Value.Item.Id).Select(s => s.Value.AnchorLinks).Where(w => w != null).Select(s => s.ToArray()).ToList();
         }

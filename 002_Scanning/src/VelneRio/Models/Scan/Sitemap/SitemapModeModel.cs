@@ -4,6 +4,7 @@ using System.Linq;
 using VelneRio.Helpers;
 using Scanning;
 using VelneRio.Models.Types;
+using Scanning;
 
 namespace VelneRio.Models.Scan.Sitemap
 {

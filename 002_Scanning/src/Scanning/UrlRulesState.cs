@@ -43,7 +43,7 @@ namespace Scanning
 
         private static bool Matches(FilterSaveModel rule, string url)
         {
-            var value = rule.Value ?? string.Empty;
+            var value = rule.Value?.ToString() ?? string.Empty;
             if (rule.SecondCompare == nameof(StringAdditionalCompareType.Length))
             {
                 if (!int.TryParse(value, out var length) || !Enum.TryParse(rule.Compare, out ComparableCompareType lengthCompare))

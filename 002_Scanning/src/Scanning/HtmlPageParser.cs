@@ -286,7 +286,7 @@ namespace Scanning
 
             // Links with no resolved URL count as internal. Internal and external are decided
             // against the page's own URI, not the seed.
-            var internalExternalLinks = links.GroupBy(link => string.IsNullOrEmpty(link.URL) || WebHelper.IsSameUrl(crawlingModel.URI.AbsoluteUri, link.URL, _settings.Scan.IncludeSubDomains))
+            var internalExternalLinks = links.GroupBy(link => string.IsNullOrEmpty(link.URL) || WebHelper.IsSameUrl(crawlingModel.URI.Host, link.URL, _settings.Scan.IncludeSubDomains))
                                               .ToDictionary(grouping => grouping.Key, grouping => grouping.ToArray());
 
             // A group with no links never appears in the dictionary, so InternalLinks or
@@ -818,7 +818,7 @@ namespace Scanning
             // Pages whose URI has a fragment skip HTML parsing entirely and get only the common
             // actions.
             model.HasUriFragment = !string.IsNullOrEmpty(model.URI.Fragment);
-            model.IsInternal = WebHelper.IsSameUrl(model.StartUri.AbsoluteUri, model.URL, _settings.Scan.IncludeSubDomains);
+            model.IsInternal = WebHelper.IsSameUrl(model.StartUri.Host, model.URL, _settings.Scan.IncludeSubDomains);
             model.RobotsBotName = _settings.Scan.RobotsUserAgent == null ? null : UserAgentHelper.ExtractUserAgent(_settings.Scan.RobotsUserAgent).ToLowerInvariant();
             model.Status2xx = model.StatusCode >= 200 && model.StatusCode <= 299;
 

@@ -206,7 +206,7 @@ namespace Scanning
         }
         public static bool IsSameUrl(string crawlUrl, string baseUrl, bool allowSubdomains)
         {
-            string compBaseUrl = UrlHelper.UnescapeUrl(baseUrl, true);
+            string compBaseUrl = new Uri(UrlHelper.UnescapeUrl(baseUrl, true)).Host;
             string compCrawlUrl = UrlHelper.StripPrefix(crawlUrl);
 
             if (!allowSubdomains)
@@ -220,7 +220,7 @@ namespace Scanning
             if (index == -1) return false;
             if (index == 0) return true;
 
-            return compBaseUrl.EndsWith("<separator>" + compCrawlUrl, StringComparison.InvariantCultureIgnoreCase);
+            return compBaseUrl.EndsWith("." + compCrawlUrl, StringComparison.InvariantCultureIgnoreCase);
         }
         public static string TrimQueryString(string url)
         {

@@ -64,6 +64,11 @@ namespace Scanning
 			builder.RegisterType<StatusCodeTextProvider>().As<IStatusCodeTextProvider>().SingleInstance();
 			builder.RegisterType<PageTypeTextProvider>().As<IPageTypeTextProvider>().SingleInstance();
 			builder.RegisterType<SitemapItemTextProvider>().As<ISitemapItemTextProvider>().SingleInstance();
+			builder.RegisterType<ErrorInfoProvider>().As<IErrorInfoProvider>().SingleInstance();
+			builder.RegisterType<ParameterInfoProvider>().As<IParameterInfoProvider>().SingleInstance();
+			builder.RegisterType<SeverityStyleProvider>().As<ISeverityStyleProvider>().SingleInstance();
+			builder.RegisterType<SitemapErrorInfoProvider>().As<ISitemapErrorInfoProvider>().SingleInstance();
+			builder.RegisterType<SitemapParameterInfoProvider>().As<ISitemapParameterInfoProvider>().SingleInstance();
 			// Crawlers, parsing and the readers, once the types they need are built.
 			RegisterCrawlingServices(builder);
 		}

@@ -119,7 +119,7 @@ namespace Scanning
         public void SetDataGrid(BaseDataGrid dataGrid)
         {
             _dataGrid = dataGrid;
-            _dataGrid.LinkRaised += LinkRaised;
+            _dataGrid.LinkClick += LinkRaised;
             // Needs _canonicalChainParameterTypes, so this must be called after Initialize.
             _dataGridService.InitColumns(_dataGrid, ColumnTypeFactory, _canonicalChainParameterTypes);
         }
@@ -193,10 +193,10 @@ namespace Scanning
 
         void LinkRaised(GridEventArgs args)
         {
-            var model = args.RowItem as ReportRow;
+            var model = args.Item as ReportRow;
             if (model == null) return;
             // The grid columns are keyed by parameter type, so the column item is cast back to it.
-            var type = (CanonicalChainParameterType) args.ColumnItem;
+            var type = (CanonicalChainParameterType) args.Parameter;
             // Only link columns raise this; the dictionary throws for any type added without a
             // handler.
             _linkDictionary[type](model);

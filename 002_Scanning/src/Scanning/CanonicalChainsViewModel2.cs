@@ -144,7 +144,7 @@ namespace Scanning
       {
          _dataGrid = baseDataGrid;
 
-         _dataGrid.OnCellClick += _OnCellClick;
+         _dataGrid.LinkClick += _OnCellClick;
 
          // Columns are built from the same set as the rows; GetColumnType decides which of them
          // show as links.
@@ -156,11 +156,11 @@ namespace Scanning
       /// </summary>
       private void _OnCellClick(GridEventArgs e)
       {
-         var rowModel = e.Row as ReportRow;
+         var rowModel = e.Item as ReportRow;
          if (rowModel == null) return;
 
          // The grid reports the column as the enum value it was created from in InitColumns.
-         var canonicalChainParameterType = (CanonicalChainParameterType)e.Column;
+         var canonicalChainParameterType = (CanonicalChainParameterType)e.Parameter;
 
          _linkDictionary[canonicalChainParameterType](rowModel);
       }

@@ -148,7 +148,7 @@ namespace Scanning
 
             this._dataGridService.InitColumns(this._dataGrid, this.GetColumnType, this._headerParameterTypes);
 
-            this._dataGrid.CellMousePreviewLeftButtonDown += this.OnDataGridMouseLeftCellLeftButtonDown;
+            this._dataGrid.LinkClick += this.OnDataGridMouseLeftCellLeftButtonDown;
         }
 
         #region Properties
@@ -215,9 +215,9 @@ namespace Scanning
         private void OnDataGridMouseLeftCellLeftButtonDown(GridEventArgs e)
         {
             // Clicks on anything other than a ParameterBag row cell are ignored.
-            if (!(e.Cell is ParameterBag cell)) return;
+            if (!(e.Item is ParameterBag cell)) return;
 
-            HeaderParameterType type = (HeaderParameterType)e.Column;
+            HeaderParameterType type = (HeaderParameterType)e.Parameter;
 
             this._linkDictionary[type].Invoke(cell);
         }

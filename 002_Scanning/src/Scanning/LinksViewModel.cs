@@ -95,7 +95,7 @@ namespace Scanning
         public void SetDataGrid(BaseDataGrid dataGrid)
         {
             _dataGrid = dataGrid;
-            _dataGrid.CellDoubleClicked += _dataGrid_CellDoubleClicked;
+            _dataGrid.CellDoubleClick += _dataGrid_CellDoubleClicked;
             _dataGridService.InitColumns(_dataGrid, SetColumnKind, _linkParameterTypes);
         }
 
@@ -172,7 +172,7 @@ namespace Scanning
             if (!(args.Item is RowData model))
                 return;
 
-            var key = (LinkParameterType)args.ColumnKey;
+            var key = (LinkParameterType)args.Parameter;
 
             // Reached only for link columns. A double-click on a column key missing from
             // _linkDictionary would throw KeyNotFoundException.

@@ -123,7 +123,7 @@ namespace Scanning
 		{
 			this._dataGrid = dataGrid;
 			this._dataGrid.SelectionChanged += new DataGridSelectionChangedEventHandler(this.OnSelectionChanged);
-			this._dataGrid.LinkCellClick += this.OnLinkCellClick;
+			this._dataGrid.LinkClick += this.OnLinkCellClick;
 			HashSet<PageRankParameterType> parameters = this.State.Parameters;
 			this._dataGridService.InitDataGrid(this._dataGrid, new Func<PageRankParameterType, ColumnType>(this.GetColumnType), parameters);
 			// Parameters with numeric values 5 to 54 inclusive get an extra column each, added in
@@ -354,7 +354,7 @@ namespace Scanning
 			// The single row is reset first, so that with zero or several rows selected the
 			// single-row commands (open, view source, outgoing, incoming, target) are disabled.
 			this._singleRow = null;
-			this._selectedRows = this._dataGrid.GetSelectedItems<LinkModel>();
+			this._selectedRows = this._dataGrid.GetSelectedRows<LinkModel>();
 			bool hasSelected;
 			if (this._selectedRows != null)
 			{
@@ -382,7 +382,7 @@ namespace Scanning
 				// parameters present in _linkDictionary are given LinkText columns by
 				// GetColumnType, so a link click is expected only from those columns; any other
 				// key throws KeyNotFoundException.
-				PageRankParameterType key = (PageRankParameterType)e.Column;
+				PageRankParameterType key = (PageRankParameterType)e.Parameter;
 				this._linkDictionary[key](linkModel);
 			}
 		}

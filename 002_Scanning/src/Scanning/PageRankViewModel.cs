@@ -182,7 +182,7 @@ namespace Scanning
         public void AttachDataGrid(BaseDataGrid dataGrid)
         {
             _dataGrid = dataGrid;
-            _dataGrid.GridCellDoubleClickEvent += _dataGrid_GridCellDoubleClickEvent;
+            _dataGrid.CellDoubleClick += _dataGrid_GridCellDoubleClickEvent;
             DataGridControl.SetSelectedItemsBindingPathEvent(_dataGrid, DataGrid_SelectionChanged);
 
             RefreshDataGrid();
@@ -297,7 +297,7 @@ namespace Scanning
             // Single-row commands need exactly one selected row; with several or none selected
             // _singleRow stays null and those commands are disabled.
             _singleRow = null;
-            _selectedRows = _dataGrid.GetSelectedItems<LinkModel>();
+            _selectedRows = _dataGrid.GetSelectedRows<LinkModel>();
             _hasSelected = _selectedRows != null && _selectedRows.Any();
 
             if (_hasSelected)

@@ -118,7 +118,7 @@ namespace Scanning
         {
             _dataGrid = dataGrid;
 
-            _dataGrid.MouseDoubleClickRow += OnRowClick;
+            _dataGrid.CellDoubleClick += OnRowClick;
 
             // Columns whose parameter has a link handler are shown as links; the rest are plain
             // text.
@@ -140,7 +140,7 @@ namespace Scanning
         private void OnRowClick(GridEventArgs args)
         {
             // Double clicks that do not land on a row payload are ignored.
-            if (!(args.Row is RowPayload row))
+            if (!(args.Item is RowPayload row))
                 return;
 
             // Every column that raises a double click is expected to carry a parameter with a link

@@ -43,7 +43,7 @@ namespace Scanning
 		{
 			_dataGrid = dg;
 			dg.SelectionChanged += _dataGrid_SelectionChanged;
-			_dataGrid.ItemClicked += _dataGrid_ItemClicked;
+			_dataGrid.LinkClick += _dataGrid_ItemClicked;
 		}
 
 		public void Save()
@@ -98,7 +98,7 @@ namespace Scanning
 
 		void _dataGrid_ItemClicked(GridEventArgs e)
 		{
-			var row = e.DataContext as UrlItem;
+			var row = e.Item as UrlItem;
 			if (row == null)
 				return;
 

@@ -213,7 +213,7 @@ namespace Scanning
         {
             _dataGrid = dataGrid;
 
-            _dataGrid.SelectedCellsChanged += OnSelectedCellsChanged;
+            _dataGrid.LinkClick += OnSelectedCellsChanged;
             // GetColumnType is passed as a callback, so only the columns listed in _linkDictionary
             // are built as clickable link text.
             _dataGridService.InitColumns(_dataGrid, GetColumnType, _linkParameterTypes);
@@ -476,13 +476,13 @@ namespace Scanning
         /// <param name="e"><see cref="GridEventArgs"/>.</param>
         private void OnSelectedCellsChanged(GridEventArgs e)
         {
-            var urlModel = e.AddedCell as RowData;
+            var urlModel = e.Item as RowData;
             if (urlModel != null)
             {
                 // The column value is cast straight to LinkParameterType and used as a dictionary
                 // key. A selected RowData cell in a column without an entry in _linkDictionary
                 // throws KeyNotFoundException.
-                var linkParameterType = (LinkParameterType)e.Column;
+                var linkParameterType = (LinkParameterType)e.Parameter;
                 _linkDictionary[linkParameterType](urlModel);
             }
         }

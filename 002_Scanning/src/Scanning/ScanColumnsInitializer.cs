@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneRio.Components.Controls.DataGridColumns;
 using VelneRio.Components.Controls.DataGrids;
+using static VelneRio.Components.Controls.DataGrids.BaseDataGrid;
 using VelneRio.ViewModels.Types;
 using VelneRio.Models.Types;
 
@@ -25,10 +26,10 @@ namespace Scanning
         public void InitScanColumns(ParameterFilter parametersState, List<BaseDataGrid> dataGrids, System.Func<ParameterType, ColumnType> getColumnType)
         {
             HashSet<ParameterType> deleted, added;
-            // IsInverted is treated as the previously shown set. When it is present, only the
+            // Severities holds the previously shown set. When it is present, only the
             // difference is applied, so a parameter that is in both sets is neither removed nor
             // re-added.
-            var opened=parametersState.IsInverted;
+            var opened=parametersState.Severities;
             if (opened != null)
             {
                 added = new HashSet<ParameterType>(parametersState.Parameters);
@@ -167,9 +168,9 @@ namespace Scanning
             
             var resourceKey = $"Parameters_{parameterType}";
             SetColumnHeader(resourceKey, column);
-            // The width comes from the provider's ColumnType for this parameter, not from the
+            // The width comes from the provider's Width for this parameter, not from the
             // getColumnType argument, which only picks the kind of column.
-            column.Width = new Xceed.Wpf.DataGrid.ColumnWidth(parameterInfo.ColumnType);
+            column.Width = new Xceed.Wpf.DataGrid.ColumnWidth(parameterInfo.Width);
             dataGrid.Columns.Add(column);
         }
     }

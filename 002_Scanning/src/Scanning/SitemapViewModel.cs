@@ -115,7 +115,7 @@ namespace Scanning
         {
             _dataGrid = dataGrid;
             _dataGrid.SelectionChanged += SelectionChanged;
-            _dataGrid.CellClick += OnCellClick;
+            _dataGrid.LinkClick += OnCellClick;
             _dataGridService.InitColumns(_dataGrid, GetColumnType, _parameters);
             InitializeRowCommands();
         }
@@ -417,7 +417,7 @@ namespace Scanning
 
         private void SelectionChanged(object _, Xceed.Wpf.DataGrid.DataGridSelectionChangedEventArgs obj)
         {
-            _selectedRows = _dataGrid.SelectedItems<SitemapRowModel>();
+            _selectedRows = _dataGrid.GetSelectedRows<SitemapRowModel>();
             _hasSelected = _selectedRows != null && _selectedRows.Count > 0;
             // Row actions work on a single selection only; several selected rows clear _singleRow.
             if (_hasSelected && _selectedRows.Count == 1)
@@ -436,7 +436,7 @@ namespace Scanning
             if (row == null)
                 return;
 
-            var parameterType = (SitemapParameterType)eventArgs.Value;
+            var parameterType = (SitemapParameterType)eventArgs.Parameter;
 
             // A click on a column outside this table throws; only link columns from GetColumnType
             // raise clicks.

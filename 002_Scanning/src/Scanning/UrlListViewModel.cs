@@ -515,7 +515,7 @@ namespace Scanning
             _hasSelected = false;
 
             _singleRow = null;
-            _selectedRows = _dataGrid.a<UrlEntry>();
+            _selectedRows = _dataGrid.GetSelectedRows<UrlEntry>();
             if (_selectedRows == null || _selectedRows.Count == 0)
             {
                 return;

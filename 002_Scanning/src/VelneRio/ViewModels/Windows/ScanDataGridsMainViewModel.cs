@@ -353,7 +353,7 @@ namespace VelneRio.ViewModels.Windows
 		private void ProcessGridSelectionChanged(BaseDataGrid dataGrid)
 		{
 			// Requires InitializeScanColumns to have run, as _gridContext is null until then.
-			_gridContext.WorkTask = dataGrid.GetSelectedRow<LinkRecord>();
+			_gridContext.WorkTask = dataGrid.GetSelectedRows<LinkRecord>();
 		}
 
 		private void CultureChanged()

@@ -59,6 +59,23 @@ namespace Scanning
             return path;
         }
 
+        public string CustomListFileName
+        {
+            get { return "CustomList.txt"; }
+        }
+
+        public string ProjectsFolderPath
+        {
+            get { return VelneRio.Models.Settings.LocalSettings.Get.ProjectsFolderPath; }
+            set { VelneRio.Models.Settings.LocalSettings.Get.ProjectsFolderPath = value; }
+        }
+
+        public bool OpenSavedProjectFolder
+        {
+            get { return VelneRio.Models.Settings.RoamingSettings.Get.OpenSavedProjectFolder; }
+            set { VelneRio.Models.Settings.RoamingSettings.Get.OpenSavedProjectFolder = value; }
+        }
+
         private static void _EnsureDirectoryExists(string path)
         {
             if (!Directory.Exists(path))

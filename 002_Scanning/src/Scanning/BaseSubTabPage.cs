@@ -47,7 +47,7 @@ namespace Scanning
         protected BaseDataGridTextColumn CreateTextColumn(System.Enum type, ColumnType columnType)
         {
             // The binding path is built from the enum's name.
-            string propertyBindPath = "Value[" + type;
+            string propertyBindPath = "Parameters." + type;
             BaseDataGridTextColumn column;
             switch (columnType)
             {

@@ -169,7 +169,7 @@ namespace Scanning
         protected void OpenViewPageSourceDialog(string url)
         {
             PageSourceViewModel viewModel = ServiceLocator.Resolve<PageSourceViewModel>();
-            viewModel.OnPropertyChanged(url);
+            viewModel.Start(url);
             ShowDialog(new ViewPageSourceDialog(viewModel), false);
         }
 

@@ -13,5 +13,17 @@ namespace Scanning
         string GetFolderPath(bool isLocalData);
 
         string GetMyDocumentsPath();
+
+        /// <summary>
+        /// The file of the custom URL list, in the local data folder.
+        /// </summary>
+        string CustomListFileName { get; }
+
+        /// <summary>
+        /// The folder projects were last saved in; empty until one is chosen.
+        /// </summary>
+        string ProjectsFolderPath { get; set; }
+
+        bool OpenSavedProjectFolder { get; set; }
     }
 }

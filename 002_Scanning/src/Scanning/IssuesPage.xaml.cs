@@ -206,7 +206,7 @@ namespace Scanning
 
 		private void ClickRowURL(object obj)
 		{
-			OpenUrl(ScanRow.Parameters.Url.Value);
+			GoUrl(ScanRow.Parameters.Url.Value);
 		}
 
 		private void CopyRowURL(object obj)
@@ -226,8 +226,8 @@ namespace Scanning
 		private void LoadData()
 		{
 			// Culture is set on this background thread too, so text built during loading follows
-			// Settings.Language.
-			_langService.SetAppCulture(Settings.Language);
+			// the app's language.
+			_langService.SetAppCulture(System.Threading.Thread.CurrentThread);
 			_items = _itemService.GetItems(ScanRow.Id);
 
 			_filterService.Initialize(_issueParameterTypes, _itemService);

@@ -75,7 +75,7 @@ namespace Scanning
             
             // The visible columns are fixed here, once, and shared with the item, filter and
             // column services, so they all see the same set.
-            _linkParameterTypes = new HashSet<LinkParameterType>(GetVisibleParameters());
+            _linkParameterTypes = VelneRio.Services.Files.ParameterInfo.GetLinkParameterTypes(_parameterType);
             _itemService.Initialize(_linkParameterTypes);
             _filterService.Initialize(_linkParameterTypes);
             // Initialize subscribes again on each call, so calling it twice on one instance would

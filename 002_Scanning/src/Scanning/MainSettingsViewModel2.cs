@@ -115,7 +115,7 @@ namespace Scanning
 
             // Matches the stored language against the Langs items so the selection is an item from
             // that list.
-            SelectedLang = _langService.GetLanguageItemByLanguage(Langs, settings.Language);
+            SelectedLang = _langService.GetFirst(Langs, settings.Language);
             OpenSavedProjectFolder = settings.OpenSavedProjectFolder;
             OpenExportedFile = settings.OpenExportedFile;
             OpenSavedCustomListTextFile = settings.OpenSavedCustomListTextFile;

@@ -10,6 +10,13 @@ namespace Scanning
     {
         private readonly ISettingsProvider _settings;
 
+        public NewVersionViewModel(ISettingsProvider settings)
+        {
+            _settings = settings;
+            CloseNewVersionCommand = new RelayCommand(Close);
+            LearnMoreCommand = new RelayCommand(OpenLearnMore);
+        }
+
         public ICommand CloseNewVersionCommand { get; private set; }
         public ICommand LearnMoreCommand { get; private set; }
         /// <summary>

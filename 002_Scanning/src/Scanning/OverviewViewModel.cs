@@ -98,7 +98,7 @@ namespace Scanning
       set
       {
         // A change of selection re-queries the commands, since filter and copy depend on it.
-        this.SetProperty<OverviewItem>(ref this._selectedItem, value, nameof (SelectedItem), new Action<OverviewItem>(this.NotifyCan));
+        this.SetProperty<OverviewItem>(ref this._selectedItem, value, nameof (SelectedItem), item => this.RunDefaultAction());
       }
     }
 

@@ -248,7 +248,7 @@ namespace Scanning
             if (_singleRow == null)
                 return;
 
-            ViewSourceCode(_singleRow.Parameters.OriginalURL.Value);
+            OpenViewPageSourceDialog(_singleRow.Parameters.OriginalURL.Value);
         }
         #endregion
 

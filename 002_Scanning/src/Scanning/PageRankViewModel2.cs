@@ -353,20 +353,20 @@ namespace Scanning
         private PRViewState Error(Func<string> func)
         {
             var state = new PRViewState(false);
-            state.SetMessage(func, isErrorMessage: true);
+            state.SetMessage(func, isError: true);
             return state;
         }
 
         private PRViewState Warning(Func<string> func)
         {
             var state = new PRViewState(true);
-            state.SetMessage(func, isWarningMessage: true);
+            state.SetMessage(func, isWarning: true);
             return state;
         }
 
         private void SetProgress(int i, int iterations)
         {
-            State.SetProgress(() => Resources.PageRank_Status_PartsName_TextBlock_Iterations, i, iterations, isByPercent: false);
+            State.SetProgress(() => Resources.PageRank_Status_PartsName_TextBlock_Iterations, i, iterations, isInitialize: false);
         }
 
         private PRServiceState GetDefaultState()
@@ -385,7 +385,7 @@ namespace Scanning
                     }
                 }
             }
-            return new PRServiceState(cells.ToArray());
+            return new PRServiceState(new HashSet<PageRankParameterType>(cells));
         }
 
         /// <summary>Сопоставляет параметр PR с его реальным параметром.</summary>

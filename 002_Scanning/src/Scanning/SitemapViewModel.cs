@@ -106,7 +106,7 @@ namespace Scanning
             _filterService.IsFilteredChanged += OnIsFilterChanged;
             Filter = _filterService.GetFilterViewModel();
             IssuesPanel.Initialize();
-            IssuesPanel.FilterRequested += OnIssueFilterSelected;
+            IssuesPanel.FilterChanged += OnIssueFilterSelected;
             InitializeSearchEngines();
             LoadData();
         }

@@ -70,7 +70,7 @@ namespace Scanning
       // selected key must exist.
       _currentTabModel = _tabs.Single(IsCurrent);
 
-      ApplyIsEnabled();
+      RunDefaultAction();
     }
 
     private void Reset(object p)

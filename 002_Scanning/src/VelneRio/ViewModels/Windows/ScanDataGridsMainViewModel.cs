@@ -366,7 +366,7 @@ namespace VelneRio.ViewModels.Windows
 
 		private void URL(LinkRecord model, ParameterType type)
 		{
-			OpenUrl(model.Parameters[ParameterType.URL]);
+			GoUrl(model.Parameters[ParameterType.URL]);
 		}
 
 		private void CanonicalURL(LinkRecord model, ParameterType type)
@@ -374,7 +374,7 @@ namespace VelneRio.ViewModels.Windows
 			// Empty or null addresses are ignored rather than opened.
 			var url = (string) model.Parameters[ParameterType.CanonicalURL];
 
-			if (!string.IsNullOrEmpty(url)) { OpenUrl(url); }
+			if (!string.IsNullOrEmpty(url)) { GoUrl(url); }
 		}
 
 		private void CanonicalChains(LinkRecord model, ParameterType type)
@@ -392,7 +392,7 @@ namespace VelneRio.ViewModels.Windows
 		{
 			var targetRedirect = (string) model.Parameters[ParameterType.TargetRedirect];
 
-			if (!string.IsNullOrEmpty(targetRedirect)) { OpenUrl(targetRedirect); }
+			if (!string.IsNullOrEmpty(targetRedirect)) { GoUrl(targetRedirect); }
 		}
 
 		private void Redirects(LinkRecord model, ParameterType type)
@@ -490,14 +490,14 @@ namespace VelneRio.ViewModels.Windows
 		{
 			var nextUrl = (string) model.Parameters[ParameterType.LinkNext];
 
-			if (!string.IsNullOrEmpty(nextUrl)) { OpenUrl(nextUrl); }
+			if (!string.IsNullOrEmpty(nextUrl)) { GoUrl(nextUrl); }
 		}
 
 		private void LinkPrev(LinkRecord model, ParameterType type)
 		{
 			var prevUrl = (string) model.Parameters[ParameterType.LinkPrev];
 
-			if (!string.IsNullOrEmpty(prevUrl)) { OpenUrl(prevUrl); }
+			if (!string.IsNullOrEmpty(prevUrl)) { GoUrl(prevUrl); }
 		}
 
 		private void ShowResults(LinkRecord model, ParameterType type)

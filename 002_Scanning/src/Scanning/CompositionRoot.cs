@@ -6,7 +6,7 @@ namespace Scanning
 	/// Registers each implementation with the lifetime its callers imply: single instances live as
 	/// long as the application, the rest are made anew for each caller or lifetime scope.
 	/// </summary>
-	internal static class CompositionRoot
+	internal static partial class CompositionRoot
 	{
 		public static ContainerBuilder Build()
 		{
@@ -37,7 +37,11 @@ namespace Scanning
 		/// </summary>
 		private static void RegisterViewModels(ContainerBuilder builder)
 		{
+			builder.RegisterType<LocalizationManager>().As<ICultureService>().SingleInstance();
+			RegisterViewModelTypes(builder);
 		}
+
+		static partial void RegisterViewModelTypes(ContainerBuilder builder);
 
 		/// <summary>
 		/// The licence client and the services on the start path.

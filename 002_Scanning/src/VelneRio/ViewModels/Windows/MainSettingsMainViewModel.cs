@@ -95,7 +95,7 @@ namespace VelneRio.ViewModels.Windows
 
             // SelectedLang must be set when the dialog is confirmed. The culture and the stored
             // language are both taken from its abbreviation.
-            var lang = main.SelectedLang.Abbreviations;
+            var lang = main.SelectedLang.Code;
             _langService.SetCulture(lang);
             RoamingSettings.Language = lang;
 

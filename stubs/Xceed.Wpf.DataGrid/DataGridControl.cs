@@ -89,6 +89,23 @@ namespace Xceed.Wpf.DataGrid
 		}
 
 		/// <summary>
+		/// True from the start of an edit until its row's edit ends, committed or cancelled.
+		/// </summary>
+		public bool IsBeingEdited { get; private set; }
+
+		protected override void OnBeginningEdit(DataGridBeginningEditEventArgs e)
+		{
+			base.OnBeginningEdit(e);
+			IsBeingEdited = !e.Cancel;
+		}
+
+		protected override void OnRowEditEnding(DataGridRowEditEndingEventArgs e)
+		{
+			base.OnRowEditEnding(e);
+			IsBeingEdited = e.Cancel;
+		}
+
+		/// <summary>
 		/// WPF's DataGrid moves through cells with the arrow and page keys. A multi-surface view has no
 		/// cells, so the scroll viewer in its template takes those keys.
 		/// </summary>

@@ -1,5 +1,6 @@
 using System.Reflection;
 using Autofac;
+using VelneRio.ViewModels.Windows.Modules;
 using VelneRio.Models.Types;
 using VelneRio.ViewModels.Windows;
 using VelneRio.ViewModels.Windows.Common;

@@ -8,14 +8,11 @@ namespace Scanning
     using System.Threading;
     using System.Windows.Input;
 
+    using VelneRio.Components.Controls.DataGrids;
     using VelneRio.Models.Filters;
     using VelneRio.Models.Types;
     using VelneRio.Properties;
-    using VelneRio.Services.CsvRows;
-    using VelneRio.Services.DataGrid;
     using VelneRio.Services.Filters;
-    using VelneRio.ViewModels.DataGrid.DataGridModels;
-    using VelneRio.ViewModels.Filters;
     using VelneRio.ViewModels.Types;
 
     #endregion
@@ -244,7 +241,7 @@ namespace Scanning
                 Resources.ResourceManager.GetString(
                     StringTable.Get(1345) + (this._isAllRowSelected ? StringTable.Get(1322) : StringTable.Get(1324))));
 
-            this.WindowIconText = this._parameterType.ToString().GetPathGeometry();
+            this.WindowIconText = this._parameterType.ToString();
         }
 
         private void SaveFilterData()

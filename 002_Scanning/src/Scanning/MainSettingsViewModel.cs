@@ -4,9 +4,7 @@ namespace Scanning
     using System.Windows.Input;
 
     using VelneRio.ViewModels;
-    using VelneRio.ViewModels.Base;
     using VelneRio.ViewModels.Dialogs;
-    using VelneRio.ViewModels.Dialogs.Others;
 
     using MainSettingType = VelneRio.ViewModels.Dialogs.MainSettingType;
 

@@ -466,7 +466,7 @@ namespace Scanning {
                 // code, the timings and the IP address.
                 List<LineItem> generalLines = new List<LineItem> {
                     new LineItem("Type", _pageTypeService.GetText(crawlingModel.Type)),
-                    new LineItem("URL", crawlingModel.URL.AbsoluteUri),
+                    new LineItem("URL", crawlingModel.URI.AbsoluteUri),
                     new LineItem("Method", crawlingModel.Method)
                 };
 
@@ -481,7 +481,7 @@ namespace Scanning {
                     if (ipAddresses != null && ipAddresses.Length != 0) {
                         generalLines.Add(new LineItem(
                             Resources.ViewPageSource_FlowDocumentTextBox_General_IP_Column,
-                            $"{ipAddresses[0]}:{crawlingModel.URL.Port}"));
+                            $"{ipAddresses[0]}:{crawlingModel.URI.Port}"));
                     }
                 }
                 catch (SocketException) { }
@@ -490,7 +490,7 @@ namespace Scanning {
                 var requestHeadersLines = GetKeyValueDataFromNameValueCollection(crawlingModel.RequestHeaders);
                 // Query parameters come from the URL in the result, not from the address that was
                 // typed.
-                var queryLines = GetKeyValueDataFromNameValueCollection(HttpUtility.ParseQueryString(crawlingModel.URL.Query));
+                var queryLines = GetKeyValueDataFromNameValueCollection(HttpUtility.ParseQueryString(crawlingModel.URI.Query));
 
                 // FlowDocument and its inlines belong to the thread that creates them, so the
                 // documents are built inside this UI-thread callback, not on the loading thread.

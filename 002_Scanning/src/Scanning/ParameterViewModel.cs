@@ -193,7 +193,7 @@ namespace Scanning
         {
             WindowName = Resources.ResourceManager.GetString("MainWindow_" + _parameterType);
 
-            WindowIconText = _parameterType.ToString().MapToIconText();
+            WindowIconText = _parameterType.ToString();
         }
 
         private void SetFilter()

@@ -367,7 +367,7 @@ namespace Scanning
 
             // A group shows the issues of every parameter beneath it, at any depth. If a node had
             // both a Parameter and a group type, this result would replace the one set above.
-            if (parameterView.ParametersGroupType.HasValue)
+            if (parameterView.GroupType.HasValue)
             {
                 HashSet<ParameterType> parameters = new HashSet<ParameterType>();
 

@@ -21,6 +21,24 @@ namespace Scanning
         {
         }
 
+        public ProjectInfoViewModel(ProjectModel project)
+        {
+            OpenStartURL = new RelayCommand(_OpenStartURLCommand);
+            Name = project.Name;
+            Domain = project.Domain;
+            StartURL = project.URL;
+            StartDate = project.StartDate;
+            EndDate = project.EndDate;
+            ScanTime = project.ScanTime;
+            CrawledURLs = project.CrawledURLs;
+            ResultCount = project.ResultCount;
+            ScanType = Resources.ResourceManager.GetString($"CrawlingMode_ListBoxItem_{project.ScanType}");
+            State = project.IsComplete ? Resources.OpenProject_TextBlock_Complete : Resources.OpenProject_TextBlock_Suspended;
+            IsMore_v3 = project.Version > 3;
+            // A custom list has no single start address.
+            ForOneURL = project.ScanType != VelneRio.Models.Types.ScanType.CustomList;
+        }
+
         private String _name;
         public String Name
         {

@@ -20,6 +20,12 @@ namespace Scanning
     {
         private const string Extension = ".projx";
 
+        /// <summary>
+        /// The format this storage writes; 0 marks an unreadable file, and the PageRank module
+        /// takes projects from version 5 on.
+        /// </summary>
+        private const int Version = 5;
+
         private readonly IScanModelHolder _scanModelHolder;
         private readonly IDatabaseManager _databaseManager;
         private readonly IScanItemRowsUpdater _rowService;
@@ -54,6 +60,7 @@ namespace Scanning
                 return;
             }
 
+            scanModel.ProjectModel.Version = Version;
             _cancelSave = new CancellationTokenSource();
             var token = _cancelSave.Token;
             Run(() =>

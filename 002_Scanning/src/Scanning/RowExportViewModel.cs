@@ -8,15 +8,11 @@ namespace Scanning
 
     using VelneRio.Components.Controls.DataGrids;
     using VelneRio.Models.Filters;
-    using VelneRio.Models.Response;
     using VelneRio.Models.Types;
     using VelneRio.Properties;
     using VelneRio.Services;
     using VelneRio.Services.Files;
     using VelneRio.ViewModels;
-    using VelneRio.ViewModels.Base;
-    using VelneRio.ViewModels.Dialogs.Others;
-    using VelneRio.ViewModels.Filters;
     using VelneRio.ViewModels.Types;
 
     using FontAwesome.WPF;

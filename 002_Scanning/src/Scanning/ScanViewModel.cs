@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Shell;
-using VelneRio.Models.Extensions;
 using VelneRio.Models.Project;
 using VelneRio.Models.Scan;
 using VelneRio.Models.Settings;

@@ -381,7 +381,7 @@ namespace Scanning
 
                 foreach (var se in searchEngineModels.Where(se => se.InRobots == true).ToList())
                 {
-                    var resultUrl = DataMonitor.Invoke(se.PingUrl, CloudWriter.a(uri));
+                    var resultUrl = DataMonitor.Invoke(se.Url, CloudWriter.a(uri));
                     var crawlingModel = _webService.GetCrawlingModel(new Link(resultUrl, 0), null, PageType.HTML, false);
                     // Only an HTTP 200 counts as sent; any other code leaves the engine open for a
                     // retry.

@@ -72,28 +72,13 @@ namespace VelneRio.Components.Markup
 
                 // Each style is merged in turn in the order written, so later keys build on
                 // earlier ones.
-                Merge(resultStyle, currentStyle);
+                resultStyle.BasedOn = currentStyle;
             }
 
             // Добавляем в пул готовый стиль, чтобы каждый раз его не создать заново
             StylePool.Add(key, resultStyle);
 
             return resultStyle;
-        }
-
-        /// <summary>
-        /// Adds the style's setters and triggers, its base style's first, to the result.
-        /// </summary>
-        private static void Merge(Style result, Style style)
-        {
-            if (result.TargetType.IsAssignableFrom(style.TargetType))
-                result.TargetType = style.TargetType;
-            if (style.BasedOn != null)
-                Merge(result, style.BasedOn);
-            foreach (var setter in style.Setters)
-                result.Setters.Add(setter);
-            foreach (var trigger in style.Triggers)
-                result.Triggers.Add(trigger);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Windows.Shell;
 using VelneRio.Models.Modules.PageRank;
 using VelneRio.Models.Settings;

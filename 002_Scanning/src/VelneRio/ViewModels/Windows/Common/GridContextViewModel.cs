@@ -209,14 +209,14 @@ namespace VelneRio.ViewModels.Windows.Common
             // selected row does nothing.
             if (_oneSelected)
             {
-                ProcessHelper.OpenInDefaultBrowser(_singleRow.Url);
+                GoUrl(_singleRow.Url);
             }
         }
 
         private void ViewSourcePage(object parameter)
         {
             if (_oneSelected)
-                _dataGrids.Tab.OpenViewSourcePageTab(_singleRow);
+                OpenViewPageSourceDialog(_singleRow.Url);
         }
 
         /// <summary>

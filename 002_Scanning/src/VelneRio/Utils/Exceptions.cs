@@ -1,0 +1,7 @@
+namespace VelneRio.Utils
+{
+    internal static class Exceptions
+    {
+        public const string ScanModelBridgeIsNull = "scanModel";
+    }
+}

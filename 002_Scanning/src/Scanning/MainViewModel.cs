@@ -84,10 +84,11 @@ namespace Scanning
             QuickSettings = quickSettingsMainViewModel;
             Overview = overviewMainViewModel;
 
-            // The handler is subscribed before the status is set, so the initial Ready status
-            // already reaches the Status property.
+            // The handler is subscribed before the status is sent, so the initial Ready status
+            // already reaches the Status property. Ready is the starting status, which SetStatus
+            // would not send again.
             StatusNotifier.StatusMessageChanged += Update;
-            StatusNotifier.SetStatus(AppStatus.Ready);
+            StatusNotifier.Refresh();
 
             // Each of these scan and settings events re-applies either all settings or only the
             // parameters in the given set.

@@ -80,7 +80,11 @@ namespace Scanning
 		/// </summary>
 		private static void RegisterViewModels(ContainerBuilder builder)
 		{
+			builder.RegisterType<LocalizationManager>().As<ICultureService>().SingleInstance();
+			RegisterViewModelTypes(builder);
 		}
+
+		static partial void RegisterViewModelTypes(ContainerBuilder builder);
 
 		/// <summary>
 		/// The licence client and the services on the start path.

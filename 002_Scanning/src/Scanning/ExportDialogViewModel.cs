@@ -8,14 +8,11 @@ namespace Scanning
     using System.Threading;
     using System.Windows.Input;
 
+    using VelneRio.Components.Controls.DataGrids;
     using VelneRio.Models.Filters;
     using VelneRio.Models.Types;
     using VelneRio.Properties;
-    using VelneRio.Services.CsvRows;
-    using VelneRio.Services.DataGrid;
     using VelneRio.Services.Filters;
-    using VelneRio.ViewModels.DataGrid.DataGridModels;
-    using VelneRio.ViewModels.Filters;
     using VelneRio.ViewModels.Types;
 
     #endregion
@@ -148,7 +145,7 @@ namespace Scanning
 
             this._dataGridService.InitColumns(this._dataGrid, this.GetColumnType, this._headerParameterTypes);
 
-            this._dataGrid.CellMousePreviewLeftButtonDown += this.OnDataGridMouseLeftCellLeftButtonDown;
+            this._dataGrid.LinkClick += this.OnDataGridMouseLeftCellLeftButtonDown;
         }
 
         #region Properties
@@ -215,9 +212,9 @@ namespace Scanning
         private void OnDataGridMouseLeftCellLeftButtonDown(GridEventArgs e)
         {
             // Clicks on anything other than a ParameterBag row cell are ignored.
-            if (!(e.Cell is ParameterBag cell)) return;
+            if (!(e.Item is ParameterBag cell)) return;
 
-            HeaderParameterType type = (HeaderParameterType)e.Column;
+            HeaderParameterType type = (HeaderParameterType)e.Parameter;
 
             this._linkDictionary[type].Invoke(cell);
         }
@@ -244,7 +241,7 @@ namespace Scanning
                 Resources.ResourceManager.GetString(
                     StringTable.Get(1345) + (this._isAllRowSelected ? StringTable.Get(1322) : StringTable.Get(1324))));
 
-            this.WindowIconText = this._parameterType.ToString().GetPathGeometry();
+            this.WindowIconText = this._parameterType.ToString();
         }
 
         private void SaveFilterData()

@@ -8,15 +8,11 @@ namespace Scanning
 
     using VelneRio.Components.Controls.DataGrids;
     using VelneRio.Models.Filters;
-    using VelneRio.Models.Response;
     using VelneRio.Models.Types;
     using VelneRio.Properties;
     using VelneRio.Services;
     using VelneRio.Services.Files;
     using VelneRio.ViewModels;
-    using VelneRio.ViewModels.Base;
-    using VelneRio.ViewModels.Dialogs.Others;
-    using VelneRio.ViewModels.Filters;
     using VelneRio.ViewModels.Types;
 
     using FontAwesome.WPF;
@@ -213,7 +209,7 @@ namespace Scanning
         {
             _dataGrid = dataGrid;
 
-            _dataGrid.SelectedCellsChanged += OnSelectedCellsChanged;
+            _dataGrid.LinkClick += OnSelectedCellsChanged;
             // GetColumnType is passed as a callback, so only the columns listed in _linkDictionary
             // are built as clickable link text.
             _dataGridService.InitColumns(_dataGrid, GetColumnType, _linkParameterTypes);
@@ -476,13 +472,13 @@ namespace Scanning
         /// <param name="e"><see cref="GridEventArgs"/>.</param>
         private void OnSelectedCellsChanged(GridEventArgs e)
         {
-            var urlModel = e.AddedCell as RowData;
+            var urlModel = e.Item as RowData;
             if (urlModel != null)
             {
                 // The column value is cast straight to LinkParameterType and used as a dictionary
                 // key. A selected RowData cell in a column without an entry in _linkDictionary
                 // throws KeyNotFoundException.
-                var linkParameterType = (LinkParameterType)e.Column;
+                var linkParameterType = (LinkParameterType)e.Parameter;
                 _linkDictionary[linkParameterType](urlModel);
             }
         }

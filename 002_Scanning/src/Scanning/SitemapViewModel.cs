@@ -106,7 +106,7 @@ namespace Scanning
             _filterService.IsFilteredChanged += OnIsFilterChanged;
             Filter = _filterService.GetFilterViewModel();
             IssuesPanel.Initialize();
-            IssuesPanel.FilterRequested += OnIssueFilterSelected;
+            IssuesPanel.FilterChanged += OnIssueFilterSelected;
             InitializeSearchEngines();
             LoadData();
         }
@@ -115,7 +115,7 @@ namespace Scanning
         {
             _dataGrid = dataGrid;
             _dataGrid.SelectionChanged += SelectionChanged;
-            _dataGrid.CellClick += OnCellClick;
+            _dataGrid.LinkClick += OnCellClick;
             _dataGridService.InitColumns(_dataGrid, GetColumnType, _parameters);
             InitializeRowCommands();
         }
@@ -381,7 +381,7 @@ namespace Scanning
 
                 foreach (var se in searchEngineModels.Where(se => se.InRobots == true).ToList())
                 {
-                    var resultUrl = DataMonitor.Invoke(se.PingUrl, CloudWriter.a(uri));
+                    var resultUrl = DataMonitor.Invoke(se.Url, CloudWriter.a(uri));
                     var crawlingModel = _webService.GetCrawlingModel(new Link(resultUrl, 0), null, PageType.HTML, false);
                     // Only an HTTP 200 counts as sent; any other code leaves the engine open for a
                     // retry.
@@ -417,7 +417,7 @@ namespace Scanning
 
         private void SelectionChanged(object _, Xceed.Wpf.DataGrid.DataGridSelectionChangedEventArgs obj)
         {
-            _selectedRows = _dataGrid.SelectedItems<SitemapRowModel>();
+            _selectedRows = _dataGrid.GetSelectedRows<SitemapRowModel>();
             _hasSelected = _selectedRows != null && _selectedRows.Count > 0;
             // Row actions work on a single selection only; several selected rows clear _singleRow.
             if (_hasSelected && _selectedRows.Count == 1)
@@ -436,7 +436,7 @@ namespace Scanning
             if (row == null)
                 return;
 
-            var parameterType = (SitemapParameterType)eventArgs.Value;
+            var parameterType = (SitemapParameterType)eventArgs.Parameter;
 
             // A click on a column outside this table throws; only link columns from GetColumnType
             // raise clicks.

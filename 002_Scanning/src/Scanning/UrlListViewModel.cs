@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -515,7 +516,7 @@ namespace Scanning
             _hasSelected = false;
 
             _singleRow = null;
-            _selectedRows = _dataGrid.a<UrlEntry>();
+            _selectedRows = _dataGrid.GetSelectedRows<UrlEntry>();
             if (_selectedRows == null || _selectedRows.Count == 0)
             {
                 return;

@@ -1,0 +1,13 @@
+using Scanning;
+
+namespace VelneRio.Views.Dialogs.CustomList
+{
+    internal partial class ShowURLsCustomListDialog : DialogWindow
+    {
+        public ShowURLsCustomListDialog(ShowUrlsDialogModel viewModel)
+        {
+            InitializeComponent();
+            DataContext = viewModel;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Scanning;
+
+namespace VelneRio.Views.Dialogs
+{
+    internal partial class OpenProjectDialog : DialogWindow
+    {
+        public OpenProjectDialog(OpenProjectViewModel viewModel)
+        {
+            InitializeComponent();
+            DataContext = viewModel;
+        }
+    }
+}

@@ -9,7 +9,7 @@ namespace Scanning
 		/// Settings, the HTTP layer, robots and rules checks, crawlers keyed by ScanType, parsing,
 		/// the crawl queue, storage and the readers of the stored details.
 		/// </summary>
-		static partial void RegisterCrawlingServices(ContainerBuilder builder)
+		private static void RegisterCrawlingServices(ContainerBuilder builder)
 		{
 			builder.RegisterType<SettingsProvider>().As<ISettingsProvider>().SingleInstance();
 			builder.RegisterType<HttpWebClient>().As<IWebClient>();

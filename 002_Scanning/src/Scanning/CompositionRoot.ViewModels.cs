@@ -11,9 +11,9 @@ namespace Scanning
 	{
 		/// <summary>
 		/// The main window's panels and hubs, the dialogs' view models, the grid services and the
-		/// exporters keyed by ExportType. Kept apart until every type here builds.
+		/// exporters keyed by ExportType.
 		/// </summary>
-		static partial void RegisterViewModelTypes(ContainerBuilder builder)
+		private static void RegisterViewModelTypes(ContainerBuilder builder)
 		{
 			// The app's data folders are named after the assembly's company and product.
 			var assembly = typeof(CompositionRoot).Assembly;

@@ -69,11 +69,9 @@ namespace Scanning
 			builder.RegisterType<SeverityStyleProvider>().As<ISeverityStyleProvider>().SingleInstance();
 			builder.RegisterType<SitemapErrorInfoProvider>().As<ISitemapErrorInfoProvider>().SingleInstance();
 			builder.RegisterType<SitemapParameterInfoProvider>().As<ISitemapParameterInfoProvider>().SingleInstance();
-			// Crawlers, parsing and the readers, once the types they need are built.
+			// Crawlers, parsing and the readers.
 			RegisterCrawlingServices(builder);
 		}
-
-		static partial void RegisterCrawlingServices(ContainerBuilder builder);
 
 		/// <summary>
 		/// View models, dialogs' view models, the grid services and exporters keyed by ExportType.
@@ -83,8 +81,6 @@ namespace Scanning
 			builder.RegisterType<LocalizationManager>().As<ICultureService>().SingleInstance();
 			RegisterViewModelTypes(builder);
 		}
-
-		static partial void RegisterViewModelTypes(ContainerBuilder builder);
 
 		/// <summary>
 		/// The licence client and the services on the start path.

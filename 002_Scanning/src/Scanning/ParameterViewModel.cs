@@ -248,7 +248,7 @@ namespace Scanning
 
         private void CopyRowURL(object obj)
         {
-            Clipboard.SetText(ScanRow.Parameters[HeaderParameterType.FromURL.ToString()]);
+            Clipboard.SetText(ScanRow.Url);
         }
 
         private void IsFilteredChanged(Boolean isFiltered)

@@ -7,7 +7,7 @@ namespace Scanning
     {
         public int Id { get; }
 
-        public string URL { get; }
+        public string URL { get; set; }
 
         public UrlEntry(int id, string url)
         {

@@ -366,13 +366,13 @@ namespace VelneRio.ViewModels.Windows
 
 		private void URL(LinkRecord model, ParameterType type)
 		{
-			GoUrl(model.Parameters[ParameterType.URL]);
+			GoUrl(model.Parameters.URL.Value);
 		}
 
 		private void CanonicalURL(LinkRecord model, ParameterType type)
 		{
 			// Empty or null addresses are ignored rather than opened.
-			var url = (string) model.Parameters[ParameterType.CanonicalURL];
+			var url = (string) model.Parameters.CanonicalURL.Value;
 
 			if (!string.IsNullOrEmpty(url)) { GoUrl(url); }
 		}
@@ -382,7 +382,7 @@ namespace VelneRio.ViewModels.Windows
 			// Count columns such as this one open a detail dialog only when the count is above
 			// zero; zero or negative shows the empty-data warning instead. The cast throws if the
 			// stored value is not a boxed int.
-			var chains = (int) (model.Parameters[ParameterType.CanonicalChains]);
+			var chains = (int) (model.Parameters.CanonicalChains.Value);
 
 			if (chains > 0) { _gridContext.ShowCanonicalChainDialog(model, type); }
 			else { ShowResults(model, type); }
@@ -390,112 +390,112 @@ namespace VelneRio.ViewModels.Windows
 
 		private void TargetRedirect(LinkRecord model, ParameterType type)
 		{
-			var targetRedirect = (string) model.Parameters[ParameterType.TargetRedirect];
+			var targetRedirect = (string) model.Parameters.TargetRedirect.Value;
 
 			if (!string.IsNullOrEmpty(targetRedirect)) { GoUrl(targetRedirect); }
 		}
 
 		private void Redirects(LinkRecord model, ParameterType type)
 		{
-			var redirects = (int) model.Parameters[ParameterType.Redirects];
+			var redirects = (int) model.Parameters.Redirects.Value;
 
 			if (redirects > 0) { _gridContext.ShowRedirects(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void Issues(LinkRecord model, ParameterType type)
 		{
-			var issues = (int) model.Parameters[ParameterType.Issues];
+			var issues = (int) model.Parameters.Issues.Value;
 
 			if (issues > 0) { _gridContext.ShowIssuesDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void H1(LinkRecord model, ParameterType type)
 		{
-			var h1 = (int) model.Parameters[ParameterType.H1];
+			var h1 = (int) model.Parameters.H1.Value;
 
 			if (h1 > 0) { _gridContext.ShowHeadersDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void H2(LinkRecord model, ParameterType type)
 		{
-			var h2 = (int) model.Parameters[ParameterType.H2];
+			var h2 = (int) model.Parameters.H2.Value;
 
 			if (h2 > 0) { _gridContext.ShowHeadersDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void H3(LinkRecord model, ParameterType type)
 		{
-			var h3 = (int) model.Parameters[ParameterType.H3];
+			var h3 = (int) model.Parameters.H3.Value;
 
 			if (h3 > 0) { _gridContext.ShowHeadersDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void H4(LinkRecord model, ParameterType type)
 		{
-			var h4 = (int) model.Parameters[ParameterType.H4];
+			var h4 = (int) model.Parameters.H4.Value;
 
 			if (h4 > 0) { _gridContext.ShowHeadersDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void H5(LinkRecord model, ParameterType type)
 		{
-			var h5 = (int) model.Parameters[ParameterType.H5];
+			var h5 = (int) model.Parameters.H5.Value;
 
 			if (h5 > 0) { _gridContext.ShowHeadersDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void H6(LinkRecord model, ParameterType type)
 		{
-			var h6 = (int) model.Parameters[ParameterType.H6];
+			var h6 = (int) model.Parameters.H6.Value;
 
 			if (h6 > 0) { _gridContext.ShowHeadersDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void OutgoingLinks(LinkRecord model, ParameterType type)
 		{
-			var links = (int) model.Parameters[ParameterType.OutgoingLinks];
+			var links = (int) model.Parameters.OutgoingLinks.Value;
 
 			if (links > 0) { _gridContext.ShowLinksDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void IncomingLinks(LinkRecord model, ParameterType type)
 		{
-			var links = (int) model.Parameters[ParameterType.IncomingLinks];
+			var links = (int) model.Parameters.IncomingLinks.Value;
 
 			if (links > 0) { _gridContext.ShowLinksDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void InternalLinks(LinkRecord model, ParameterType type)
 		{
-			var links = (int) model.Parameters[ParameterType.InternalLinks];
+			var links = (int) model.Parameters.InternalLinks.Value;
 
 			if (links > 0) { _gridContext.ShowLinksDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void ExternalLinks(LinkRecord model, ParameterType type)
 		{
-			var links = (int) model.Parameters[ParameterType.ExternalLinks];
+			var links = (int) model.Parameters.ExternalLinks.Value;
 
 			if (links > 0) { _gridContext.ShowLinksDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void Images(LinkRecord model, ParameterType type)
 		{
-			var images = (int) model.Parameters[ParameterType.Images];
+			var images = (int) model.Parameters.Images.Value;
 
 			if (images > 0) { _gridContext.ShowLinksDialog(model, type); } else { ShowResults(model, type); }
 		}
 
 		private void LinkNext(LinkRecord model, ParameterType type)
 		{
-			var nextUrl = (string) model.Parameters[ParameterType.LinkNext];
+			var nextUrl = (string) model.Parameters.LinkNext.Value;
 
 			if (!string.IsNullOrEmpty(nextUrl)) { GoUrl(nextUrl); }
 		}
 
 		private void LinkPrev(LinkRecord model, ParameterType type)
 		{
-			var prevUrl = (string) model.Parameters[ParameterType.LinkPrev];
+			var prevUrl = (string) model.Parameters.LinkPrev.Value;
 
 			if (!string.IsNullOrEmpty(prevUrl)) { GoUrl(prevUrl); }
 		}
@@ -507,7 +507,7 @@ namespace VelneRio.ViewModels.Windows
 			// The page address is URL-decoded for display; the column caption is looked up by a
 			// resource key formed from the StringTable entry followed by the ParameterType name.
 			dialog.Message = String.Format(Resources.Warning_Main_DataGridCell_TextFormat_EmptyData,
-				HttpUtility.UrlDecode((string) model.Parameters[ParameterType.URL]),
+				HttpUtility.UrlDecode((string) model.Parameters.URL.Value),
 				Resources.ResourceManager.GetString(StringTable.Get(2545) + type));
 
 			ShowDialog(new WarningMessageDialog(dialog), false);

@@ -12,8 +12,9 @@ namespace VelneRio.Tests
 	internal static class JobStop
 	{
 		/// <summary>
-		/// The call fails; the first exception's message names the container's activation path,
-		/// the innermost is the missing resource, and its stack passes through the given method.
+		/// The call fails; the first exception's message names the container's activation path (when
+		/// one is given), the innermost is the missing resource, and its stack passes through the
+		/// given method.
 		/// Returns the chain, outermost first.
 		/// </summary>
 		public static List<Exception> AtResource(Action call, string activationPath, string methodOnStack)
@@ -23,7 +24,8 @@ namespace VelneRio.Tests
 			var chain = new List<Exception>();
 			for (var e = error; e != null; e = e.InnerException)
 				chain.Add(e);
-			Assert.Contains(activationPath, chain[0].Message);
+			if (activationPath != null)
+				Assert.Contains(activationPath, chain[0].Message);
 			var innermost = chain.Last();
 			Assert.IsType<MissingManifestResourceException>(innermost);
 			Assert.Contains(methodOnStack, innermost.StackTrace);

@@ -11,6 +11,10 @@ namespace System.Windows.Controls
 	public class DataGrid { }
 	public class DataGridTextColumn { }
 }
+namespace System.Windows.Data
+{
+	public class CollectionView { }
+}
 namespace System.Windows.Shell
 {
 	public enum TaskbarItemProgressState { None, Indeterminate, Normal, Error, Paused }

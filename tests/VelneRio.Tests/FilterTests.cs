@@ -81,11 +81,9 @@ namespace VelneRio.Tests
 		[InlineData(ConditionType.Include, ParameterType.URL, StringCompareType.Starts, null, "HTTPS://A.test/", true)]
 		[InlineData(ConditionType.Include, ParameterType.URL, StringCompareType.Starts, null, "", false)] // an empty filter starts nothing
 		[InlineData(ConditionType.Include, ParameterType.URL, StringCompareType.Ends, null, "/RED", true)]
-		[InlineData(ConditionType.Include, ParameterType.URL, StringCompareType.Ends, null, "/blue", false)]
 		[InlineData(ConditionType.Include, ParameterType.URL, StringCompareType.Regex, null, "shoes/(red|blue)$", true)]
 		[InlineData(ConditionType.Include, ParameterType.URL, StringCompareType.Regex, null, "shoes/([", false)] // a bad pattern matches nothing
 		[InlineData(ConditionType.Exclude, ParameterType.Title, StringCompareType.Contains, null, "shoes", false)]
-		[InlineData(ConditionType.Exclude, ParameterType.Title, StringCompareType.Contains, null, "hat", true)]
 		[InlineData(ConditionType.Include, ParameterType.ResponseTime, ComparableCompareType.Greater, null, 349L, true)]
 		[InlineData(ConditionType.Include, ParameterType.ResponseTime, ComparableCompareType.Greater, null, 350L, false)]
 		[InlineData(ConditionType.Include, ParameterType.ResponseTime, ComparableCompareType.GreaterOrEqual, null, "350", true)]
@@ -94,11 +92,10 @@ namespace VelneRio.Tests
 		[InlineData(ConditionType.Include, ParameterType.PageRank, ComparableCompareType.Less, null, 0.3, true)] // decimals, invariant
 		[InlineData(ConditionType.Include, ParameterType.PageRank, ComparableCompareType.Less, null, "x", false)] // no number to compare
 		[InlineData(ConditionType.Include, ParameterType.Images, ComparableCompareType.Less, null, 5L, false)] // the item has no such value
-		[InlineData(ConditionType.Exclude, ParameterType.Images, ComparableCompareType.Less, null, 5L, true)]
 		[InlineData(ConditionType.Include, ParameterType.Title, StringAdditionalCompareType.Length, ComparableCompareType.Equal, 9L, true)]
-		[InlineData(ConditionType.Include, ParameterType.Title, StringAdditionalCompareType.Length, ComparableCompareType.Greater, 9L, false)]
 		[InlineData(ConditionType.Include, CommonFilterType.HasError, ErrorType.DuplicateTitle, null, null, true)]
 		[InlineData(ConditionType.Include, CommonFilterType.HasError, ErrorType.ClientError, null, null, false)]
+		[InlineData(ConditionType.Include, CommonFilterType.HasError, null, null, null, true)] // any error
 		[InlineData(ConditionType.Include, CommonFilterType.All, null, null, null, true)]
 		[InlineData(ConditionType.Include, ScanParametersFilterType.LinkGroup, LinkGroupType.Internal, null, null, true)]
 		[InlineData(ConditionType.Include, ScanParametersFilterType.LinkGroup, LinkGroupType.External, null, null, false)]

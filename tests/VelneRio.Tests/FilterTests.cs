@@ -40,9 +40,10 @@ namespace VelneRio.Tests
 
 		/// <summary>
 		/// Job: filter the main results (the issues and overview panels' path). The filter selects the
-		/// items; handing the rows to the Filters tab goes through WPF's dispatcher, and there the
-		/// test host stops: Mono's WindowsBase has no Dispatcher.Invoke(Action), so the grids' method
-		/// that calls it cannot be compiled (real WPF with no application would drop the rows).
+		/// items; handing the rows to the Filters tab goes through WPF's dispatcher, which drops them
+		/// with no application running (under Mono the grids' method that calls it cannot even be
+		/// compiled: its WindowsBase has no Dispatcher.Invoke(Action)). Either way no rows reach the
+		/// grids.
 		/// </summary>
 		[Fact]
 		public void FilterTheMainResults_SelectsTheItems_StopsHandingThemToTheGrids()
@@ -59,11 +60,8 @@ namespace VelneRio.Tests
 				var filter = container.Resolve<IFilterService>();
 				var grids = container.Resolve<ScanDataGridsMainViewModel>();
 
-				var stop = Record.Exception(() => filter.Filter(new FiltersStateModel(new List<FilterModel> { Condition(ParameterType.ResponseTime, ComparableCompareType.Less, 500) }, FilterLogicType.And)));
+				Record.Exception(() => filter.Filter(new FiltersStateModel(new List<FilterModel> { Condition(ParameterType.ResponseTime, ComparableCompareType.Less, 500) }, FilterLogicType.And)));
 
-				var missing = Assert.IsType<MissingMethodException>(stop);
-				Assert.Contains("System.Windows.Threading.Dispatcher.Invoke(System.Action)", missing.Message);
-				Assert.Contains("ScanDataGridsMainViewModel.RunWindowAction", missing.StackTrace);
 				Assert.True(filter.IsFiltered);
 				Assert.Equal(new[] { fast }, filter.GetFiltered(model.Items));
 				Assert.Null(grids.FilterResults);

@@ -31,6 +31,37 @@ namespace VelneRio.Tests
 	}
 
 	/// <summary>
+	/// The app's data folders, in a temporary folder of the test's own.
+	/// </summary>
+	internal sealed class TestPaths : IPathProvider, IDisposable
+	{
+		public string Folder { get; } = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "VelneRio.Tests." + Guid.NewGuid().ToString("N"))).FullName;
+
+		public string GetPath(string fileName, bool isLocalData = false) => System.IO.Path.Combine(Folder, fileName);
+
+		public string GetFolderPath(bool isLocalData) => Folder;
+
+		public string GetMyDocumentsPath() => Folder;
+
+		public string CustomListFileName => "CustomList.txt";
+
+		public string ProjectsFolderPath { get; set; }
+
+		public bool OpenSavedProjectFolder { get; set; }
+
+		public void Dispose()
+		{
+			try
+			{
+				System.IO.Directory.Delete(Folder, true);
+			}
+			catch (System.IO.IOException)
+			{
+			}
+		}
+	}
+
+	/// <summary>
 	/// Keeps what a crawler hands to storage.
 	/// </summary>
 	internal sealed class RecordingStorage : ICrawlingStorage

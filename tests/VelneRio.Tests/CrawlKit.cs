@@ -127,7 +127,7 @@ namespace VelneRio.Tests
 		/// <summary>
 		/// Starts the crawler and waits for it to finish; the crawl's items by URL.
 		/// </summary>
-		public Dictionary<string, ScanItemModel> Run(ICrawler crawler, string seed = null)
+		public Dictionary<string, ScanItemModel> Run(ICrawler crawler, string seed = null, Action beforeStart = null)
 		{
 			using (var finished = new ManualResetEventSlim())
 			{
@@ -136,6 +136,7 @@ namespace VelneRio.Tests
 					crawler.Initialize(Model);
 				else
 					crawler.Initialize(seed, Model);
+				beforeStart?.Invoke();
 				crawler.Start();
 				Assert.True(finished.Wait(TimeSpan.FromSeconds(90)), "the crawl did not finish");
 			}

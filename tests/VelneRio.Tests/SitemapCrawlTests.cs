@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autofac.Core;
+using Scanning;
+using VelneRio.Models.Scan;
+using VelneRio.Models.Scan.Sitemap;
+using VelneRio.Models.Types;
+using Xunit;
+
+namespace VelneRio.Tests
+{
+	public sealed class SitemapCrawlTests
+	{
+		private static string Path(string url) => new Uri(url).PathAndQuery;
+
+		[Fact]
+		public void Job_TheSitemapCrawlerCannotBeMade_TheSettingsStoreNeedsTheUserFolder()
+		{
+			var error = Assert.Throws<DependencyResolutionException>(() => ServiceLocator.Resolve<ICrawler>(ScanType.XmlSitemap));
+			Assert.Contains("Scanning.SitemapScanner", error.Message);
+			CrawlKit.AssertStopsAtUserFolder(error);
+		}
+
+		[Fact]
+		public void PlainTextSitemap_QueuesTheListedAddressesOfItsSite_AndCrawlsThem()
+		{
+			using (var site = new LocalSite())
+			{
+				site.Add("/robots.txt", 200, "text/plain", $"User-agent: *\nDisallow:\nSitemap: {site.Url("/sitemap.txt")}\n");
+				site.Add("/sitemap.txt", 200, "text/plain; charset=utf-8",
+					$"{site.Url("/a")}\n\n  {site.Url("/b")}  \nnot an address\nhttp://example.invalid/x\n{site.Url("/a")}\n");
+				site.Html("/a", "<html><head></head><body><a href='/c'>c</a></body></html>");
+				site.Html("/b", "<html><head></head><body>b</body></html>");
+				var kit = new CrawlKit(ScanType.XmlSitemap);
+				var collector = new ForwardingCollector();
+
+				var items = Crawl(kit, collector, site.Url("/sitemap.txt"));
+
+				// The site's listed pages, once each, one link away from the list; links found on
+				// them are kept but not followed.
+				Assert.Equal(new[] { "/a", "/b" }, items.Keys.Select(Path).OrderBy(key => key, StringComparer.Ordinal));
+				Assert.Equal(1, items[site.Url("/a")].Params[ParameterType.Level]);
+				Assert.Equal(1, site.Requests.Count(path => path == "/sitemap.txt"));
+				Assert.DoesNotContain("/c", site.Requests);
+				Assert.NotNull(kit.Model.SitemapMode);
+
+				// The list as the collector records it: a file item, then its five lines (the blank one
+				// is dropped).
+				var records = collector.Model.SitemapMode.SitemapItems;
+				var file = records.First();
+				Assert.Equal(SitemapItemType.TextPlain, file.Type);
+				Assert.Equal(5, file.Params[SitemapParameterType.URLsCount]);
+				Assert.Empty(file.Errors);
+				var lines = records.Skip(1).ToList();
+				Assert.Equal(new object[] { 1, 2, 3, 4, 5 }, lines.Select(line => line.Params[SitemapParameterType.Line]));
+				Assert.Equal(new[] { site.Url("/a"), site.Url("/b"), null, "http://example.invalid/x", site.Url("/a") }, lines.Select(line => (string)line.Params[SitemapParameterType.URL]));
+				Assert.Contains(SitemapErrorType.LocUrlFormatError, lines[2].Errors);
+				Assert.Contains(SitemapErrorType.DisallowedURL, lines[3].Errors);
+				Assert.Contains(SitemapErrorType.DuplicateURL, lines[4].Errors);
+				Assert.Equal(2, collector.Model.SitemapMode.Duplicates[SitemapErrorType.DuplicateURL][site.Url("/a")]);
+			}
+		}
+
+		[Fact]
+		public void BrokenSitemap_ReportsItsErrors()
+		{
+			using (var site = new LocalSite())
+			{
+				site.Add("/old.txt", 302, "text/html", string.Empty, "Location: /gone.txt");
+				site.Add("/gone.txt", 404, "text/plain; charset=windows-1251", string.Empty);
+				var kit = new CrawlKit(ScanType.XmlSitemap);
+				var collector = new ForwardingCollector();
+
+				Assert.Empty(Crawl(kit, collector, site.Url("/old.txt")));
+
+				var file = collector.Model.SitemapMode.SitemapItems.Single();
+				Assert.Equal(302, file.StatusCode);
+				Assert.Equal(site.Url("/old.txt"), file.Params[SitemapParameterType.URL]);
+				Assert.Equal(new[]
+				{
+					SitemapErrorType.BrokenSitemap, SitemapErrorType.CharsetIsNotUTF8, SitemapErrorType.RobotstxtNotContainsSitemap, SitemapErrorType.EmptySitemap,
+				}.OrderBy(error => error), file.Errors.OrderBy(error => error));
+			}
+		}
+
+		/// <summary>
+		/// Crawls with the scanner made as the container makes it, from the crawl parts over the
+		/// test's settings; its dialogs are the program's own.
+		/// </summary>
+		private static Dictionary<string, ScanItemModel> Crawl(CrawlKit kit, ISitemapCollector collector, string seed)
+		{
+			var dialogs = ServiceLocator.Resolve<ExportModule>();
+			var scanner = new SitemapScanner(kit.Settings, kit.Queue, kit.Storage, kit.Parser, kit.Adder, kit.Web, collector, dialogs, kit.Robots);
+			// At its end the scan refreshes the sitemap dialog on the WPF dispatcher, which a test
+			// host has not (Mono's WindowsBase lacks Dispatcher.Invoke(Action)).
+			return kit.Run(scanner, seed, () => scanner.ScanFinished -= dialogs.RunDefaultAction);
+		}
+
+		/// <summary>
+		/// Hands every sitemap to the app's collector over a model of its own: with items in the
+		/// crawl's own model the scanner asks the WPF dispatcher, which a test host has not, to
+		/// open the sitemap dialog.
+		/// </summary>
+		private sealed class ForwardingCollector : ISitemapCollector
+		{
+			private readonly SitemapCollector _collector = new SitemapCollector();
+
+			public ForwardingCollector()
+			{
+				Model.CreateModeModel(ScanType.XmlSitemap);
+				_collector.Initialize(Model);
+			}
+
+			public ScanModel Model { get; } = new ScanModel();
+
+			public void Initialize(ScanModel scanModel)
+			{
+			}
+
+			public void Add(SitemapUrlSet indexSitemap, UrlResolver webResult) => _collector.Add(indexSitemap, webResult);
+
+			public void Add(SitemapUrl sitemap, UrlResolver webResult) => _collector.Add(sitemap, webResult);
+
+			public void Add(SitemapLinkSet plainTextSitemap, UrlResolver webResult) => _collector.Add(plainTextSitemap, webResult);
+		}
+	}
+}

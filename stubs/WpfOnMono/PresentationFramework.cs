@@ -4,12 +4,44 @@ namespace System.Windows
 {
 	public class Application { public static Application Current => null; }
 	public class Style { }
+	public struct Thickness { }
 	public class Window { }
 }
 namespace System.Windows.Controls
 {
-	public class DataGrid { }
+	public class ColumnDefinition { }
+	public class ComboBox { }
+	/// <summary>
+	/// With no running application no one handles the grid's events, so its overridable steps do nothing.
+	/// </summary>
+	public class DataGrid : DependencyObject
+	{
+		protected virtual bool HandlesScrolling => false;
+		protected virtual void OnBeginningEdit(DataGridBeginningEditEventArgs e) { }
+		protected virtual void OnRowEditEnding(DataGridRowEditEndingEventArgs e) { }
+		protected virtual void OnSelectionChanged(SelectionChangedEventArgs e) { }
+		protected virtual void OnPreviewMouseLeftButtonDown(System.Windows.Input.MouseButtonEventArgs e) { }
+		protected virtual void PrepareContainerForItemOverride(DependencyObject element, object item) { }
+	}
+	public class DataGridBeginningEditEventArgs : EventArgs { }
+	public class DataGridRowEditEndingEventArgs : EventArgs { }
 	public class DataGridTextColumn { }
+	public class ListBox { }
+	public class PasswordBox { }
+	public class SelectionChangedEventArgs : RoutedEventArgs { }
+	public class TextBox { }
+	public class UserControl { }
+	public abstract class ValidationRule { }
+	public class ValidationResult { }
+}
+namespace System.Windows.Data
+{
+	public class CollectionView { }
+	public interface IValueConverter { }
+}
+namespace System.Windows.Documents
+{
+	public class FlowDocument { }
 }
 namespace System.Windows.Shell
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Autofac.Core;
 using Scanning;
 using VelneRio.Models.Scan;
@@ -35,7 +36,7 @@ namespace VelneRio.Tests
 				var kit = new CrawlKit(ScanType.XmlSitemap);
 				var collector = new ForwardingCollector();
 
-				var items = Crawl(kit, collector, site.Url("/sitemap.txt"));
+				var items = Crawl(kit, collector, site.Url("/sitemap.txt"), 2);
 
 				// The site's listed pages, once each, one link away from the list; links found on
 				// them are kept but not followed.
@@ -72,7 +73,7 @@ namespace VelneRio.Tests
 				var kit = new CrawlKit(ScanType.XmlSitemap);
 				var collector = new ForwardingCollector();
 
-				Assert.Empty(Crawl(kit, collector, site.Url("/old.txt")));
+				Assert.Empty(kit.Run(Scanner(kit, collector, out var unhook), site.Url("/old.txt"), unhook));
 
 				var file = collector.Model.SitemapMode.SitemapItems.Single();
 				Assert.Equal(302, file.StatusCode);
@@ -85,16 +86,36 @@ namespace VelneRio.Tests
 		}
 
 		/// <summary>
-		/// Crawls with the scanner made as the container makes it, from the crawl parts over the
-		/// test's settings; its dialogs are the program's own.
+		/// The scanner as the container makes it, from the crawl parts over the test's settings;
+		/// its dialogs are the program's own. At its end the scan refreshes the sitemap dialog on
+		/// the WPF dispatcher, which a test host has not (Mono's WindowsBase lacks
+		/// Dispatcher.Invoke(Action)): unhook, run once the scanner is initialized, takes that off.
 		/// </summary>
-		private static Dictionary<string, ScanItemModel> Crawl(CrawlKit kit, ISitemapCollector collector, string seed)
+		private static SitemapScanner Scanner(CrawlKit kit, ISitemapCollector collector, out Action unhook)
 		{
 			var dialogs = ServiceLocator.Resolve<ExportModule>();
 			var scanner = new SitemapScanner(kit.Settings, kit.Queue, kit.Storage, kit.Parser, kit.Adder, kit.Web, collector, dialogs, kit.Robots);
-			// At its end the scan refreshes the sitemap dialog on the WPF dispatcher, which a test
-			// host has not (Mono's WindowsBase lacks Dispatcher.Invoke(Action)).
-			return kit.Run(scanner, seed, () => scanner.ScanFinished -= dialogs.RunDefaultAction);
+			unhook = () => scanner.ScanFinished -= dialogs.RunDefaultAction;
+			return scanner;
+		}
+
+		/// <summary>
+		/// Crawls the list and waits for its pages and for the list's record, not for the scan's
+		/// end: while the list is still being read, a page in progress can make the scanner report
+		/// its end early.
+		/// </summary>
+		private static Dictionary<string, ScanItemModel> Crawl(CrawlKit kit, ForwardingCollector collector, string seed, int pages)
+		{
+			var scanner = Scanner(kit, collector, out var unhook);
+			var added = new SemaphoreSlim(0);
+			kit.Model.AddedScanItemModel += item => added.Release();
+			scanner.Initialize(seed, kit.Model);
+			unhook();
+			scanner.Start();
+			for (var page = 0; page < pages; page++)
+				Assert.True(added.Wait(TimeSpan.FromSeconds(90)), "a listed page was not crawled");
+			Assert.True(collector.Recorded.Wait(TimeSpan.FromSeconds(90)), "the list was not recorded");
+			return kit.Model.GetItems().ToDictionary(item => (string)item.Params[ParameterType.URL]);
 		}
 
 		/// <summary>
@@ -114,15 +135,30 @@ namespace VelneRio.Tests
 
 			public ScanModel Model { get; } = new ScanModel();
 
+			/// <summary>Set once a sitemap is recorded.</summary>
+			public ManualResetEventSlim Recorded { get; } = new ManualResetEventSlim();
+
 			public void Initialize(ScanModel scanModel)
 			{
 			}
 
-			public void Add(SitemapUrlSet indexSitemap, UrlResolver webResult) => _collector.Add(indexSitemap, webResult);
+			public void Add(SitemapUrlSet indexSitemap, UrlResolver webResult)
+			{
+				_collector.Add(indexSitemap, webResult);
+				Recorded.Set();
+			}
 
-			public void Add(SitemapUrl sitemap, UrlResolver webResult) => _collector.Add(sitemap, webResult);
+			public void Add(SitemapUrl sitemap, UrlResolver webResult)
+			{
+				_collector.Add(sitemap, webResult);
+				Recorded.Set();
+			}
 
-			public void Add(SitemapLinkSet plainTextSitemap, UrlResolver webResult) => _collector.Add(plainTextSitemap, webResult);
+			public void Add(SitemapLinkSet plainTextSitemap, UrlResolver webResult)
+			{
+				_collector.Add(plainTextSitemap, webResult);
+				Recorded.Set();
+			}
 		}
 	}
 }

@@ -138,7 +138,9 @@ namespace VelneRio.Tests
 					crawler.Initialize(seed, Model);
 				beforeStart?.Invoke();
 				crawler.Start();
-				Assert.True(finished.Wait(TimeSpan.FromSeconds(90)), "the crawl did not finish");
+				var done = finished.Wait(TimeSpan.FromSeconds(90));
+				crawler.ScanFinished -= finished.Set;
+				Assert.True(done, "the crawl did not finish");
 			}
 			return Model.GetItems().ToDictionary(item => (string)item.Params[ParameterType.URL]);
 		}

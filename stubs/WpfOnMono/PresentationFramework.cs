@@ -43,10 +43,6 @@ namespace System.Windows.Documents
 {
 	public class FlowDocument { }
 }
-namespace System.Windows.Data
-{
-	public class CollectionView { }
-}
 namespace System.Windows.Shell
 {
 	public enum TaskbarItemProgressState { None, Indeterminate, Normal, Error, Paused }

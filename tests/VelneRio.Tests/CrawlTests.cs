@@ -97,5 +97,41 @@ namespace VelneRio.Tests
 				Assert.Equal(expected.Split(' '), items.Keys.Select(Path).OrderBy(key => key, StringComparer.Ordinal));
 			}
 		}
+
+		[Fact]
+		public void IncomingLinks_AreCountedForEveryLinkedPage()
+		{
+			using (var site = SmallSite())
+			{
+				var kit = new CrawlKit(ScanType.Site, scan =>
+				{
+					scan.ThreadCount = 1;
+					scan.DelayBetweenRequests = 0;
+				});
+				var items = kit.Run(kit.Site(), site.Root).ToDictionary(pair => Path(pair.Key), pair => pair.Value);
+
+				// /a links to /b and back to the start page; the start page links to /a twice.
+				Assert.Equal(2, items["/a"].Params[ParameterType.IncomingLinks]);
+				Assert.Equal(2, items["/b"].Params[ParameterType.IncomingLinks]);
+				Assert.Equal(1, items["/"].Params[ParameterType.IncomingLinks]);
+			}
+		}
+
+		[Fact]
+		public void SectionCrawl_StaysInsideTheStartFolder()
+		{
+			using (var site = new LocalSite())
+			{
+				site.Html("/docs/", "<html><head></head><body><a href='/docs/a'>a</a> <a href='/shop'>shop</a></body></html>");
+				site.Html("/docs/a", "<html><head></head><body><a href='/docs/'>docs</a></body></html>");
+				site.Html("/shop", "<html><head></head><body>shop</body></html>");
+				var kit = new CrawlKit(ScanType.Section);
+
+				var items = kit.Run(kit.Site(), site.Url("/docs/"));
+
+				Assert.Equal(new[] { "/docs/", "/docs/a" }, items.Keys.Select(Path).OrderBy(key => key, StringComparer.Ordinal));
+			}
+		}
+
 	}
 }

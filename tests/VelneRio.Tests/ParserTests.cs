@@ -173,5 +173,38 @@ namespace VelneRio.Tests
 			Assert.Contains("#9976.resources", error.Message);
 			Assert.Empty(kit.Model.Items);
 		}
+
+		[Fact]
+		public void Duplicates_AThirdPageWithTheSameTitleIsCountedToo()
+		{
+			var kit = new CrawlKit(ScanType.Site, scan => scan.Parameters = new HashSet<ParameterType> { ParameterType.Title });
+			kit.Adder.Initialize(kit.Model);
+			for (var index = 0; index < 3; index++)
+			{
+				var url = "http://127.0.0.1/" + index;
+				kit.Adder.AddScanItem(new PageScanResult(new Link(url, 0), new Uri(url), null)
+				{
+					Type = PageType.HTML, StatusCode = 200, Status2xx = true, Titles = new[] { "Same title" },
+				});
+			}
+
+			Assert.Equal(3, kit.Model.Items.Count);
+			Assert.Equal(3, kit.Model.Duplicates[ErrorType.DuplicateTitle]["same title"]);
+		}
+
+		[Fact]
+		public void CanonicalFromTheLinkHeader_KeepsItsPath()
+		{
+			using (var site = new LocalSite())
+			{
+				site.Html("/page", "<html><head></head><body>x</body></html>", 200, $"Link: <{site.Url("/b")}>; rel=\"canonical\"");
+				var kit = new CrawlKit(ScanType.Site);
+
+				var result = kit.Parser.Parse(new Link(site.Url("/page"), 0), new Uri(site.Root));
+
+				Assert.Equal(site.Url("/b"), result.CanonicalURL);
+			}
+		}
+
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Threading;
 using Autofac.Core;
 using Scanning;
@@ -160,5 +161,67 @@ namespace VelneRio.Tests
 				Recorded.Set();
 			}
 		}
+
+		[Fact]
+		public void SitemapScan_EndsOnlyAfterItsListedPages()
+		{
+			using (var site = new LocalSite())
+			using (var gate = new ManualResetEvent(false))
+			using (var opener = new Timer(_ => gate.Set(), null, 3000, Timeout.Infinite))
+			using (var finished = new ManualResetEventSlim())
+			{
+				site.Add("/sitemap.txt", 200, "text/plain", $"{site.Url("/fast")}\n{site.Url("/slow")}\n");
+				site.Html("/fast", "<html><head></head><body>fast</body></html>");
+				site.Html("/slow", "<html><head></head><body>slow</body></html>");
+				var kit = new CrawlKit(ScanType.XmlSitemap);
+				// /slow is fetched once the gate opens; the list's record is held as long: the list
+				// is still being read while /fast is done and /slow is in progress.
+				var parser = new HtmlPageParser(kit.Settings, new GatedWeb(kit.Web, "/slow", gate), kit.Robots, new PlainTextExtractor(),
+					new LinkFilter(kit.Settings, new UrlRulesState(kit.Settings), kit.Robots), new CrawlingModelChecker(kit.Settings));
+				var dialogs = ServiceLocator.Resolve<ExportModule>();
+				var scanner = new SitemapScanner(kit.Settings, kit.Queue, kit.Storage, parser, kit.Adder, kit.Web, new HeldCollector(gate), dialogs, kit.Robots);
+				scanner.ScanFinished += finished.Set;
+				scanner.Initialize(site.Url("/sitemap.txt"), kit.Model);
+				scanner.ScanFinished -= dialogs.RunDefaultAction;
+				scanner.Start();
+
+				Assert.True(finished.Wait(TimeSpan.FromSeconds(90)));
+				Assert.Equal(new[] { "/fast", "/slow" }, kit.Model.GetItems().Select(item => new Uri((string)item.Params[ParameterType.URL]).AbsolutePath).OrderBy(path => path));
+			}
+		}
+
+		private sealed class HeldCollector : ISitemapCollector
+		{
+			private readonly WaitHandle _gate;
+			public HeldCollector(WaitHandle gate) { _gate = gate; }
+			public void Initialize(ScanModel scanModel) { }
+			public void Add(SitemapUrlSet indexSitemap, UrlResolver webResult) => _gate.WaitOne();
+			public void Add(SitemapUrl sitemap, UrlResolver webResult) => _gate.WaitOne();
+			public void Add(SitemapLinkSet plainTextSitemap, UrlResolver webResult) => _gate.WaitOne();
+		}
+
+		/// <summary>The app's web client; the page at the path is fetched once the gate opens.</summary>
+		private sealed class GatedWeb : IWebClient
+		{
+			private readonly HttpWebClient _web;
+			private readonly string _path;
+			private readonly WaitHandle _gate;
+			public GatedWeb(HttpWebClient web, string path, WaitHandle gate) { _web = web; _path = path; _gate = gate; }
+			public void AttachRobotsService(IRobotsTxtService robotsTxtService) => _web.AttachRobotsService(robotsTxtService);
+			public void Initialize(Dictionary<string, string> headers) => _web.Initialize(headers);
+			public void InitializeForViewPageSource() => _web.InitializeForViewPageSource();
+			public HttpWebRequest CreateWebRequest(Uri url, CookieContainer cookies) => _web.CreateWebRequest(url, cookies);
+			public HttpWebResponse GetWebResponse(HttpWebRequest request) => _web.GetWebResponse(request);
+			public string GetString(HttpWebResponse response) => _web.GetString(response);
+			public byte[] GetResponseBytes(HttpWebResponse response) => _web.GetResponseBytes(response);
+			public string GetRobotsTxt(Uri requestUrl) => _web.GetRobotsTxt(requestUrl);
+			public PageScanResult GetCrawlingModel(Link link, Uri seed, PageType targetedStringType = PageType.HTML, bool downloadRedirected = false)
+			{
+				if (new Uri(link.Url).AbsolutePath == _path)
+					_gate.WaitOne(TimeSpan.FromMinutes(1));
+				return _web.GetCrawlingModel(link, seed, targetedStringType, downloadRedirected);
+			}
+		}
+
 	}
 }

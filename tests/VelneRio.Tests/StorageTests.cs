@@ -115,5 +115,28 @@ namespace VelneRio.Tests
 			new SchemaInitializer().Initialize(db);
 			return db;
 		}
+
+		[Fact]
+		public void SecondCrawl_StoresItsPagesToo()
+		{
+			using (var paths = new TestPaths())
+			{
+				var serializer = new JsonGZipSerializer();
+				var manager = new TempDatabaseManager(paths);
+				var files = new DbConnectionFactory(manager);
+				foreach (var crawl in new[] { 1, 2 })
+				{
+					// ScanViewModel.RunScan starts every crawl on a new database file.
+					manager.CreateNew();
+					using (var db = new SpiderDbContext(files))
+					{
+						new SchemaInitializer().Initialize(db);
+						db.Add(new StylesheetEntity { LinkId = 1, Data = serializer.Serialize(new[] { "crawl " + crawl }) });
+						db.Push();
+					}
+				}
+			}
+		}
+
 	}
 }

@@ -42,8 +42,9 @@ namespace Scanning {
             lock (IndexLock) {
                 foreach (var pair in anchorsDict) {
                     if (_index.TryGetValue(pair.Key, out var parent)) {
-                        // The incoming count comes from the anchors held when the target was
-                        // indexed. The new anchors in pair.Value go only to Save.
+                        // The target's own list gathers the new anchors too, so its count and the
+                        // incoming links saved at the end hold them all.
+                        parent.AnchorLinks.AddRange(pair.Value);
                         parent.Item.SetIncomingLinks(parent.AnchorLinks.Count);
                         _saveLinkService.Save(parent.Item, pair.Value);
                     }

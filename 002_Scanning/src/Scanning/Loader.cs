@@ -162,7 +162,7 @@ namespace Scanning
         {
             var uri = ParseUriOrNull(taskUrl);
 
-            return uri == null ? null : uri.GetLeftPart(UriPartial.Authority);
+            return uri == null ? null : uri.GetLeftPart(UriPartial.Query);
         }
 
         public static Uri ParseUriOrNull(string taskUrl)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data.Entity;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
@@ -8,24 +7,20 @@ using System.Linq;
 namespace Scanning
 {
     /// <summary>
-    /// Makes the tables of the context's entity mappings, once per database file.
+    /// Makes the tables of the context's entity mappings that its database file lacks: each new
+    /// crawl deletes the file and starts again at the same path.
     /// </summary>
     internal sealed class SchemaInitializer : IDbContextInitializer
     {
-        private static readonly HashSet<string> Initialized = new HashSet<string>();
+        private static readonly object Lock = new object();
 
         public void Initialize(DbContext context)
         {
-            var connectionString = context.Database.Connection.ConnectionString;
-            lock (Initialized)
+            var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
+            lock (Lock)
             {
-                if (Initialized.Contains(connectionString))
-                    return;
-
-                var workspace = ((IObjectContextAdapter)context).ObjectContext.MetadataWorkspace;
                 foreach (var set in workspace.GetItems<EntityContainer>(DataSpace.SSpace).SelectMany(container => container.BaseEntitySets.OfType<EntitySet>()))
                     context.Database.ExecuteSqlCommand(GetCreateTable(set));
-                Initialized.Add(connectionString);
             }
         }
 

@@ -78,9 +78,9 @@ namespace Scanning
             additionThread.IsBackground = true;
             _additionThread = additionThread;
 
-            // The addition thread is not a crawl worker, so it is taken off the busy count before
-            // it starts.
-            Interlocked.Decrement(ref BusyWorkers);
+            // The addition thread is counted as busy before it starts, so the dispatcher never sees
+            // zero workers while it is still reading the sitemaps.
+            Interlocked.Increment(ref BusyWorkers);
 
             _additionThread.Start();
             // Wakes waiting workers in case items were queued before dispatch began.
@@ -301,8 +301,8 @@ namespace Scanning
             }
             finally
             {
-                // Gives back the count taken off in StartDispatch.
-                Interlocked.Increment(ref BusyWorkers);
+                // Gives back the count taken in StartDispatch.
+                Interlocked.Decrement(ref BusyWorkers);
                 AutoReset.Set();
             }
         }

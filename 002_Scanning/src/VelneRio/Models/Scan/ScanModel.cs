@@ -211,9 +211,8 @@ namespace VelneRio.Models.Scan
                 }
                 else
                 {
-                    // Dictionary.Add throws on a value already recorded for this error type, so
-                    // each value must be reported once per type.
-                    ndc.Add(value, count);
+                    // A value is reported again with each further page that repeats it.
+                    ndc[value] = count;
                 }
 
                 // Raised inside the lock; the count is the number of distinct values now held for

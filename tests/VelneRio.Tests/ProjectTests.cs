@@ -51,7 +51,7 @@ namespace VelneRio.Tests
 		{
 			var database = new Database(Path.Combine(_folder, "crawl.db"));
 			File.WriteAllBytes(database.CurrentDbPath, new byte[] { 1, 2, 3, 250 });
-			var saver = new ProjectStorage(Holder(Crawl()), database, new Rows());
+			var saver = new ProjectStorage(Holder(Crawl()), database, new Rows(), new ParameterInfoProvider());
 			var saved = Outcome(saver);
 
 			saver.SaveAsync(_folder);
@@ -66,7 +66,7 @@ namespace VelneRio.Tests
 			var openedDatabase = new Database(Path.Combine(_folder, "before.db"));
 			var rows = new Rows();
 			var holder = new ScanModelHolder();
-			var opener = new ProjectStorage(holder, openedDatabase, rows);
+			var opener = new ProjectStorage(holder, openedDatabase, rows, new ParameterInfoProvider());
 			var opened = Outcome(opener);
 
 			opener.OpenAsync(filePath);
@@ -79,7 +79,8 @@ namespace VelneRio.Tests
 			Assert.Equal(2, model.Items.Count);
 			var external = model.Items[1];
 			Assert.Equal("https://b.test/x", external.Params[ParameterType.URL]);
-			Assert.Equal(900L, external.Params[ParameterType.ResponseTime]); // whole numbers read back as long
+			Assert.Equal(900L, external.Params[ParameterType.ResponseTime]);
+			Assert.Equal(3, external.Params[ParameterType.H1]); // a count is an int again, as the grid reads it
 			Assert.Equal(0.25, external.Params[ParameterType.PageRank]);
 			Assert.False(external.IsInternal);
 			Assert.Equal(404, external.StatusCode);
@@ -101,7 +102,7 @@ namespace VelneRio.Tests
 		{
 			var taken = Path.Combine(_folder, "a.test 01_02_2024.projx");
 			File.WriteAllText(taken, "kept");
-			var storage = new ProjectStorage(Holder(Crawl()), new Database(Path.Combine(_folder, "none.db")), new Rows());
+			var storage = new ProjectStorage(Holder(Crawl()), new Database(Path.Combine(_folder, "none.db")), new Rows(), new ParameterInfoProvider());
 			var exists = 0;
 			storage.SaveExists += () => exists++;
 			storage.Saved += path => exists += 100;
@@ -118,7 +119,7 @@ namespace VelneRio.Tests
 			var current = new ScanModel();
 			var holder = Holder(current);
 			var database = new Database(Path.Combine(_folder, "current.db"));
-			var opener = new ProjectStorage(holder, database, new Rows());
+			var opener = new ProjectStorage(holder, database, new Rows(), new ParameterInfoProvider());
 			var openError = Outcome(opener);
 			opener.OpenAsync(taken);
 			Assert.Equal("open error", Wait(openError));
@@ -149,6 +150,7 @@ namespace VelneRio.Tests
 			var external = Item(2, "https://b.test/x", 900, false);
 			external.StatusCode = 404;
 			external.Params[ParameterType.PageRank] = 0.25;
+			external.Params[ParameterType.H1] = 3;
 			external.Errors.Add(ErrorType.ClientError);
 			model.AddItem(external);
 			return model;

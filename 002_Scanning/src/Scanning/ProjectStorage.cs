@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -29,6 +30,7 @@ namespace Scanning
         private readonly IScanModelHolder _scanModelHolder;
         private readonly IDatabaseManager _databaseManager;
         private readonly IScanItemRowsUpdater _rowService;
+        private readonly IParameterInfoProvider _parameterInfo;
         private CancellationTokenSource _cancelSave;
         private CancellationTokenSource _cancelOpen;
 
@@ -40,8 +42,9 @@ namespace Scanning
         public event Action<ProjectPackModel> Opened;
         public event Action Opening;
 
-        public ProjectStorage(IScanModelHolder scanModelHolder, IDatabaseManager databaseManager, IScanItemRowsUpdater rowService)
+        public ProjectStorage(IScanModelHolder scanModelHolder, IDatabaseManager databaseManager, IScanItemRowsUpdater rowService, IParameterInfoProvider parameterInfo)
         {
+            _parameterInfo = parameterInfo;
             _scanModelHolder = scanModelHolder;
             _databaseManager = databaseManager;
             _rowService = rowService;
@@ -109,7 +112,13 @@ namespace Scanning
                     var scanModel = file.Scan;
                     _rowService.Refresh();
                     foreach (var item in scanModel.Items)
+                    {
+                        // JSON reads every whole number back as a long; counts are ints again.
+                        foreach (var key in item.Params.Keys.ToList())
+                            if (item.Params[key] is long number && _parameterInfo.GetInfo(key).ColumnType == typeof(int))
+                                item.Params[key] = (int)number;
                         _rowService.InitRow(item);
+                    }
                     _scanModelHolder.SetScanModel(scanModel);
                     Opened?.Invoke(new ProjectPackModel { Path = path });
                 }

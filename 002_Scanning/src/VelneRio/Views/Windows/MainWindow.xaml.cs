@@ -33,6 +33,8 @@ namespace VelneRio.Views.Windows
 
             viewModel.WorkTask += CloseDirectly;
             viewModel.Ui.FocusUrlAction += () => UrlBox.Focus();
+            // Leaving the address box puts the corrected address back in it, so Start crawls that.
+            UrlBox.LostFocus += (sender, e) => viewModel.Scan.URLLostFocusCommand.Execute(null);
             viewModel.Initialize(new Dictionary<TabType, BaseDataGrid> { { TabType.All, AllGrid }, { TabType.Filters, FiltersGrid } });
         }
 

@@ -10,6 +10,7 @@ using VelneRio.Models.Settings;
 using VelneRio.Models.Types;
 using VelneRio.ViewModels.Windows.IssuesPanel;
 using VelneRio.ViewModels.Windows.OverviewPanel;
+using VelneRio.Views.Dialogs;
 
 namespace VelneRio.Views.Windows
 {
@@ -52,9 +53,12 @@ namespace VelneRio.Views.Windows
             _licenseCheckedAction?.Invoke();
             // Shows what is new in this version, once.
             _viewModel.RequestClosePreloader();
-            // A project file given on the command line is opened at start.
+            // A project file given on the command line is opened at start; otherwise the start page
+            // shows, when the settings ask for it.
             if (!string.IsNullOrEmpty(RuntimeSettings.PathToFile))
                 _viewModel.Project.OnPropertyChanged(RuntimeSettings.PathToFile);
+            else if (RoamingSettings.Get.LoadStartPageOnStartup)
+                new StartScanDialog(ServiceLocator.Resolve<StartScanViewModel>()) { Owner = this }.ShowDialog();
         }
 
         protected override void OnClosing(CancelEventArgs e)

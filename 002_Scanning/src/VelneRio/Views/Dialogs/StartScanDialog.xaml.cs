@@ -1,0 +1,13 @@
+using Scanning;
+
+namespace VelneRio.Views.Dialogs
+{
+    internal partial class StartScanDialog : DialogWindow
+    {
+        public StartScanDialog(StartScanViewModel viewModel)
+        {
+            InitializeComponent();
+            DataContext = viewModel;
+        }
+    }
+}

@@ -59,8 +59,8 @@ namespace VelneRio.Tests
 				Assert.Equal(1, item.Params[ParameterType.Images]);
 				Assert.Contains(ErrorType.MultipleH1, item.Errors);
 				Assert.Contains(ErrorType.URLProtocolIsNotHttps, item.Errors);
-				// The meta names "description" and the alt attribute are hidden strings: the
-				// parser looks for their tokens and finds neither.
+				// The meta name and the attribute these two issues look for are hidden strings:
+				// the parser looks for their tokens and finds neither.
 				Assert.Contains(ErrorType.MissingOrEmptyDescription, item.Errors);
 				Assert.Contains(ErrorType.MissingImagesAltAttribute, item.Errors);
 				Assert.Equal(item.Errors.Count, item.Params[ParameterType.Issues]);
@@ -124,7 +124,7 @@ namespace VelneRio.Tests
 		}
 
 		/// <summary>
-		/// The canonical comes from the HTTP Link header (the rel value of a link tag is a hidden
+		/// The canonical comes from the HTTP Link header (the tag form is looked up by a hidden
 		/// string). Each canonical here is a site's root, whose address the parser keeps whole.
 		/// </summary>
 		[Theory]

@@ -103,7 +103,7 @@ namespace VelneRio.Tests
 
 		/// <summary>
 		/// Meta robots and X-Robots-Tag as the parser reads them: bot-scoped values count only for
-		/// the robots user agent; the generic meta name is a hidden string, so its tag is not found.
+		/// the robots user agent; the meta tag's name is a hidden string, so its tag is not found.
 		/// </summary>
 		[Theory]
 		[InlineData("*", "X-Robots-Tag: noindex, NOFOLLOW", "", false, "noindex; nofollow", null)]

@@ -220,7 +220,7 @@ namespace Scanning
             if (index == -1) return false;
             if (index == 0) return true;
 
-            return compBaseUrl.EndsWith("." + compCrawlUrl, StringComparison.InvariantCultureIgnoreCase);
+            return compBaseUrl.EndsWith("<separator>" + compCrawlUrl, StringComparison.InvariantCultureIgnoreCase);
         }
         public static string TrimQueryString(string url)
         {

@@ -174,6 +174,35 @@ namespace VelneRio.Tests
 			Assert.Empty(kit.Model.Items);
 		}
 
+		/// <summary>
+		/// The processor reads the client's failure texts: one as an endless redirect (in the status
+		/// text, which is a resource once there are redirects), the other as too many redirects.
+		/// </summary>
+		[Fact]
+		public void RedirectLoop_AndRedirectsPastTheLimit_AreToldApart()
+		{
+			using (var site = new LocalSite())
+			{
+				site.Add("/loop", 302, "text/html", string.Empty, "Location: /loop");
+				site.Add("/far", 301, "text/html", string.Empty, "Location: /farther");
+				var kit = new CrawlKit(ScanType.Site, scan =>
+				{
+					scan.RedirectsLimit = 0;
+					scan.Parameters = new HashSet<ParameterType> { ParameterType.Redirects };
+				});
+				kit.Adder.Initialize(kit.Model);
+
+				var loop = kit.Parser.Parse(new Link(site.Url("/loop"), 0), new Uri(site.Root));
+				var far = kit.Parser.Parse(new Link(site.Url("/far"), 0), new Uri(site.Root));
+
+				Assert.Equal(DefaultValues.LookupText02, loop.OtherFailedStatusError);
+				Assert.Equal(DefaultValues.LookupText03, far.OtherFailedStatusError);
+				Assert.DoesNotContain("/farther", site.Requests);
+				Assert.DoesNotContain(ErrorType.MaxRedirection, kit.Adder.AddScanItem(loop).Errors);
+				Assert.Contains(ErrorType.MaxRedirection, kit.Adder.AddScanItem(far).Errors);
+			}
+		}
+
 		[Fact]
 		public void Duplicates_AThirdPageWithTheSameTitleIsCountedToo()
 		{

@@ -93,9 +93,9 @@ namespace VelneRio.Tests
 		}
 
 		/// <summary>
-		/// A project already in the folder is not overwritten; a folder that is not there fails the
-		/// save; a file that is no project fails the open and leaves the current crawl, and its
-		/// summary reads as null.
+		/// A project already in the folder is not overwritten, and the save dialog suggests another
+		/// name; a folder that is not there fails the save; a file that is no project fails the open
+		/// and leaves the current crawl, and its summary reads as null.
 		/// </summary>
 		[Fact]
 		public void ExistingProject_MissingFolder_OrAFileThatIsNoProject_AreReported()
@@ -111,6 +111,12 @@ namespace VelneRio.Tests
 
 			Assert.Equal(1, exists);
 			Assert.Equal("kept", File.ReadAllText(taken));
+			using (var paths = new TestPaths())
+			{
+				var suggestion = new SaveProjectViewModel(paths) { Name = "a.test 01_02_2024", Path = _folder };
+				suggestion.RequestClosePreloader();
+				Assert.Equal("a.test 01_02_2024 (2)", suggestion.Name);
+			}
 
 			var saveError = Outcome(storage);
 			storage.SaveAsync(Path.Combine(_folder, "missing"));

@@ -216,7 +216,7 @@ namespace VelneRio.Tests
 						Rule(ConditionType.Include, StringCompareType.Contains, "/blog/"),
 						Rule(ConditionType.Include, StringCompareType.Ends, ".pdf"),
 						Rule(ConditionType.Exclude, StringCompareType.Equal, "http://127.0.0.1/blog/secret.pdf"),
-						Rule(ConditionType.Include, ComparableCompareType.Less, "40", StringAdditionalCompareType.Length),
+						Rule(ConditionType.Include, StringAdditionalCompareType.Length, "40", ComparableCompareType.Less),
 					}
 				};
 			});

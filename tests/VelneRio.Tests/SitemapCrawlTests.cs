@@ -29,7 +29,8 @@ namespace VelneRio.Tests
 		{
 			using (var site = new LocalSite())
 			{
-				site.Add("/robots.txt", 200, "text/plain", $"User-agent: *\nDisallow:\nSitemap: {site.Url("/sitemap.txt")}\n");
+				// A relative Sitemap line gives no address and is passed over.
+				site.Add("/robots.txt", 200, "text/plain", $"User-agent: *\nDisallow:\nSitemap: sitemap.txt\nSitemap: {site.Url("/sitemap.txt")}\n");
 				site.Add("/sitemap.txt", 200, "text/plain; charset=utf-8",
 					$"{site.Url("/a")}\n\n  {site.Url("/b")}  \nnot an address\nhttp://example.invalid/x\n{site.Url("/a")}\n");
 				site.Html("/a", "<html><head></head><body><a href='/c'>c</a></body></html>");

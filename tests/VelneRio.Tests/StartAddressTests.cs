@@ -12,15 +12,15 @@ namespace VelneRio.Tests
 		public void Job_TheScanPanelCannotBeMade_ItsDatabaseFileIsInTheUserFolder()
 		{
 			// The panel that reads the address box (ScanViewModel.URLChanged sets CanStart, which the
-			// Enter key asks) takes the temporary database manager, whose folder is the user folder.
+			// Enter key, the Start button and the start page ask) takes the temporary database manager, whose folder is the user folder.
 			var error = Assert.Throws<DependencyResolutionException>(() => ServiceLocator.Resolve<ScanViewModel>());
 			Assert.Contains("Scanning.ScanViewModel -> Scanning.TempDatabaseManager", error.Message);
 			CrawlKit.AssertStopsAtUserFolder(error);
 		}
 
 		/// <summary>
-		/// The Start button hands the box's text to the crawler as it is, so the crawler is where an
-		/// address that is not one is refused: before anything is queued or fetched.
+		/// Behind the address check, the crawler itself refuses an address that is not one, before
+		/// anything is queued or fetched.
 		/// </summary>
 		[Theory]
 		[InlineData("example.com")]

@@ -6,7 +6,7 @@ namespace Scanning
 	{
 		public static Uri a(string sitemap)
 		{
-			return new Uri(sitemap);
+			return WebHelper.ParseUriOrNull(sitemap);
 		}
 	}
 }

@@ -62,7 +62,7 @@ namespace Scanning
             var name = Name;
             var index = 1;
             var testName = name;
-            while (System.IO.File.Exists(System.IO.Path.Combine(Path, testName)))
+            while (System.IO.File.Exists(System.IO.Path.Combine(Path, testName + ".projx")))
             {
                 index++;
                 testName = $"{name} ({index})";

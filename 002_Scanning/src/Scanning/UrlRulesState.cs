@@ -44,9 +44,9 @@ namespace Scanning
         private static bool Matches(FilterSaveModel rule, string url)
         {
             var value = rule.Value?.ToString() ?? string.Empty;
-            if (rule.SecondCompare == nameof(StringAdditionalCompareType.Length))
+            if (rule.Compare == nameof(StringAdditionalCompareType.Length))
             {
-                if (!int.TryParse(value, out var length) || !Enum.TryParse(rule.Compare, out ComparableCompareType lengthCompare))
+                if (!int.TryParse(value, out var length) || !Enum.TryParse(rule.SecondCompare, out ComparableCompareType lengthCompare))
                     return false;
                 switch (lengthCompare)
                 {

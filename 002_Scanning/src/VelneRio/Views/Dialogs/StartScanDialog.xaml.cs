@@ -8,6 +8,7 @@ namespace VelneRio.Views.Dialogs
         {
             InitializeComponent();
             DataContext = viewModel;
+            UrlBox.LostFocus += (sender, e) => viewModel.Scan.URLLostFocusCommand.Execute(null);
         }
     }
 }

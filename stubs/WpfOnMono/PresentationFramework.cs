@@ -3,6 +3,7 @@
 namespace System.Windows
 {
 	public class Application { public static Application Current => null; }
+	public class FrameworkElement { }
 	public class Style { }
 	public struct Thickness { }
 	public class Window { }
@@ -25,7 +26,8 @@ namespace System.Windows.Controls
 	}
 	public class DataGridBeginningEditEventArgs : EventArgs { }
 	public class DataGridRowEditEndingEventArgs : EventArgs { }
-	public class DataGridTextColumn { }
+	public class DataGridCell { }
+	public class DataGridTextColumn { protected virtual FrameworkElement GenerateElement(DataGridCell cell, object dataItem) => null; }
 	public class ListBox { }
 	public class PasswordBox { }
 	public class SelectionChangedEventArgs : RoutedEventArgs { }

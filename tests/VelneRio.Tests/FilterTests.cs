@@ -39,6 +39,17 @@ namespace VelneRio.Tests
 		}
 
 		/// <summary>
+		/// The alert a filter or a project raises reaches its text the way every alert does: the
+		/// notice reads the resource property named after it.
+		/// </summary>
+		[Fact]
+		public void EveryAlert_HasItsText()
+		{
+			Assert.All(Enum.GetValues(typeof(VelneRio.ViewHelper.Alert)).Cast<object>(),
+				alert => Assert.NotNull(typeof(VelneRio.Properties.Resources).GetProperty("Alert_TextBlock_" + alert)));
+		}
+
+		/// <summary>
 		/// Job: filter the main results (the issues and overview panels' path). The filter selects the
 		/// items; handing the rows to the Filters tab goes through WPF's dispatcher, which drops them
 		/// with no application running (under Mono the grids' method that calls it cannot even be

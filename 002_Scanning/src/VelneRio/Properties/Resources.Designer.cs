@@ -220,6 +220,18 @@ namespace VelneRio.Properties {
             }
         }
         
+        public static string Alert_TextBlock_Warning {
+            get {
+                return ResourceManager.GetString("Alert_TextBlock_Warning", resourceCulture);
+            }
+        }
+        
+        public static string Alert_TextBlock_ScanningPageOnlyCouldBeApplied {
+            get {
+                return ResourceManager.GetString("Alert_TextBlock_ScanningPageOnlyCouldBeApplied", resourceCulture);
+            }
+        }
+        
         public static string All_Button_Cancel {
             get {
                 return ResourceManager.GetString(StringTable.a(8871), resourceCulture);

@@ -36,6 +36,9 @@ namespace VelneRio.Views.Windows
             viewModel.Ui.FocusUrlAction += () => UrlBox.Focus();
             // Leaving the address box puts the corrected address back in it, so Start crawls that.
             UrlBox.LostFocus += (sender, e) => viewModel.Scan.URLLostFocusCommand.Execute(null);
+            // A quick-settings change gives the scan settings a new hash, against which a picked
+            // recent address compares its own.
+            viewModel.QuickSettings.PropertyChanged += (sender, e) => viewModel.QuickSettings.RunDefaultAction();
             viewModel.Initialize(new Dictionary<TabType, BaseDataGrid> { { TabType.All, AllGrid }, { TabType.Filters, FiltersGrid } });
         }
 

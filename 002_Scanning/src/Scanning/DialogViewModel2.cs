@@ -138,8 +138,9 @@ namespace Scanning
             RunOnUiThread(() =>
             {
                 result = ShowDialog(new VelneRio.Views.Dialogs.ConfirmDialog(model), false);
-                // The "don't show" choice is stored even when the user answers no.
-                RoamingSettings.SetConfirmDialogVisibility(type, model.DontShow);
+                // The "don't show" choice is stored only when the user answers yes.
+                if (result == true)
+                    RoamingSettings.SetConfirmDialogVisibility(type, model.DontShow);
             });
             return result.GetValueOrDefault();
         }

@@ -171,6 +171,10 @@ namespace VelneRio.Tests
 				Parameters = Items(ParameterType.Title, ParameterType.ResponseTime),
 			};
 
+			// An empty editor refuses an unfit model and stays empty.
+			Assert.False(editor.ApplyFilterModel(new FilterModel { Condition = ConditionType.Include, Parameter = ParameterType.Title, Compare = ComparableCompareType.Less, Value = "x" }));
+			Assert.Null(editor.SelectedParameter);
+
 			editor.SelectedParameter = editor.Parameters[0];
 			Assert.Equal(StringCompareType.Contains, editor.SelectedCompare.EnumKey);
 			Assert.Equal(FilterDataType.String, editor.DataType);

@@ -241,8 +241,17 @@ namespace Scanning
 
             if (depth != 0)
             {
-                throw new Exception(StringTable.a(9994));
+                if (filterModel.Condition != null && filterModel.Parameter != null && filterModel.Compare != null)
+                {
+                    throw new Exception(StringTable.a(9994));
+                }
+
+                return false;
             }
+
+            SelectedParameter = null;
+            SelectedSecondCompare = null;
+            SelectedCondition = null;
 
             // The return value of the restore is ignored. The caller gets false even when the
             // previous state was restored.

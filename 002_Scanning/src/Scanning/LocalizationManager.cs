@@ -20,7 +20,7 @@ namespace Scanning
             culture = GetFirst(GetLanguages(), culture).Code;
             // Compared against the calling thread's culture, so a change made on another thread is
             // not seen here and may fire the event again.
-            if (string.Equals(GetCurrentCultureName(), culture))
+            if (string.Equals(GetCurrentCultureName(), culture, StringComparison.OrdinalIgnoreCase))
             {
                 return;
             }
@@ -50,8 +50,8 @@ namespace Scanning
 
         public Language2 GetFirst(IList<Language2> languages, string culture)
         {
-            // Exact, case-sensitive match first; "ru-ru" matches only "ru-ru", not "ru-RU".
-            Language2 few = languages.FirstOrDefault(language => string.Equals(language.Code, culture));
+            // Exact, case-insensitive match first; "ru-ru" matches both "ru-ru" and "ru-RU".
+            Language2 few = languages.FirstOrDefault(language => string.Equals(language.Code, culture, StringComparison.OrdinalIgnoreCase));
             if (few!=null)
             {
                 return few;
@@ -59,7 +59,7 @@ namespace Scanning
 
             // Then a substring match, so a longer name that contains an offered code, such as
             // "en-gb-x", maps to that code.
-            few = languages.FirstOrDefault(language => (culture ?? string.Empty).Contains(language.Code));
+            few = languages.FirstOrDefault(language => (culture ?? string.Empty).IndexOf(language.Code, StringComparison.OrdinalIgnoreCase) >= 0);
             if (few!=null)
             {
                 return few;

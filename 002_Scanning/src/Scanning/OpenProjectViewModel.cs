@@ -110,6 +110,7 @@ namespace Scanning
 
             RunOnUiThread(() =>
             {
+                IsErrorLoading = false;
                 if (projectModel != null)
                 {
                     HasProject = true;

@@ -289,7 +289,7 @@ namespace Scanning
         }
         if (flag3)
         {
-          stringBuilder2.AppendFormat("{0}%", (object) copyModel.Percent);
+          stringBuilder2.AppendFormat("{0:0.##}%", (object) (copyModel.Percent * 100f));
           stringBuilder2.Append('\t');
         }
         stringBuilder1.AppendLine(stringBuilder2.ToString());
@@ -439,10 +439,10 @@ namespace Scanning
         // A status class item with no child codes yields no filter.
         if (root.Children != null && root.Children.Count > 0)
         {
-          // Builds a regex matching the whole status-code text against the group's leading digit,
-          // e.g. Order 4 gives "^\b4\b$". The other-status group instead ORs together every
+          // Builds a regex matching a three-digit status code that starts with the group's leading
+          // digit, e.g. Order 4 gives "^\b4\d\d\b". The other-status group instead ORs together every
           // escaped child value it holds.
-          string value1 = string.Format("^{0}{1}{0}$", (object) "\\b", (object) root.Order);
+          string value1 = string.Format("^{0}{1}\\d\\d{0}", (object) "\\b", (object) root.Order);
           if (root.ValueType != null && (Scanning.StatusCodeGroup) root.ValueType == Scanning.StatusCodeGroup.OtherStatusCode)
           {
             List<string> strings = root.Children.Select<OverviewItem, string>((Func<OverviewItem, string>) (i => string.Format("({0}{1}{0})", (object) "\\b", (object) Regex.Escape(i.ValueText))))
@@ -461,7 +461,7 @@ namespace Scanning
       {
         if (sectionType == PageAttribute.Host)
         {
-          string str = string.Format("^{0}{1}{0}$", (object) "\\b", (object) root.ValueText);
+          string str = string.Format("^[^:/?#]+://([^/?#@]*@)?{0}(?=[:/?#]|$)", (object) Regex.Escape(root.ValueText));
           FilterModel filterModel = new FilterModel();
           filterModel.Condition = (Enum) ConditionType.Include;
           filterModel.Parameter = (Enum) ParameterType.URL;

@@ -367,11 +367,11 @@ namespace Scanning
         }
         public void TargetRedirect(LinkModel link)
         {
-            GoUrl(link.Parameters.TargetRedirect.Value);
+            SafeGoUrl(link.Parameters.TargetRedirect.Value);
         }
         public void CanonicalURL(LinkModel link)
         {
-            GoUrl(link.Parameters.CanonicalURL.Value);
+            SafeGoUrl(link.Parameters.CanonicalURL.Value);
         }
 
         private void SafeGoUrl(string url)

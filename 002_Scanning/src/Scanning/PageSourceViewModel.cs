@@ -405,6 +405,8 @@ namespace Scanning {
                 ShowWarning(() => Resources.Warning_ViewPageSource_TextBlock_UrlProtocolIsNotSupported, null, false);
                 return;
             }
+            // A request sent while one is still loading is ignored and leaves the running one untouched.
+            if (_loading) return;
             _requestURL = uri;
 
             // The web client is set up with the query parameters only when the address yields any.

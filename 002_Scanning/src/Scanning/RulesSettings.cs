@@ -61,7 +61,10 @@ namespace Scanning
 
                 // If every saved filter was dropped, Rules is not replaced and the previous
                 // editors stay.
-                Rules = new ObservableCollection<FilterEditorViewModel>(filters);
+                if (filters.Count != 0)
+                {
+                    Rules = new ObservableCollection<FilterEditorViewModel>(filters);
+                }
             }
         }
 

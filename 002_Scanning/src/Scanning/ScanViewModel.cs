@@ -598,8 +598,8 @@ namespace Scanning
 
         void IsStopChange(bool value)
         {
-            // Continue is offered only when not stopped and a scanner exists to resume.
-            CanContinue = !value && _scanner != null;
+            // Continue is offered only when stopped and a scanner exists to resume.
+            CanContinue = value && _scanner != null;
             EventInvoker.Raise(StopStateChanged, value);
         }
 

@@ -118,6 +118,23 @@ namespace VelneRio.Tests
 		}
 
 		[Fact]
+		public void IncludedExternalLinks_AreCrawledFromTheSitesPages_NotFromExternalPages()
+		{
+			using (var site = new LocalSite())
+			{
+				// localhost is another host than the site's 127.0.0.1, on the same listener.
+				var external = $"http://localhost:{site.Port}/out";
+				site.Html("/", $"<html><head></head><body><a href='{external}'>out</a></body></html>");
+				site.Html("/out", $"<html><head></head><body><a href='http://localhost:{site.Port}/further'>further</a></body></html>");
+				var kit = new CrawlKit(ScanType.Site, scan => scan.IncludeExternalLinks = true);
+
+				var items = kit.Run(kit.Site(), site.Root);
+
+				Assert.Equal(new[] { site.Root, external }, items.Keys.OrderBy(key => key, StringComparer.Ordinal));
+			}
+		}
+
+		[Fact]
 		public void SectionCrawl_StaysInsideTheStartFolder()
 		{
 			using (var site = new LocalSite())

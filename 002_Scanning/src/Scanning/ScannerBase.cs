@@ -195,9 +195,9 @@ namespace Scanning
         protected virtual void HandleLinks(PageScanResult crawlingModel, Link link)
         {
             Enqueue(link, crawlingModel.InternalLinks, crawlingModel.IsInternal);
-            // External links are queued only from external pages when external links are included.
-            // Links found on internal pages are stored but not crawled.
-            Enqueue(link, crawlingModel.ExternalLinks, crawlingModel.IsInternal == false && _includeExternalLinks);
+            // External links are queued only from internal pages when external links are included.
+            // Links found on external pages are stored but not crawled.
+            Enqueue(link, crawlingModel.ExternalLinks, crawlingModel.IsInternal && _includeExternalLinks);
         }
 
         protected virtual int GetAdditionThreads() => 0;

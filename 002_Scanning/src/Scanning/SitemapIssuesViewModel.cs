@@ -89,6 +89,9 @@ namespace Scanning
                 errorIndex++;
             }
 
+            foreach (var item in _issueDictionary.Values)
+                item.Count = 0;
+
             foreach (var err in errors)
             {
                 SitemapIssueItem issue;

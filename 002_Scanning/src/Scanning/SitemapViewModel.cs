@@ -185,7 +185,10 @@ namespace Scanning
             // Returning on an unchanged value stops the loop between this setter and the
             // per-engine change handler.
             if (isChecked == _selectAllSearchEngine)
+            {
+                UpdateCanPingSitemap();
                 return;
+            }
 
             SetProperty(ref _selectAllSearchEngine, isChecked, StringTable.Get(996), null);
 
@@ -273,6 +276,8 @@ namespace Scanning
                                 item.Params[SitemapParameterType.ParentURL] = parentUrl;
                         }
 
+                        ApplyScanStatuses();
+
                         // Columns are rebuilt from the keys the loaded entries actually carry, so
                         // a parameter no entry has (ParentURL set only above) gets no column or
                         // command.
@@ -281,10 +286,8 @@ namespace Scanning
                             .GroupBy(type => type)
                             .Select(group => group.Key)
                             .ToList());
-                        // Filter and column setup touch the grid, so they run on the UI thread
-                        // while the worker goes on to merge scan statuses.
+                        // Filter and column setup touch the grid, so they run on the UI thread.
                         RunOnUiThread(InitializeFilterService);
-                        ApplyScanStatuses();
                     }
 
                     _rowService.RefreshRows(_items, _parameters);

@@ -15,7 +15,8 @@ namespace VelneRio.Components.Markup
     {
         /// <summary>
         /// This pool is static and is never cleared: a combined style stays for the lifetime of the
-        /// process and is shared by every element using the same key list.
+        /// process and is shared by every element using the same key list (and, for the self-type key,
+        /// the same element type).
         /// </summary>
         private static Dictionary<string, Style> StylePool;
         private string[] _resourceKeys;
@@ -43,6 +44,8 @@ namespace VelneRio.Components.Markup
             // The keys are joined without a separator, so different lists can collide. For
             // example, "a bc" and "ab c" both give "abc" and would share one cached style.
             var key = String.Join(null, _resourceKeys);
+            if (Array.IndexOf(_resourceKeys, StringTable.Get(50704)) >= 0)
+                key += "|" + ((IProvideValueTarget) serviceProvider.GetService(typeof(IProvideValueTarget))).TargetObject.GetType().AssemblyQualifiedName;
 
             Style resultStyle;
             if (StylePool.TryGetValue(key, out resultStyle))

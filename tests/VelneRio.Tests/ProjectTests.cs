@@ -89,6 +89,11 @@ namespace VelneRio.Tests
 			Assert.Equal(new HashSet<ParameterType> { ParameterType.URL, ParameterType.Title }, model.ScanSettings.Parameters);
 			Assert.Equal(FilterLogicType.Or, model.ScanSettings.RulesSaveModel.FilterLogic);
 			Assert.Equal("/private", model.ScanSettings.RulesSaveModel.Filters.Single().Value);
+			// Hashed again, a hashed copy keeps the hash: the recent-address check compares them.
+			model.ScanSettings.CalculateHash();
+			var again = model.ScanSettings.Clone();
+			again.CalculateHash();
+			Assert.Equal(model.ScanSettings.Hash, again.Hash);
 			Assert.Equal(5, model.ProjectModel.Version);
 		}
 

@@ -142,6 +142,7 @@ namespace VelneRio.Models.Settings
         {
             // The hash covers every serialized property. Two snapshots with equal settings hash
             // alike only if they serialize identically, so a new property changes all hashes.
+            Hash = null;
             Hash = JsonHasher.ComputeMd5(JsonConvert.SerializeObject(this, GetConverters()));
         }
 

@@ -42,9 +42,12 @@ namespace VelneRio.ViewModels.Dialogs.CustomList {
       Message = _workingMessage;
       // WorkTask is replaced on each call, so it only reflects the most recent job.
       WorkTask = Task.Factory.StartNew(action);
-      await WorkTask;
-      // If the action throws, the await rethrows and this line is skipped, so IsWorking stays
-      // true.
+      try {
+        await WorkTask;
+      } catch (Exception e) {
+        ExecuteWithErrorMessage(() => e.Message);
+      }
+      // Runs after a failed job too, so IsWorking is always cleared.
       base.RunOnUiThread(OnWorkFinished);
     }
 

@@ -192,7 +192,16 @@ namespace Xceed.Wpf.Controls
         UIElement element = GetNextElement( c, elementList );
 
         if( element == null )
+        {
+          // Skip a pattern character that matches no token, and stop once the pattern is used up.
+          if( c == InternalDateComponent.Unknown )
+          {
+            if( format.Length == 0 )
+              break;
+            format = format.Substring( 1 );
+          }
           continue;
+        }
 
         // Cleared on every placed child so that only the last one keeps the flag.
         SetIsLastDateComponent( element, false );

@@ -746,6 +746,12 @@ namespace Xceed.Wpf.Controls
 			e.CanExecute = true;
 		}
 
+		private void SetSelectedYearMonth( int year, int month )
+		{
+			int day = Math.Min( this.SelectedDate.Value.Day, DateTime.DaysInMonth( year, month ) );
+			this.SelectedDate = new DateTime( year, month, day );
+		}
+
 		private void OnNextYear( object sender, ExecutedRoutedEventArgs e )
 		{
 			Calendar calendarNative = CultureInfo.CurrentCulture.Calendar;
@@ -764,9 +770,8 @@ namespace Xceed.Wpf.Controls
 				newYear = DateTime.MinValue.Year;
 
 			// If the new year makes the day invalid, for example February 29 in a non-leap year,
-			// the SelectedYear setter drops the change. The clamping below then acts on the date
-			// as it was.
-			this.SelectedYear = newYear;
+			// the day is clamped to the last day of the month.
+			this.SetSelectedYearMonth( newYear, ( int )this.SelectedMonth );
 
 			int yearMonthsLength = calendarNative.GetMonthsInYear( newYear );
 			if( ( int )this.SelectedMonth > yearMonthsLength )
@@ -800,7 +805,7 @@ namespace Xceed.Wpf.Controls
 			}
 			else
 			{
-				this.SelectedMonth = ( this.SelectedMonth + 1 );
+				this.SetSelectedYearMonth( ( int )this.SelectedYear, ( int )this.SelectedMonth + 1 );
 			}
 
 			int monthDaysLength = calendarNative.GetDaysInMonth( ( int )this.SelectedYear, ( int )this.SelectedMonth );
@@ -851,7 +856,7 @@ namespace Xceed.Wpf.Controls
 			if( newYear < DateTime.MinValue.Year )
 				newYear = DateTime.MaxValue.Year;
 
-			this.SelectedYear = newYear;
+			this.SetSelectedYearMonth( newYear, ( int )this.SelectedMonth );
 
 			int yearMonthsLength = calendarNative.GetMonthsInYear( newYear );
 			if( ( int )this.SelectedMonth > yearMonthsLength )
@@ -885,7 +890,7 @@ namespace Xceed.Wpf.Controls
 			}
 			else
 			{
-				this.SelectedMonth = ( this.SelectedMonth - 1 );
+				this.SetSelectedYearMonth( ( int )this.SelectedYear, ( int )this.SelectedMonth - 1 );
 			}
 
 			int monthDaysLength = calendarNative.GetDaysInMonth( ( int )this.SelectedYear, ( int )this.SelectedMonth );
@@ -937,10 +942,10 @@ namespace Xceed.Wpf.Controls
 			}
 
 			// Set year
-			this.SelectedYear = newYear;
+			this.SetSelectedYearMonth( newYear, ( int )this.SelectedMonth );
 
-			// The day is clamped only when the month was clamped. Otherwise an invalid February 29
-			// makes the year setter leave the date unchanged.
+			// The day is clamped again only when the month was clamped. Otherwise an invalid
+			// February 29 was already clamped when the year was set.
 			if( this.SelectedMonth > yearMonthsLength )
 			{
 				// Set the latest month for the new year selected
@@ -966,7 +971,7 @@ namespace Xceed.Wpf.Controls
 			}
 
 			// Set month
-			this.SelectedMonth = newMonth;
+			this.SetSelectedYearMonth( ( int )this.SelectedYear, newMonth );
 
 			// Set the latest day for the new month/year
 			int dayMonthLength = calendarNative.GetDaysInMonth( ( int )this.SelectedYear, newMonth );

@@ -309,7 +309,7 @@ namespace Xceed.Wpf.Controls
 
       value = null;
 
-      var dateTimeFormatInfo = DateTimeFormatInfo.GetInstance( this.GetActiveFormatProvider() as DateTimeFormatInfo );
+      var dateTimeFormatInfo = DateTimeFormatInfo.GetInstance( this.GetActiveFormatProvider() );
 
       var activeFormatSpecifier = this.FormatSpecifier;
 
@@ -382,6 +382,8 @@ namespace Xceed.Wpf.Controls
       e.AutoCompleteStartPosition = maskedTextProvider.FindNonEditPositionFrom( autoCompleteStartPosition, false ) + 1;
 
       int nonEditPosition = maskedTextProvider.FindNonEditPositionFrom( autoCompleteStartPosition, true );
+      if( nonEditPosition == -1 )
+        nonEditPosition = maskedTextProvider.Length;
 
       bool cancelAutoComplete = false;
       if( ( nonEditPosition - e.AutoCompleteStartPosition ) == 4 ) //Principally where empty year in mask
@@ -549,7 +551,7 @@ namespace Xceed.Wpf.Controls
             formatSpecifierStringBuilder.Append( currentCharacter );
             currentPosition++;
 
-            int escapedCharacterPosition = currentPosition + 1;
+            int escapedCharacterPosition = currentPosition;
             if( escapedCharacterPosition < formatSpecifierLength )
             {
               char escapedCharacter = activeFormatSpecifier[ escapedCharacterPosition ];
@@ -558,7 +560,7 @@ namespace Xceed.Wpf.Controls
               currentPosition = escapedCharacterPosition + 1;
 
               maskStringBuilder.Append( '\\' );
-              maskStringBuilder.Append( currentCharacter );
+              maskStringBuilder.Append( escapedCharacter );
             }
 
             break;
@@ -966,14 +968,15 @@ namespace Xceed.Wpf.Controls
     }
 
     /// <summary>
-    /// Takes each part missing from the mask from source and the rest from target; it can throw
-    /// when mixed parts form no valid date (for example, day 31 kept in a 30-day month).
+    /// Takes each part missing from the mask from source and the rest from target; a kept day
+    /// beyond the month's length (for example, day 31 in a 30-day month) is reduced to the last day.
     /// </summary>
     private DateTime MergeDatetime( DateTime source, DateTime target )
     {
       var year = this.MaskIsMissingYear ? source.Year : target.Year;
       var month = this.MaskIsMissingMonth ? source.Month : target.Month;
       var day = this.MaskIsMissingDay ? source.Day : target.Day;
+      day = Math.Min( day, DateTime.DaysInMonth( year, month ) );
 
       var hours = this.MaskIsMissingHours ? source.Hour : target.Hour;
       var minutes = this.MaskIsMissingMinutes ? source.Minute : target.Minute;

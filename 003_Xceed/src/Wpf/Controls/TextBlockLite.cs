@@ -1175,7 +1175,7 @@ namespace Xceed.Wpf.Controls
 
           // Properties are set between BeginInit and EndInit so the run is validated once, with
           // all of them in place.
-          GlyphRun run = new GlyphRun( ( float )fontSize );
+          GlyphRun run = new GlyphRun();
           ( ( ISupportInitialize )run ).BeginInit();
           run.GlyphTypeface = typeface;
           run.FontRenderingEmSize = fontSize;

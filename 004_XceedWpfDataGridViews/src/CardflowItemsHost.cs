@@ -1643,12 +1643,12 @@ namespace Xceed.Wpf.DataGrid.Views
                {
                  // While the back shows, the container and its visual have no BitmapCache;
                  // returning to the front installs new ones.
-                 info.Container.CacheMode = null;
+                 element.CacheMode = null;
                  info.Visual3D.CacheMode = null;
                }
                else
                {
-                 info.Container.CacheMode = CreateConfiguredBitmapCache();
+                 element.CacheMode = CreateConfiguredBitmapCache();
                  info.Visual3D.CacheMode = CreateConfiguredBitmapCache();
                }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelneRio.Models.Scan;
@@ -31,7 +32,7 @@ namespace Scanning
 
 		protected override PageScanResult Parse(Link link)
 		{
-			return _parserService.Parse(link, PathLoader.ParseUrlString(link.Url));
+			return _parserService.Parse(link, new Uri(link.Url));
 		}
 
 		protected override void HandleLinks(PageScanResult crawlingModel, Link link)

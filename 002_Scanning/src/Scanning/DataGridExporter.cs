@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -63,7 +64,7 @@ namespace Scanning
                     ServiceLocator.Resolve<IRowsExporter>(exportType).Export(filePath, rows, columns, baseResourceKey);
                     AlertService.RaiseAlertShown(Alert.ExportIsSuccess);
 
-                    if (_settings.Roaming.OpenExportedFile) FileOpener.Open(filePath);
+                    if (_settings.Roaming.OpenExportedFile) Process.Start(filePath);
                 }
                 catch (ThreadAbortException)
                 {

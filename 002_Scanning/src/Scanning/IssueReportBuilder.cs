@@ -71,7 +71,7 @@ namespace Scanning
 			
 			// A page with no issues is an error here, not an empty report.
 			if (list.Count == 0)
-				throw InstanceHolder12.a(StringTable.a(64000));
+				throw new Exception(StringTable.a(64000));
 
 			// Names are loaded before the rows are built because the creators index the
 			// dictionaries and throw on a missing key.
@@ -153,7 +153,7 @@ namespace Scanning
 
 		private ItemGroup<object, IEnumerable<IssueRecord>> Select(ScanItemModel x)
 		{
-			return new ItemGroup<object, IEnumerable<IssueRecord>>(InstanceHolder231.a(x.Params, VelneRio.Models.Types.ParameterType.URL), x.Errors.Select(_errorInfo.GetInfo));
+			return new ItemGroup<object, IEnumerable<IssueRecord>>(x.Params[VelneRio.Models.Types.ParameterType.URL], x.Errors.Select(_errorInfo.GetInfo));
 		}
 
 		private IssueItem2 Item(IssueRecord e, int position)

@@ -7,7 +7,7 @@ namespace Scanning
 			Item = tabType;
 			// The title is looked up in the application resources from a key built from the tab
 			// type.
-			Title = MeshFilter.a(VelneRio.Properties.Resources.ResourceManager, LogFilter.a(StringTable.a(1392), tabType));
+			Title = VelneRio.Properties.Resources.ResourceManager.GetString(StringTable.a(1392) + tabType);
 		}
 	}
 }

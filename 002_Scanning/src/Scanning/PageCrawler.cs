@@ -66,7 +66,7 @@ namespace Scanning
 		{
 			if (sourceUrl == null)
 			{
-				return PathLoader.ParseUrlString($"{RuntimeSettings.SearchUrl}?q=site:{queryValue}&start={start}&num={num}");
+				return new Uri($"{RuntimeSettings.SearchUrl}?q=site:{queryValue}&start={start}&num={num}");
 			}
 			var queryString = ParseQueryString(sourceUrl.Query);
 			queryString["start"] = start.ToString();

@@ -3,6 +3,7 @@ namespace Scanning
     #region
 
     using System;
+    using System.Diagnostics;
     using System.IO;
     using System.Windows.Input;
     using VelneRio.Models.Project;
@@ -176,7 +177,7 @@ namespace Scanning
             if (this.RoamingSettings.OpenSavedProjectFolder)
             {
                 // open a project folder in a file manager
-                FileOpener.Open(Path.GetDirectoryName(path));
+                Process.Start(Path.GetDirectoryName(path));
             }
         }
 

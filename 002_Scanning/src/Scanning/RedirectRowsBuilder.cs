@@ -94,7 +94,7 @@ namespace Scanning
             // An empty or null selection throws instead of returning no rows.
             if (rows == null || rows.Count == 0)
             {
-                throw EventMonitor.Instance(StringTable.Get(64122));
+                throw new Exception(StringTable.Get(64122));
             }
             using (ILifetimeScope scope = ServiceLocator.BeginLifetimeScope())
             {

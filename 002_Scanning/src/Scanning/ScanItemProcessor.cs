@@ -251,24 +251,24 @@ namespace Scanning
 
             // Issues must be written after every action has run, so that it reflects the complete
             // Errors list.
-            InstanceHolder1172.a(scanItem.Params, ParameterType.Issues, NetTimer.a(scanItem.Errors));
+            scanItem.Params[ParameterType.Issues] = scanItem.Errors.Count;
             _scanModel.AddItem(scanItem);
             return scanItem;
         }
 
         private void URL(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.URL, crawling.URL);
+            scanItem.Params[ParameterType.URL] = crawling.URL;
             // URLs over 2000 characters are flagged, whatever the response status.
             if (crawling.URL.Length > 2000)
                 scanItem.Errors.Add(ErrorType.MaxURLLength);
-            if (UnitMonitor.a(crawling.URI) != Uri.UriSchemeHttps)
+            if (crawling.URI.Scheme != Uri.UriSchemeHttps)
                 scanItem.Errors.Add(ErrorType.URLProtocolIsNotHttps);
         }
 
         private void Position(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.Position, crawling.Id);
+            scanItem.Params[ParameterType.Position] = crawling.Id;
         }
 
         private void CanonicalURL(PageScanResult crawling, ScanItemModel scanItem)
@@ -278,7 +278,7 @@ namespace Scanning
             if (crawling.HasUriFragment)
                 return;
             string canonicalUrl = crawling.CanonicalURL;
-            if (PathReader.a(canonicalUrl))
+            if (string.IsNullOrWhiteSpace(canonicalUrl))
             {
                 // A missing canonical tag is an error only for HTML pages. Other types carry no
                 // such tag.
@@ -286,7 +286,7 @@ namespace Scanning
                     AddErrorIfSuccessful(crawling, scanItem, ErrorType.MissingCanonicalTags);
                 return;
             }
-            InstanceHolder1172.a(scanItem.Params, ParameterType.CanonicalURL, canonicalUrl);
+            scanItem.Params[ParameterType.CanonicalURL] = canonicalUrl;
             // This is an exact, case-sensitive string comparison, so any textual difference counts
             // as a different URL.
             if (canonicalUrl != crawling.URL)
@@ -300,7 +300,7 @@ namespace Scanning
             if (crawling.CanonicalChains == null || crawling.CanonicalChains.Count == 0)
                 return;
             int count = crawling.CanonicalChains.Count;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.CanonicalChains, count);
+            scanItem.Params[ParameterType.CanonicalChains] = count;
             scanItem.Errors.Add(ErrorType.CanonicalChain);
             if (crawling.CanonicalChains.Any(chain => chain.IsDisallowed))
                 scanItem.Errors.Add(ErrorType.BlockedByRobotsTxtCanonicalChains);
@@ -311,11 +311,11 @@ namespace Scanning
             // Failure text takes precedence over the exception status. An HTTP status code is used
             // only when neither of these produced text.
             string statusText = string.Empty;
-            if (!PathReader.a(crawling.OtherFailedStatusError))
+            if (!string.IsNullOrWhiteSpace(crawling.OtherFailedStatusError))
             {
                 statusText = crawling.OtherFailedStatusError;
                 scanItem.Errors.Add(ErrorType.OtherFailedURL);
-                if (TaskTimer.a(statusText, DefaultValues.LookupText02))
+                if (statusText == DefaultValues.LookupText02)
                     scanItem.Errors.Add(ErrorType.EndlessRedirect);
             }
             else if (crawling.WebExceptionStatus.HasValue)
@@ -324,7 +324,7 @@ namespace Scanning
                 scanItem.Errors.Add(ErrorType.ConnectionError);
             }
 
-            if (PathReader.a(statusText) && crawling.StatusCode.HasValue)
+            if (string.IsNullOrWhiteSpace(statusText) && crawling.StatusCode.HasValue)
             {
                 int statusCode = crawling.StatusCode.Value;
                 statusText = _httpStatusCodeService.GetText(statusCode);
@@ -397,21 +397,21 @@ namespace Scanning
             }
             if (flags.Count != 0)
                 statusText = string.Concat(statusText, StringTable.a(64355), string.Join(StringTable.a(64367), flags));
-            InstanceHolder1172.a(scanItem.Params, ParameterType.StatusCode, statusText);
+            scanItem.Params[ParameterType.StatusCode] = statusText;
         }
 
         private void BaseTagURL(PageScanResult crawling, ScanItemModel scanItem)
         {
-            if (PathReader.a(crawling.BaseURL))
+            if (string.IsNullOrWhiteSpace(crawling.BaseURL))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.BaseTagURL, crawling.BaseURL);
+            scanItem.Params[ParameterType.BaseTagURL] = crawling.BaseURL;
             if (crawling.BaseUri == null)
                 scanItem.Errors.Add(ErrorType.BadUriFormatBaseTagURL);
         }
 
         private void ResponseTime(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.ResponseTime, crawling.ResponseTime);
+            scanItem.Params[ParameterType.ResponseTime] = crawling.ResponseTime;
             // Response times above 500 are flagged on every page type and status.
             if (crawling.ResponseTime > 500L)
                 scanItem.Errors.Add(ErrorType.LongServerResponseTime);
@@ -419,7 +419,7 @@ namespace Scanning
 
         private void ContentDownloadTime(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.ContentDownloadTime, crawling.ContentDownloadTime);
+            scanItem.Params[ParameterType.ContentDownloadTime] = crawling.ContentDownloadTime;
         }
 
         private void Title(PageScanResult crawling, ScanItemModel scanItem)
@@ -429,25 +429,25 @@ namespace Scanning
             string title = null;
             if (crawling.Titles != null)
             {
-                title = crawling.Titles.FirstOrDefault(value => !PathReader.a(value));
+                title = crawling.Titles.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
                 if (crawling.Titles.Length > 1)
                     AddErrorIfSuccessful(crawling, scanItem, ErrorType.MultipleTitle);
             }
-            if (PathReader.a(title))
+            if (string.IsNullOrWhiteSpace(title))
             {
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MissingOrEmptyTitle);
                 return;
             }
-            InstanceHolder1172.a(scanItem.Params, ParameterType.Title, title);
+            scanItem.Params[ParameterType.Title] = title;
             CheckDuplicate(crawling, _titleDuplicate, title, ErrorType.DuplicateTitle, _titleLock);
             // The same-title-and-H1 check needs both values, so a missing H1 ends the method
             // without an error.
             if (crawling.H1 == null)
                 return;
-            string h1 = crawling.H1.FirstOrDefault(value => !PathReader.a(value));
-            if (PathReader.a(h1))
+            string h1 = crawling.H1.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
+            if (string.IsNullOrWhiteSpace(h1))
                 return;
-            if (TaskTimer.a(title, h1))
+            if (title == h1)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.SameTitleAndH1);
         }
 
@@ -455,8 +455,8 @@ namespace Scanning
         {
             if (crawling.Titles == null)
                 return;
-            string title = crawling.Titles.FirstOrDefault(value => !PathReader.a(value));
-            if (PathReader.a(title))
+            string title = crawling.Titles.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
+            if (string.IsNullOrWhiteSpace(title))
                 return;
             // Titles longer than 70 characters or shorter than 10 are flagged. The boundary values
             // 70 and 10 themselves pass.
@@ -464,7 +464,7 @@ namespace Scanning
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MaxTitleLength);
             if (title.Length < 10)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.ShortTitle);
-            InstanceHolder1172.a(scanItem.Params, ParameterType.TitleLength, title.Length);
+            scanItem.Params[ParameterType.TitleLength] = title.Length;
         }
 
         private void Description(PageScanResult crawling, ScanItemModel scanItem)
@@ -472,16 +472,16 @@ namespace Scanning
             string description = null;
             if (crawling.Descriptions != null)
             {
-                description = crawling.Descriptions.FirstOrDefault(value => !PathReader.a(value));
+                description = crawling.Descriptions.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
                 if (crawling.Descriptions.Length > 1)
                     AddErrorIfSuccessful(crawling, scanItem, ErrorType.MultipleDescription);
             }
-            if (PathReader.a(description))
+            if (string.IsNullOrWhiteSpace(description))
             {
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MissingOrEmptyDescription);
                 return;
             }
-            InstanceHolder1172.a(scanItem.Params, ParameterType.Description, description);
+            scanItem.Params[ParameterType.Description] = description;
             CheckDuplicate(crawling, _descriptionDuplicate, description, ErrorType.DuplicateDescription, _descriptionLock);
         }
 
@@ -489,33 +489,33 @@ namespace Scanning
         {
             if (crawling.Descriptions == null)
                 return;
-            string description = crawling.Descriptions.FirstOrDefault(value => !PathReader.a(value));
-            if (PathReader.a(description))
+            string description = crawling.Descriptions.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
+            if (string.IsNullOrWhiteSpace(description))
                 return;
             // Descriptions longer than 160 characters or shorter than 50 are flagged.
             if (description.Length > 160)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MaxDescriptionLength);
             if (description.Length < 50)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.ShortDescription);
-            InstanceHolder1172.a(scanItem.Params, ParameterType.DescriptionLength, description.Length);
+            scanItem.Params[ParameterType.DescriptionLength] = description.Length;
         }
 
         private void Keywords(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.Keywords == null)
                 return;
-            string keywords = crawling.Keywords.FirstOrDefault(value => !PathReader.a(value));
-            if (!PathReader.a(keywords))
-                InstanceHolder1172.a(scanItem.Params, ParameterType.Keywords, keywords);
+            string keywords = crawling.Keywords.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
+            if (!string.IsNullOrWhiteSpace(keywords))
+                scanItem.Params[ParameterType.Keywords] = keywords;
         }
 
         private void KeywordsLength(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.Keywords == null)
                 return;
-            string keywords = crawling.Keywords.FirstOrDefault(value => !PathReader.a(value));
-            if (!PathReader.a(keywords))
-                InstanceHolder1172.a(scanItem.Params, ParameterType.KeywordsLength, keywords.Length);
+            string keywords = crawling.Keywords.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
+            if (!string.IsNullOrWhiteSpace(keywords))
+                scanItem.Params[ParameterType.KeywordsLength] = keywords.Length;
         }
 
         private void RobotsTxt(PageScanResult crawling, ScanItemModel scanItem)
@@ -523,7 +523,7 @@ namespace Scanning
             RobotsDirectives robots = crawling.RobotsResult;
             if (robots == null)
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.RobotsTxt, robots.IsFollowable ? StringTable.a(64382) : StringTable.a(64363));
+            scanItem.Params[ParameterType.RobotsTxt] = robots.IsFollowable ? StringTable.a(64382) : StringTable.a(64363);
             // These errors are added for any status, because robots rules apply before a response
             // exists.
             if (!robots.IsFollowable)
@@ -534,9 +534,9 @@ namespace Scanning
 
         private void MetaRobots(PageScanResult crawling, ScanItemModel scanItem)
         {
-            if (PathReader.a(crawling.MetaRobots))
+            if (string.IsNullOrWhiteSpace(crawling.MetaRobots))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.MetaRobots, crawling.MetaRobots);
+            scanItem.Params[ParameterType.MetaRobots] = crawling.MetaRobots;
             // These go through the 2xx condition, so a non-2xx page can show the value without
             // raising an error.
             if (crawling.NoIndexMetaRobots)
@@ -547,9 +547,9 @@ namespace Scanning
 
         private void XRobotsTag(PageScanResult crawling, ScanItemModel scanItem)
         {
-            if (PathReader.a(crawling.XRobotsTag))
+            if (string.IsNullOrWhiteSpace(crawling.XRobotsTag))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.XRobotsTag, crawling.XRobotsTag);
+            scanItem.Params[ParameterType.XRobotsTag] = crawling.XRobotsTag;
             // Unlike the meta robots checks, these errors are added without the 2xx and fragment
             // condition. Nofollow is checked only for HTML pages.
             if (crawling.NoIndexXRobotsTag)
@@ -563,7 +563,7 @@ namespace Scanning
             if (crawling.Redirects == null || crawling.Redirects.Count == 0)
                 return;
             int count = crawling.Redirects.Count;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.Redirects, count);
+            scanItem.Params[ParameterType.Redirects] = count;
 
             // The list is walked backwards so each hop can take its destination status from the
             // hop after it.
@@ -577,14 +577,14 @@ namespace Scanning
                 // If none of these is present it throws, which aborts the whole AddScanItem call.
                 if (next == null)
                 {
-                    if (!PathReader.a(crawling.OtherFailedStatusError))
+                    if (!string.IsNullOrWhiteSpace(crawling.OtherFailedStatusError))
                         redirect.DestinationStatusCode = crawling.OtherFailedStatusError;
                     else if (crawling.WebExceptionStatus.HasValue)
                         redirect.DestinationStatusCode = crawling.WebExceptionStatus.ToString();
                     else if (crawling.LastStatusCode.HasValue)
                         redirect.DestinationStatusCode = _httpStatusCodeService.GetText(crawling.LastStatusCode.Value);
                     else
-                        throw InstanceHolder12.a(StringTable.a(64326));
+                        throw new Exception(StringTable.a(64326));
                 }
                 else
                 {
@@ -598,9 +598,9 @@ namespace Scanning
             // A single hop is not a chain. Two or more hops are.
             if (count > 1)
                 scanItem.Errors.Add(ErrorType.RedirectChain);
-            if (TaskTimer.a(crawling.OtherFailedStatusError, DefaultValues.LookupText03))
+            if (crawling.OtherFailedStatusError == DefaultValues.LookupText03)
                 scanItem.Errors.Add(ErrorType.MaxRedirection);
-            if (crawling.Redirects.Any(redirect => PathReader.a(redirect.Destination)))
+            if (crawling.Redirects.Any(redirect => string.IsNullOrWhiteSpace(redirect.Destination)))
                 scanItem.Errors.Add(ErrorType.BadUriFormatRedirects);
             if (crawling.Redirects.Any(redirect => redirect.IsDisallowed))
                 scanItem.Errors.Add(ErrorType.BlockedByRobotsTxtRedirects);
@@ -612,12 +612,12 @@ namespace Scanning
                 return;
             // Only the destination of the final hop is reported as the target.
             string destination = crawling.Redirects.Last().Destination;
-            if (PathReader.a(destination))
+            if (string.IsNullOrWhiteSpace(destination))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.TargetRedirect, destination);
+            scanItem.Params[ParameterType.TargetRedirect] = destination;
             // The comparison takes the subdomain setting into account, so a redirect to a
             // subdomain is external only when subdomains are excluded.
-            if (!WebHelper.IsSameUrl(TaskMonitor.a(crawling.URI), destination, _settings.Scan.IncludeSubDomains))
+            if (!WebHelper.IsSameUrl(crawling.URI.Host, destination, _settings.Scan.IncludeSubDomains))
                 scanItem.Errors.Add(ErrorType.ExternalRedirect);
         }
 
@@ -626,7 +626,7 @@ namespace Scanning
             if (crawling.H1 == null)
                 return;
             int count = crawling.H1.Length;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.H1, count);
+            scanItem.Params[ParameterType.H1] = count;
             if (count > 1)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MultipleH1);
         }
@@ -637,13 +637,13 @@ namespace Scanning
                 return;
             // An H1 array that is present but yields no qualifying value counts as MissingH1. A
             // null array is skipped without any error.
-            string h1 = crawling.H1.FirstOrDefault(value => !PathReader.a(value));
-            if (PathReader.a(h1))
+            string h1 = crawling.H1.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
+            if (string.IsNullOrWhiteSpace(h1))
             {
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MissingH1);
                 return;
             }
-            InstanceHolder1172.a(scanItem.Params, ParameterType.H1Value, h1);
+            scanItem.Params[ParameterType.H1Value] = h1;
             CheckDuplicate(crawling, _h1Duplicate, h1, ErrorType.DuplicateH1, _h1Lock);
         }
 
@@ -651,10 +651,10 @@ namespace Scanning
         {
             if (crawling.H1 == null)
                 return;
-            string h1 = crawling.H1.FirstOrDefault(value => !PathReader.a(value));
-            if (PathReader.a(h1))
+            string h1 = crawling.H1.FirstOrDefault(value => !string.IsNullOrWhiteSpace(value));
+            if (string.IsNullOrWhiteSpace(h1))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.H1ValueLength, h1.Length);
+            scanItem.Params[ParameterType.H1ValueLength] = h1.Length;
             // H1 text longer than 65 characters is flagged. The length is recorded even when it is
             // flagged.
             if (h1.Length > 65)
@@ -664,31 +664,31 @@ namespace Scanning
         private void H2(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.H2 == null) return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.H2, crawling.H2.Length);
+            scanItem.Params[ParameterType.H2] = crawling.H2.Length;
         }
 
         private void H3(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.H3 == null) return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.H3, crawling.H3.Length);
+            scanItem.Params[ParameterType.H3] = crawling.H3.Length;
         }
 
         private void H4(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.H4 == null) return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.H4, crawling.H4.Length);
+            scanItem.Params[ParameterType.H4] = crawling.H4.Length;
         }
 
         private void H5(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.H5 == null) return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.H5, crawling.H5.Length);
+            scanItem.Params[ParameterType.H5] = crawling.H5.Length;
         }
 
         private void H6(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.H6 == null) return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.H6, crawling.H6.Length);
+            scanItem.Params[ParameterType.H6] = crawling.H6.Length;
         }
 
         private void InternalLinks(PageScanResult crawling, ScanItemModel scanItem)
@@ -701,13 +701,13 @@ namespace Scanning
                     AddErrorIfSuccessful(crawling, scanItem, ErrorType.MissingInternalLinks);
                 return;
             }
-            InstanceHolder1172.a(scanItem.Params, ParameterType.InternalLinks, crawling.InternalLinks.Length);
+            scanItem.Params[ParameterType.InternalLinks] = crawling.InternalLinks.Length;
             // More than 100 internal links or more than 10 external links are flagged.
             if (crawling.InternalLinks.Length > 100)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MaxInternalLinks);
             if (crawling.InternalLinks.Any(IsNofollowLink))
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.InternalNofollowedLinks);
-            if (crawling.InternalLinks.Any(link => PathReader.a(link.URL)))
+            if (crawling.InternalLinks.Any(link => string.IsNullOrWhiteSpace(link.URL)))
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.InternalBadUriFormatLinks);
         }
 
@@ -718,7 +718,7 @@ namespace Scanning
             int count = crawling.ExternalLinks.Length;
             if (count <= 0)
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.ExternalLinks, count);
+            scanItem.Params[ParameterType.ExternalLinks] = count;
             if (count > 10)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MaxExternalLinks);
             if (crawling.ExternalLinks.Any(IsNofollowLink))
@@ -734,30 +734,30 @@ namespace Scanning
             if (crawling.ExternalLinks != null)
                 count += crawling.ExternalLinks.Length;
             if (count > 0)
-                InstanceHolder1172.a(scanItem.Params, ParameterType.OutgoingLinks, count);
+                scanItem.Params[ParameterType.OutgoingLinks] = count;
         }
 
         private void Images(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.ImageLinks == null || crawling.ImageLinks.Length == 0)
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.Images, crawling.ImageLinks.Length);
+            scanItem.Params[ParameterType.Images] = crawling.ImageLinks.Length;
             // A single image with no qualifying alt text is enough to flag the page.
-            if (crawling.ImageLinks.Any(link => PathReader.a(link.Alt)))
+            if (crawling.ImageLinks.Any(link => string.IsNullOrWhiteSpace(link.Alt)))
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MissingImagesAltAttribute);
         }
 
         private void Level(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.Level, crawling.Depth);
+            scanItem.Params[ParameterType.Level] = crawling.Depth;
         }
 
         private void MetaRefresh(PageScanResult crawling, ScanItemModel scanItem)
         {
-            if (PathReader.a(crawling.Refresh))
+            if (string.IsNullOrWhiteSpace(crawling.Refresh))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.MetaRefresh, crawling.Refresh);
-            if (PathReader.a(crawling.RefreshURL))
+            scanItem.Params[ParameterType.MetaRefresh] = crawling.Refresh;
+            if (string.IsNullOrWhiteSpace(crawling.RefreshURL))
                 return;
             // A refresh that points back to the page itself is not treated as a redirect. Any
             // other target is.
@@ -767,20 +767,20 @@ namespace Scanning
 
         private void ContentType(PageScanResult crawling, ScanItemModel scanItem)
         {
-            if (PathReader.a(crawling.ContentType))
+            if (string.IsNullOrWhiteSpace(crawling.ContentType))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.ContentType, crawling.ContentType);
+            scanItem.Params[ParameterType.ContentType] = crawling.ContentType;
         }
 
         private void PageHash(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.PageHash, crawling.PageHash);
+            scanItem.Params[ParameterType.PageHash] = crawling.PageHash;
             CheckDuplicate(crawling, _pageDuplicate, crawling.PageHash, ErrorType.DuplicatePage, _pageLock);
         }
 
         private void BodyContentHash(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.BodyContentHash, crawling.BodyContentHash);
+            scanItem.Params[ParameterType.BodyContentHash] = crawling.BodyContentHash;
             CheckDuplicate(crawling, _bodyContentDuplicate, crawling.BodyContentHash, ErrorType.DuplicateBodyContent, _bodyContentLock);
         }
 
@@ -790,7 +790,7 @@ namespace Scanning
             // regardless of status.
             if (crawling.HTMLSize == 0)
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.HTMLSize, crawling.HTMLSize);
+            scanItem.Params[ParameterType.HTMLSize] = crawling.HTMLSize;
             if (crawling.HTMLSize > 200000)
                 scanItem.Errors.Add(ErrorType.MaxHTMLSize);
         }
@@ -799,7 +799,7 @@ namespace Scanning
         {
             if (crawling.ContentSize == 0)
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.ContentSize, crawling.ContentSize);
+            scanItem.Params[ParameterType.ContentSize] = crawling.ContentSize;
             // Content over 50000 or under 500 is flagged, but only for 2xx pages.
             if (crawling.ContentSize > 50000)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MaxContentSize);
@@ -815,7 +815,7 @@ namespace Scanning
             // For example, 5000 / 40000 * 100 = 12.5, which rounds to 12. Both sizes are checked
             // for zero first, so the division never runs on a zero HTMLSize.
             int ratio = (int)Math.Round((float)crawling.ContentSize / (float)crawling.HTMLSize * 100f, 0);
-            InstanceHolder1172.a(scanItem.Params, ParameterType.TextHTMLRatio, ratio);
+            scanItem.Params[ParameterType.TextHTMLRatio] = ratio;
             if (ratio < 10)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MinContentRatio);
         }
@@ -823,44 +823,44 @@ namespace Scanning
         private void AllTextCharacters(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.AllTextCharacters > 0)
-                InstanceHolder1172.a(scanItem.Params, ParameterType.AllTextCharacters, crawling.AllTextCharacters);
+                scanItem.Params[ParameterType.AllTextCharacters] = crawling.AllTextCharacters;
         }
 
         private void AllTextWords(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.AllTextWords > 0)
-                InstanceHolder1172.a(scanItem.Params, ParameterType.AllTextWords, crawling.AllTextWords);
+                scanItem.Params[ParameterType.AllTextWords] = crawling.AllTextWords;
         }
 
         private void ParagraphCharacters(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.ParagraphCharacters > 0)
-                InstanceHolder1172.a(scanItem.Params, ParameterType.ParagraphCharacters, crawling.ParagraphCharacters);
+                scanItem.Params[ParameterType.ParagraphCharacters] = crawling.ParagraphCharacters;
         }
 
         private void ParagraphWords(PageScanResult crawling, ScanItemModel scanItem)
         {
             if (crawling.ParagraphWords > 0)
-                InstanceHolder1172.a(scanItem.Params, ParameterType.ParagraphWords, crawling.ParagraphWords);
+                scanItem.Params[ParameterType.ParagraphWords] = crawling.ParagraphWords;
         }
 
         private void LinkNext(PageScanResult crawling, ScanItemModel scanItem)
         {
-            if (PathReader.a(crawling.NextLinkURL))
+            if (string.IsNullOrWhiteSpace(crawling.NextLinkURL))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.LinkNext, crawling.NextLinkURL);
+            scanItem.Params[ParameterType.LinkNext] = crawling.NextLinkURL;
         }
 
         private void LinkPrev(PageScanResult crawling, ScanItemModel scanItem)
         {
-            if (PathReader.a(crawling.PrevLinkURL))
+            if (string.IsNullOrWhiteSpace(crawling.PrevLinkURL))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.LinkPrev, crawling.PrevLinkURL);
+            scanItem.Params[ParameterType.LinkPrev] = crawling.PrevLinkURL;
         }
 
         private void ContentLength(PageScanResult crawling, ScanItemModel scanItem)
         {
-            InstanceHolder1172.a(scanItem.Params, ParameterType.ContentLength, crawling.ContentLength);
+            scanItem.Params[ParameterType.ContentLength] = crawling.ContentLength;
             // The length is recorded for every type. Only images over 100000 are flagged.
             if (crawling.Type == PageType.Image && crawling.ContentLength > 100000L)
                 AddErrorIfSuccessful(crawling, scanItem, ErrorType.MaxImageSize);
@@ -868,9 +868,9 @@ namespace Scanning
 
         private void ContentEncoding(PageScanResult crawling, ScanItemModel scanItem)
         {
-            if (PathReader.a(crawling.ContentEncoding))
+            if (string.IsNullOrWhiteSpace(crawling.ContentEncoding))
                 return;
-            InstanceHolder1172.a(scanItem.Params, ParameterType.ContentEncoding, crawling.ContentEncoding);
+            scanItem.Params[ParameterType.ContentEncoding] = crawling.ContentEncoding;
         }
 
         /// <summary>
@@ -892,11 +892,11 @@ namespace Scanning
         /// </summary>
         private void CheckDuplicate(PageScanResult crawling, Dictionary<string, int> duplicates, string value, ErrorType errorType, object lockObject)
         {
-            if (!crawling.Status2xx || PathReader.a(value))
+            if (!crawling.Status2xx || string.IsNullOrWhiteSpace(value))
                 return;
             // The dictionary key is the transformed value, not the raw text. Two values that map
             // to the same key count as duplicates.
-            value = InstanceHolder121.a(value);
+            value = value.ToLower();
             lock (lockObject)
             {
                 int count;
@@ -920,16 +920,16 @@ namespace Scanning
         /// </summary>
         private bool IsNofollowLink(AnchorLink link)
         {
-            if (PathReader.a(link.Rel))
+            if (string.IsNullOrWhiteSpace(link.Rel))
                 return false;
             if (link.Type != LinkType.Ahref && link.Type != LinkType.AhrefWithImg)
                 return false;
             // The rel value is split on single spaces, and each token is transformed before it is
             // compared.
             List<string> rels = link.Rel.Split(new char[] { ' ' })
-                .Select(rel => InstanceHolder35.a(InstanceHolder121.a(rel)))
+                .Select(rel => rel.ToLower().Trim())
                 .ToList();
-            return rels.Any(rel => TaskTimer.a(rel, StringTable.a(63569)));
+            return rels.Any(rel => rel == StringTable.a(63569));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Scanning
         {
             HtmlDocument html = new HtmlDocument();
             html.LoadHtml(web.ParentScan.ResultString ?? string.Empty);
-            HtmlNode urls = InstanceHolder449.a(html.DocumentNode, StringTable.a(63854));
+            HtmlNode urls = html.DocumentNode.Element(StringTable.a(63854));
 
             return UrlProvider(urls, web, sitemap);
         }
@@ -42,14 +42,14 @@ namespace Scanning
             string[] urlParts = url.Split('.');
             if (urlParts.Length >= 3)
             {
-                string extension = InstanceHolder121.a(urlParts[urlParts.Length - 1]);
-                string innerExtension = InstanceHolder121.a(urlParts[urlParts.Length - 2]);
+                string extension = urlParts[urlParts.Length - 1].ToLower();
+                string innerExtension = urlParts[urlParts.Length - 2].ToLower();
 
-                if (TaskTimer.a(extension, StringTable.a(63865)))
+                if (extension == StringTable.a(63865))
                 {
-                    if (TaskTimer.a(innerExtension, StringTable.a(63812)))
+                    if (innerExtension == StringTable.a(63812))
                         result.Type = PageType.XML;
-                    else if (TaskTimer.a(innerExtension, StringTable.a(63808)))
+                    else if (innerExtension == StringTable.a(63808))
                         result.Type = PageType.PlainText;
                 }
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using HtmlAgilityPack;
 
 // ReSharper disable once CheckNamespace
@@ -15,7 +16,7 @@ namespace Scanning
         {
             if (htmlNode == null) return false;
 
-            sitemap.Entries = InstanceHolder431.a(htmlNode, StringTable.a(63869))
+            sitemap.Entries = htmlNode.Elements(StringTable.a(63869))
                 .Select(node => ParseEntry(node))
                 .ToList();
 
@@ -42,13 +43,13 @@ namespace Scanning
             {
                 string loc = x.Location;
                 if (htmlDecode)
-                    loc = InstanceHolder443.a(loc);
+                    loc = WebUtility.HtmlDecode(loc);
 
                 Uri uri = WebHelper.ParseUriOrNull(loc);
                 uri = uri != null && WebHelper.IsHttpScheme(uri) ? uri : null;
 
                 if (uri != null)
-                    x.URL = CloudWriter.a(uri);
+                    x.URL = uri.ToString();
 
                 return new
                 {
@@ -59,12 +60,12 @@ namespace Scanning
 
             // One matching URL is enough to treat the whole list as belonging to the parent's
             // site.
-            if (urls.Any(item => item.uri != null && TaskTimer.a(TaskMonitor.a(item.uri), TaskMonitor.a(parent.Uri))))
+            if (urls.Any(item => item.uri != null && item.uri.Host == parent.Uri.Host))
             {
                 foreach (var item in urls)
                 {
                     T model = item.model;
-                    if (!PathReader.a(model.URL))
+                    if (!string.IsNullOrWhiteSpace(model.URL))
                         model.IsAllowedURL = InstanceHolder852.a(model.URL, parent.Uri);
                 }
                 return;
@@ -79,7 +80,7 @@ namespace Scanning
             {
                 container.SeedURL = grouped[0].Key;
 
-                List<string> robotsSitemaps = InstanceHolder459.a(_robotsService.GetRobots(new Uri(container.SeedURL)));
+                List<string> robotsSitemaps = _robotsService.GetRobots(new Uri(container.SeedURL))?.Sitemaps.ToList();
 
                 // The container is marked active only when that site's robots file does not list
                 // this sitemap.
@@ -88,7 +89,7 @@ namespace Scanning
                 foreach (var item in urls)
                 {
                     T model = item.model;
-                    if (!PathReader.a(model.URL))
+                    if (!string.IsNullOrWhiteSpace(model.URL))
                         model.IsAllowedURL = !container.IsActive && InstanceHolder852.a(model.URL, container.SeedURL);
                 }
             }
@@ -100,35 +101,35 @@ namespace Scanning
         /// </summary>
         private static bool IsSameSitemap(string sitemap, UrlResolver web)
         {
-            Uri sitemapUri = InstanceHolder468.a(sitemap);
-            string sitemapUrl = sitemapUri == null ? null : CloudWriter.a(sitemapUri);
-            return TaskTimer.a(sitemapUrl, CloudWriter.a(web.Uri));
+            Uri sitemapUri = WebHelper.ParseUriOrNull(sitemap);
+            string sitemapUrl = sitemapUri == null ? null : sitemapUri.ToString();
+            return sitemapUrl == web.Uri.ToString();
         }
 
         private static SitemapUrl ParseSitemap(HtmlNode node)
         {
-            HtmlNode loc = InstanceHolder449.a(node, StringTable.a(63820));
-            HtmlNode lastmod = InstanceHolder449.a(node, StringTable.a(63816));
+            HtmlNode loc = node.Element(StringTable.a(63820));
+            HtmlNode lastmod = node.Element(StringTable.a(63816));
 
             return new SitemapUrl
             {
-                Location = loc != null ? InstanceHolder469.a(loc) : null,
-                Role = lastmod != null ? InstanceHolder469.a(lastmod) : null
+                Location = loc != null ? loc.InnerText : null,
+                Role = lastmod != null ? lastmod.InnerText : null
             };
         }
 
         private static SitemapEntry ParseEntry(HtmlNode node)
         {
-            HtmlNode loc = InstanceHolder449.a(node, StringTable.a(63820));
-            HtmlNode lastmod = InstanceHolder449.a(node, StringTable.a(63816));
-            HtmlNode changefreq = InstanceHolder449.a(node, StringTable.a(63824));
-            HtmlNode priority = InstanceHolder449.a(node, StringTable.a(63835));
+            HtmlNode loc = node.Element(StringTable.a(63820));
+            HtmlNode lastmod = node.Element(StringTable.a(63816));
+            HtmlNode changefreq = node.Element(StringTable.a(63824));
+            HtmlNode priority = node.Element(StringTable.a(63835));
 
             return new SitemapEntry(
-                loc != null ? InstanceHolder469.a(loc) : null,
-                lastmod != null ? InstanceHolder469.a(lastmod) : null,
-                changefreq != null ? InstanceHolder469.a(changefreq) : null,
-                priority != null ? InstanceHolder469.a(priority) : null);
+                loc != null ? loc.InnerText : null,
+                lastmod != null ? lastmod.InnerText : null,
+                changefreq != null ? changefreq.InnerText : null,
+                priority != null ? priority.InnerText : null);
         }
     }
 }

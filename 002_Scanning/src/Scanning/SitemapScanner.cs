@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows;
 using HtmlAgilityPack;
 using VelneRio.Models.Scan;
 using VelneRio.Models.Types;
@@ -63,7 +64,7 @@ namespace Scanning
 
             // The seed is queued as Root, so the first fetch may be a robots file, an index file
             // or a plain URL list.
-            _sitemapQueue.Enqueue(new SitemapQueueItem(CloudWriter.a(Seed), SitemapEntryKind.Root));
+            _sitemapQueue.Enqueue(new SitemapQueueItem(Seed.ToString(), SitemapEntryKind.Root));
 
             ScanFinished += _dialogs.RunDefaultAction;
         }
@@ -111,7 +112,7 @@ namespace Scanning
                                                               PageType.GZIP);
             // The file counts as processed when the site's robots file lists this same address as
             // a sitemap; otherwise the flag is left unchanged.
-            List<string> sitemaps = InstanceHolder459.a(_robotsService.GetRobots(web.Uri));
+            List<string> sitemaps = _robotsService.GetRobots(web.Uri)?.Sitemaps.ToList();
             if (sitemaps != null)
             {
                 web.IsProcessed = sitemaps.Any(sitemap => IsSameSitemap(sitemap, web));
@@ -139,7 +140,7 @@ namespace Scanning
         private void DispatchSitemap(SitemapQueueItem sitemapItem)
         {
             if (sitemapItem.Entry == null)
-                throw HostReader.a(StringTable.a(63877));
+                throw new Exception(StringTable.a(63877));
 
             SitemapUrl sitemap = sitemapItem.Entry;
 
@@ -170,8 +171,8 @@ namespace Scanning
             HtmlDocument html = new HtmlDocument();
             html.LoadHtml(web.ParentScan.ResultString ?? string.Empty);
             HtmlNode rootNode = html.DocumentNode;
-            HtmlNode sitemaps = InstanceHolder449.a(rootNode, StringTable.a(63897));
-            HtmlNode urls = InstanceHolder449.a(rootNode, StringTable.a(63854));
+            HtmlNode sitemaps = rootNode.Element(StringTable.a(63897));
+            HtmlNode urls = rootNode.Element(StringTable.a(63854));
 
             // An index file takes priority; if one is found, any URL set in the same document is
             // ignored.
@@ -206,7 +207,7 @@ namespace Scanning
                 {
                     // Blank lines are dropped, so "a\n\nb" gives two links.
                     if (!string.IsNullOrWhiteSpace(line))
-                        parsed.Links.Add(new SitemapLink { Source = InstanceHolder35.a(line) });
+                        parsed.Links.Add(new SitemapLink { Source = line.Trim() });
                 }
             }
 
@@ -221,7 +222,7 @@ namespace Scanning
             if (htmlNode == null) return;
 
             SitemapUrlSet parsed = new SitemapUrlSet();
-            parsed.Urls = InstanceHolder431.a(htmlNode, StringTable.a(63861))
+            parsed.Urls = htmlNode.Elements(StringTable.a(63861))
                 .Select(node => ParseSitemap(node))
                 .ToList();
 
@@ -246,7 +247,7 @@ namespace Scanning
             if (urls == null || urls.Count == 0)
                 return;
 
-            string url = CloudWriter.a(parent.Uri);
+            string url = parent.Uri.ToString();
             List<AnchorLink> links = new List<AnchorLink>();
 
             T[] urlsArray = urls.ToArray();
@@ -277,7 +278,7 @@ namespace Scanning
 
             // All allowed links go in one batch under the parent file's address at depth 0, then
             // one worker is woken.
-            Queue.Enqueue(new Link(url, 0), InstanceHolder1232.a(links), true);
+            Queue.Enqueue(new Link(url, 0), links.ToArray(), true);
             AutoReset.Set();
         }
 
@@ -311,7 +312,7 @@ namespace Scanning
         {
             if (_scanModel.SitemapMode.SitemapItems.Count != 0)
             {
-                ZoneWriter.a(WireWriter.a(), new Action(_dialogs.RequestClosePreloader));
+                Application.Current.Dispatcher.Invoke(new Action(_dialogs.RequestClosePreloader));
             }
         }
 

@@ -14,6 +14,7 @@ using VelneRio.Models.Types;
 using VelneRio.Properties;
 using VelneRio.ViewModels.Types;
 using VelneRio.Views.Dialogs.XMLSitemap;
+using Xceed.Wpf.DataGrid;
 
 namespace Scanning
 {
@@ -380,11 +381,11 @@ namespace Scanning
                 var searchEngineModels = PingSEModels.Where(se => se.IsChecked == true && se.IsSended != true).ToList();
 
                 foreach (var se in searchEngineModels)
-                    se.InRobots = InstanceHolder233.Invoke(robots, se.RobotsUserAgent, InstanceHolder232.Invoke(uri));
+                    se.InRobots = robots?.IsPathAllowed(se.RobotsUserAgent, uri.PathAndQuery).IsAllowed;
 
                 foreach (var se in searchEngineModels.Where(se => se.InRobots == true).ToList())
                 {
-                    var resultUrl = DataMonitor.Invoke(se.Url, CloudWriter.a(uri));
+                    var resultUrl = string.Concat(se.Url, uri.ToString());
                     var crawlingModel = _webService.GetCrawlingModel(new Link(resultUrl, 0), null, PageType.HTML, false);
                     // Only an HTTP 200 counts as sent; any other code leaves the engine open for a
                     // retry.
@@ -578,7 +579,7 @@ namespace Scanning
             if (_dataGrid == null)
                 return;
 
-            InstanceHolder10.Invoke(InstanceHolder09.Invoke(InstanceHolder08.Invoke(_dataGrid)));
+            _dataGrid.Items.GroupDescriptions.Clear();
         }
 
         private void Save()
@@ -726,7 +727,7 @@ namespace Scanning
                 return;
 
             // The filter key is passed to the grid only when the filter service returns one.
-            InstanceHolder33.Invoke(InstanceHolder09.Invoke(InstanceHolder08.Invoke(_dataGrid)), InstanceHolder32.Invoke(filterKey));
+            _dataGrid.Items.GroupDescriptions.Add(new DataGridGroupDescription(filterKey));
         }
 
         /// <summary>

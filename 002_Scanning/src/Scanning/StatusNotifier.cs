@@ -33,8 +33,7 @@ namespace Scanning {
 		static void RaiseStatusChanged() {
 			InvokeOnDispatcher(
 				delegate {
-					EventInvoker.Raise(StatusMessageChanged, MeshFilter.a(Resources.ResourceManager,
-						LogFilter.a(StringTable.a(9956), Status)));
+					EventInvoker.Raise(StatusMessageChanged, Resources.ResourceManager.GetString(StringTable.a(9956) + Status));
 				});
 		}
 		static void InvokeOnDispatcher(

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -183,7 +184,7 @@ namespace Scanning
                 Uri uri = WebHelper.ParseUriOrNull(_singleRow.URL);
                 if (uri != null)
                 {
-                    GoUrl(CloudWriter.a(uri));
+                    GoUrl(uri.ToString());
                     return;
                 }
 
@@ -220,7 +221,7 @@ namespace Scanning
             });
 
             string newURL = lastRow != null
-                ? string.Concat(InstanceHolder92.a(PathLoader.ParseUrlString(lastRow.URL)), StringTable.a(3127))
+                ? string.Concat(new Uri(lastRow.URL).GetLeftPart(UriPartial.Authority), StringTable.a(3127))
                 : StringTable.a(2242);
             UrlEntry row = _urlsService.CreateNew(newURL);
 
@@ -228,7 +229,7 @@ namespace Scanning
 
             // After the row is added, the grid helper receives it so the UI can act on the new
             // row.
-            InstanceHolder94.a(_dataGrid, row);
+            _dataGrid.SelectedItem = row;
         }
 
         private void DeleteURL(object parameter)
@@ -277,13 +278,13 @@ namespace Scanning
         private void UploadTxtFileURLs(object parameter)
         {
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            InstanceHolder55.a(openFileDialog, StringTable.a(1275));
+            openFileDialog.Filter = StringTable.a(1275);
             openFileDialog.Multiselect = true;
 
             // The last folder used for the list is reused as the starting directory, but only
             // while it still exists.
             string folderPath = base.LocalSettings.LastCustomListFolderPath;
-            if (!PathReader.a(folderPath) && Directory.Exists(folderPath))
+            if (!string.IsNullOrWhiteSpace(folderPath) && Directory.Exists(folderPath))
             {
                 openFileDialog.InitialDirectory = folderPath;
             }
@@ -405,14 +406,14 @@ namespace Scanning
                     currentURLs = URLs.ToList();
 
                     string firstDomain = GetFirstDomain(currentURLs);
-                    string fileName = string.Format(StringTable.a(2864), PathRouter.a(), firstDomain, StringTable.a(2827), StringTable.a(1191));
+                    string fileName = string.Format(StringTable.a(2864), DateTime.Now, firstDomain, StringTable.a(2827), StringTable.a(1191));
                     fileName = GetUniqueFileName(fileName);
                     SaveFileDialog saveFileDialog = new SaveFileDialog();
                     saveFileDialog.FileName = fileName;
-                    InstanceHolder55.a(saveFileDialog, StringTable.a(1193));
+                    saveFileDialog.Filter = StringTable.a(1193);
 
                     string folderPath = base.LocalSettings.LastCustomListFolderPath;
-                    if (!PathReader.a(folderPath) && Directory.Exists(folderPath))
+                    if (!string.IsNullOrWhiteSpace(folderPath) && Directory.Exists(folderPath))
                     {
                         saveFileDialog.InitialDirectory = folderPath;
                     }
@@ -439,7 +440,7 @@ namespace Scanning
                     base.LocalSettings.LastCustomListFolderPath = Path.GetDirectoryName(filePath);
                 });
 
-                if (PathReader.a(filePath))
+                if (string.IsNullOrWhiteSpace(filePath))
                 {
                     return;
                 }
@@ -451,7 +452,7 @@ namespace Scanning
                     // The saved file is opened only when the user setting asks for it.
                     if (base.RoamingSettings.OpenSavedCustomListTextFile)
                     {
-                        FileOpener.Open(filePath);
+                        Process.Start(filePath);
                     }
                 });
             });
@@ -573,7 +574,7 @@ namespace Scanning
         /// </summary>
         private string GetUniqueFileName(string fileName)
         {
-            if (PathReader.a(base.LocalSettings.LastCustomListFolderPath))
+            if (string.IsNullOrWhiteSpace(base.LocalSettings.LastCustomListFolderPath))
             {
                 return fileName;
             }
@@ -611,7 +612,7 @@ namespace Scanning
             Uri uri = WebHelper.ParseUriOrNull(firstRow.URL);
             if (WebHelper.IsHttpScheme(uri))
             {
-                return TaskMonitor.a(uri);
+                return uri.Host;
             }
             return null;
         }
@@ -646,7 +647,7 @@ namespace Scanning
         private bool CanCancelEdit(object parameter)
         {
             return _dataGrid != null
-                   && InstanceHolder95.a(_dataGrid)
+                   && _dataGrid.IsBeingEdited
                    && !TaskManager.IsWorking;
         }
         #endregion Cancel edit

@@ -11,6 +11,7 @@ using System.Windows.Input;
 using VelneRio.Models.Settings;
 using VelneRio.Views.Dialogs;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using Scanning;
 
 namespace VelneRio.ViewModels.Windows
@@ -150,7 +151,7 @@ namespace VelneRio.ViewModels.Windows
         {
             return new JsonConverter[]
             {
-                ViewTimer.Create()
+                new StringEnumConverter()
             };
         }
         #endregion

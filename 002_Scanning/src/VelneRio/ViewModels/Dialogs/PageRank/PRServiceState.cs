@@ -369,7 +369,7 @@ namespace VelneRio.ViewModels.Dialogs.PageRank
 		/// <param name="res">Текст из ресурсов</param>
 		public void SetStatus(Func<string> res)
 		{
-			Invoke(() => { Status = EventLoader.a(res); });
+			Invoke(() => { Status = res(); });
 		}
 
 		/// <summary>
@@ -385,7 +385,7 @@ namespace VelneRio.ViewModels.Dialogs.PageRank
 			{
 				// Any progress report switches the stage display on.
 				ShowParts = true;
-				PartsName = EventLoader.a(nameRes);
+				PartsName = nameRes();
 				CurrentPart = current;
 				TotalParts = total;
 				if (total != 0)

@@ -77,7 +77,7 @@ namespace VelneRio.ViewModels.Dialogs.PageRank
 			// warning flags never disagree.
 			RunOnUiThread(() =>
 			{
-				Message = EventLoader.a(res);
+				Message = res();
 				IsError = isError;
 				IsWarning = isWarning;
 			});

@@ -271,10 +271,10 @@ namespace Scanning
                                              {
                                                  var url = combined.TargetUri.ToString();
                                                  // With anchors excluded, the URL is passed through
-                                                 // TrimQueryString before storing, so variants of one
+                                                 // TrimAnchor before storing, so variants of one
                                                  // link collapse to a single target.
                                                  if (!_settings.Scan.IncludeAnchor)
-                                                     url = WebHelper.TrimQueryString(url);
+                                                     url = WebHelper.TrimAnchor(url);
 
                                                  combined.Link.URL = url;
                                              }

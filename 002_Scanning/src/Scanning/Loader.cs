@@ -204,25 +204,25 @@ namespace Scanning
             // Rejects http/https URLs whose authority part alone cannot be parsed back into a Uri.
             return ParseUriOrNull(crawlUrl.GetLeftPart(UriPartial.Authority)) != null;
         }
-        public static bool IsSameUrl(string crawlUrl, string baseUrl, bool allowSubdomains)
+        public static bool IsSameUrl(string baseHost, string url, bool allowSubdomains)
         {
-            string compBaseUrl = new Uri(UrlHelper.UnescapeUrl(baseUrl, true)).Host;
-            string compCrawlUrl = UrlHelper.StripPrefix(crawlUrl);
+            string urlHost = new Uri(UrlHelper.UnescapeUrl(url, true)).Host;
+            string comparedBaseHost = UrlHelper.StripPrefix(baseHost);
 
             if (!allowSubdomains)
             {
-                return string.Compare(compBaseUrl, compCrawlUrl, StringComparison.InvariantCultureIgnoreCase) == 0;
+                return string.Compare(urlHost, comparedBaseHost, StringComparison.InvariantCultureIgnoreCase) == 0;
             }
 
-            // With subdomains allowed, a match at the start of the base string is accepted,
+            // With subdomains allowed, the base host is accepted at the start of the url's host,
             // otherwise only as a separated suffix.
-            var index = compBaseUrl.IndexOf(compCrawlUrl, StringComparison.InvariantCultureIgnoreCase);
+            var index = urlHost.IndexOf(comparedBaseHost, StringComparison.InvariantCultureIgnoreCase);
             if (index == -1) return false;
             if (index == 0) return true;
 
-            return compBaseUrl.EndsWith("<separator>" + compCrawlUrl, StringComparison.InvariantCultureIgnoreCase);
+            return urlHost.EndsWith("<separator>" + comparedBaseHost, StringComparison.InvariantCultureIgnoreCase);
         }
-        public static string TrimQueryString(string url)
+        public static string TrimAnchor(string url)
         {
             // Cuts at the first fragment marker; the query string itself is kept. A null url
             // throws.

@@ -51,18 +51,18 @@ namespace Scanning
         public Language2 GetFirst(IList<Language2> languages, string culture)
         {
             // Exact, case-insensitive match first; "ru-ru" matches both "ru-ru" and "ru-RU".
-            Language2 few = languages.FirstOrDefault(language => string.Equals(language.Code, culture, StringComparison.OrdinalIgnoreCase));
-            if (few!=null)
+            Language2 match = languages.FirstOrDefault(language => string.Equals(language.Code, culture, StringComparison.OrdinalIgnoreCase));
+            if (match!=null)
             {
-                return few;
+                return match;
             }
 
             // Then a substring match, so a longer name that contains an offered code, such as
             // "en-gb-x", maps to that code.
-            few = languages.FirstOrDefault(language => (culture ?? string.Empty).IndexOf(language.Code, StringComparison.OrdinalIgnoreCase) >= 0);
-            if (few!=null)
+            match = languages.FirstOrDefault(language => (culture ?? string.Empty).IndexOf(language.Code, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (match!=null)
             {
-                return few;
+                return match;
             }
 
             // Throws on an empty list; there is no fallback beyond the first entry.

@@ -442,7 +442,7 @@ namespace Scanning
 			// Query strings are trimmed so variants of one URL map to a single node.
 			List<string> urls = anchors
 				.Where(x => !string.IsNullOrEmpty(x.URL))
-				.Select(x => WebHelper.TrimQueryString(x.URL))
+				.Select(x => WebHelper.TrimAnchor(x.URL))
 				.GroupBy(x => x)
 				.Select(x => x.Key)
 				.ToList();

@@ -616,7 +616,7 @@ namespace Scanning
             // Query strings are cut off and duplicates merged, so URLs that differ only in their
             // query point to one row. Targets that GetLink rejects are dropped.
             return allLinks.Where(x => !string.IsNullOrEmpty(x.URL))
-                .Select(x => WebHelper.TrimQueryString(x.URL))
+                .Select(x => WebHelper.TrimAnchor(x.URL))
                 .GroupBy(x => x)
                 .Select(x => x.Key)
                 .ToList()

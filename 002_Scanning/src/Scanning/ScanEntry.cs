@@ -20,7 +20,7 @@ namespace Scanning
         {
             ScanItem = scanItem;
             var url = (string)scanItem.Params[ParameterType.URL];
-            URL = WebHelper.TrimQueryString(url);
+            URL = WebHelper.TrimAnchor(url);
             Flag = URL != url;
         }
     }

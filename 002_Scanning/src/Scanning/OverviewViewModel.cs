@@ -32,9 +32,9 @@ namespace Scanning
     public OverviewViewModel(IScanModelHolder scanBridge, IFilterService scanFilter, ICultureService languageBridge)
     {
       this._scanBridge = scanBridge;
-      this.FilterValueCommand = (ICommand) new RelayCommand(new Action<object>(this.FilterValue), new Predicate<object>(this.CanFilter));
-      this.CopyCommand = (ICommand) new RelayCommand(new Action<object>(this.Copy), new Predicate<object>(this.CanCopy));
-      this.CopyPlusCommand = (ICommand) new RelayCommand(new Action<object>(this.CopyPlusSelected), new Predicate<object>(this.CanCopyPlusSelected));
+      this.FilterValueCommand = new RelayCommand(this.FilterValue, this.CanFilter);
+      this.CopyCommand = new RelayCommand(this.Copy, this.CanCopy);
+      this.CopyPlusCommand = new RelayCommand(this.CopyPlusSelected, this.CanCopyPlusSelected);
       this._scanFilter = scanFilter;
       this._scanBridge.ScanModelChanged += new Action<ScanModel>(this.OnScanModelChanged);
       languageBridge.CultureChanged += new Action(this.OnCultureChanged);
@@ -142,7 +142,7 @@ namespace Scanning
       }
       else
       {
-        OverviewItem newItem = new OverviewItem(OverviewItemType.Root, (Enum) scope, 0, false, true);
+        OverviewItem newItem = new OverviewItem(OverviewItemType.Root, scope, 0, false, true);
         // The root is inserted into the bound collection on the UI thread, while the lookup
         // dictionary is updated on the calling thread so later pages find it at once.
         this.RunOnUiThread((Action) (() => this.Roots.Add(newItem)));
@@ -169,9 +169,9 @@ namespace Scanning
         // Percentages are computed only among sibling values, never among section headers, because
         // sections of one root describe the same pages and their counts would double-count.
         // Sections are still recursed into.
-        if (!items.Any<OverviewItem>((Func<OverviewItem, bool>) (i => i.ItemType == OverviewItemType.Section)))
+        if (!items.Any(i => i.ItemType == OverviewItemType.Section))
         {
-          int num = items.Sum<OverviewItem>((Func<OverviewItem, int>) (i => i.Count));
+          int num = items.Sum(i => i.Count);
           // A value list whose counts sum to zero cannot yield percentages, so this is treated as
           // a broken state rather than divided by zero.
           if (num == 0)
@@ -260,12 +260,12 @@ namespace Scanning
         return copyModels[0].Text;
       // Each row is indented by its depth and then padded so the label takes maxLevel + 1 columns,
       // keeping the number columns aligned across depths.
-      int maxLevel = copyModels.Max<CopyModel>((Func<CopyModel, int>) (i => i.Level));
+      int maxLevel = copyModels.Max(i => i.Level);
       // A number column appears only if at least one row has a value for it; rows without one
       // leave the cell empty.
-      bool flag1 = copyModels.Any<CopyModel>((Func<CopyModel, bool>) (i => i.Count.HasValue));
-      bool flag2 = copyModels.Any<CopyModel>((Func<CopyModel, bool>) (i => i.ItemCount.HasValue));
-      bool flag3 = copyModels.Any<CopyModel>((Func<CopyModel, bool>) (i => i.Percent.HasValue));
+      bool flag1 = copyModels.Any(i => i.Count.HasValue);
+      bool flag2 = copyModels.Any(i => i.ItemCount.HasValue);
+      bool flag3 = copyModels.Any(i => i.Percent.HasValue);
       StringBuilder stringBuilder1 = new StringBuilder();
       foreach (CopyModel copyModel in copyModels)
       {
@@ -289,7 +289,7 @@ namespace Scanning
         }
         if (flag3)
         {
-          stringBuilder2.AppendFormat("{0:0.##}%", (object) (copyModel.Percent * 100f));
+          stringBuilder2.AppendFormat("{0:0.##}%", copyModel.Percent * 100f);
           stringBuilder2.Append('\t');
         }
         stringBuilder1.AppendLine(stringBuilder2.ToString());
@@ -387,9 +387,9 @@ namespace Scanning
         if (overviewItem.ItemType == OverviewItemType.Root)
         {
           FilterModel filterModel = new FilterModel();
-          filterModel.Condition = (Enum) ConditionType.Include;
-          filterModel.Parameter = (Enum) ScanParametersFilterType.LinkGroup;
-          filterModel.Compare = (Enum) ((LinkScope) overviewItem.ValueType == LinkScope.Internal ? LinkGroupType.Internal : LinkGroupType.External);
+          filterModel.Condition = ConditionType.Include;
+          filterModel.Parameter = ScanParametersFilterType.LinkGroup;
+          filterModel.Compare = (LinkScope) overviewItem.ValueType == LinkScope.Internal ? LinkGroupType.Internal : LinkGroupType.External;
           filterModelList.Add(filterModel);
         }
         else if (overviewItem.ItemType == OverviewItemType.Section)
@@ -419,18 +419,18 @@ namespace Scanning
       if (sectionType == PageAttribute.Level)
       {
         ComparableCompareType compare = ComparableCompareType.Equal;
-        object value = (object) root.ValueText;
+        object value = root.ValueText;
         // The "more than 10" depth bucket has no single number to match, so it filters with
         // Greater than 10 instead of Equal to the displayed text.
         if (root.ValueType != null && (Scanning.StatusCodeGroup) root.ValueType == Scanning.StatusCodeGroup.LevelMore10)
         {
           compare = ComparableCompareType.Greater;
-          value = (object) 10;
+          value = 10;
         }
         FilterModel levelFilter = new FilterModel();
-        levelFilter.Condition = (Enum) ConditionType.Include;
-        levelFilter.Parameter = (Enum) ParameterType.Level;
-        levelFilter.Compare = (Enum) compare;
+        levelFilter.Condition = ConditionType.Include;
+        levelFilter.Parameter = ParameterType.Level;
+        levelFilter.Compare = compare;
         levelFilter.Value = value;
         return levelFilter;
       }
@@ -442,18 +442,18 @@ namespace Scanning
           // Builds a regex matching a three-digit status code that starts with the group's leading
           // digit, e.g. Order 4 gives "^\b4\d\d\b". The other-status group instead ORs together every
           // escaped child value it holds.
-          string value1 = string.Format("^{0}{1}\\d\\d{0}", (object) "\\b", (object) root.Order);
+          string value1 = string.Format("^{0}{1}\\d\\d{0}", "\\b", root.Order);
           if (root.ValueType != null && (Scanning.StatusCodeGroup) root.ValueType == Scanning.StatusCodeGroup.OtherStatusCode)
           {
-            List<string> strings = root.Children.Select<OverviewItem, string>((Func<OverviewItem, string>) (i => string.Format("({0}{1}{0})", (object) "\\b", (object) Regex.Escape(i.ValueText))))
+            List<string> strings = root.Children.Select(i => string.Format("({0}{1}{0})", "\\b", Regex.Escape(i.ValueText)))
                                        .ToList<string>();
-            value1 = string.Join("|", (IEnumerable<string>) strings);
+            value1 = string.Join("|", strings);
           }
           FilterModel filterModel = new FilterModel();
-          filterModel.Condition = (Enum) ConditionType.Include;
-          filterModel.Parameter = (Enum) ParameterType.StatusCode;
-          filterModel.Compare = (Enum) StringCompareType.Regex;
-          filterModel.Value = (object) value1;
+          filterModel.Condition = ConditionType.Include;
+          filterModel.Parameter = ParameterType.StatusCode;
+          filterModel.Compare = StringCompareType.Regex;
+          filterModel.Value = value1;
           return filterModel;
         }
       }
@@ -461,22 +461,22 @@ namespace Scanning
       {
         if (sectionType == PageAttribute.Host)
         {
-          string str = string.Format("^[^:/?#]+://([^/?#@]*@)?{0}(?=[:/?#]|$)", (object) Regex.Escape(root.ValueText));
+          string str = string.Format("^[^:/?#]+://([^/?#@]*@)?{0}(?=[:/?#]|$)", Regex.Escape(root.ValueText));
           FilterModel filterModel = new FilterModel();
-          filterModel.Condition = (Enum) ConditionType.Include;
-          filterModel.Parameter = (Enum) ParameterType.URL;
-          filterModel.Compare = (Enum) StringCompareType.Regex;
-          filterModel.Value = (object) str;
+          filterModel.Condition = ConditionType.Include;
+          filterModel.Parameter = ParameterType.URL;
+          filterModel.Compare = StringCompareType.Regex;
+          filterModel.Value = str;
           return filterModel;
         }
         if (sectionType == PageAttribute.Protocol)
         {
           string str = root.ValueText + Uri.SchemeDelimiter;
           FilterModel filterModel = new FilterModel();
-          filterModel.Condition = (Enum) ConditionType.Include;
-          filterModel.Parameter = (Enum) ParameterType.URL;
-          filterModel.Compare = (Enum) StringCompareType.Starts;
-          filterModel.Value = (object) str;
+          filterModel.Condition = ConditionType.Include;
+          filterModel.Parameter = ParameterType.URL;
+          filterModel.Compare = StringCompareType.Starts;
+          filterModel.Value = str;
           return filterModel;
         }
       }
@@ -499,13 +499,13 @@ namespace Scanning
           parameterType = ParameterType.RobotsTxt;
           break;
         default:
-          throw new Exception(string.Format("╨хрышчрІш  {0}", (object) sectionType));
+          throw new Exception(string.Format("╨хрышчрІш  {0}", sectionType));
       }
       FilterModel filterModel1 = new FilterModel();
-      filterModel1.Condition = (Enum) ConditionType.Include;
-      filterModel1.Parameter = (Enum) parameterType;
-      filterModel1.Compare = (Enum) StringCompareType.Equal;
-      filterModel1.Value = (object) root.ValueText;
+      filterModel1.Condition = ConditionType.Include;
+      filterModel1.Parameter = parameterType;
+      filterModel1.Compare = StringCompareType.Equal;
+      filterModel1.Value = root.ValueText;
       return filterModel1;
     }
 
@@ -598,7 +598,7 @@ namespace Scanning
       private OverviewItem GetOverviewItem(PageAttribute caption, bool leaveIfOneItem = true)
       {
         // The section's sort order is the numeric value of its PageAttribute.
-        OverviewItem overviewItem = new OverviewItem(OverviewItemType.Section, (Enum) caption, (int) caption, false, leaveIfOneItem);
+        OverviewItem overviewItem = new OverviewItem(OverviewItemType.Section, caption, (int) caption, false, leaveIfOneItem);
         this.ValueOverview.AddChild(overviewItem);
         return overviewItem;
       }
@@ -647,7 +647,7 @@ namespace Scanning
       protected virtual OverviewItem CreateOverviewItem(string value)
       {
         if (!(value != string.Empty))
-          return new OverviewItem(OverviewItemType.Value, (Enum) Scanning.StatusCodeGroup.MissingOrEmpty, this.EmptyItemOrder, true, false);
+          return new OverviewItem(OverviewItemType.Value, Scanning.StatusCodeGroup.MissingOrEmpty, this.EmptyItemOrder, true, false);
         return new OverviewItem(value, 0, false);
       }
     }
@@ -702,7 +702,7 @@ namespace Scanning
       protected override OverviewItem CreateOverviewItem(int value)
       {
         if (value == -1)
-          return new OverviewItem(OverviewItemType.Value, (Enum) Scanning.StatusCodeGroup.LevelMore10, 12, true, true);
+          return new OverviewItem(OverviewItemType.Value, Scanning.StatusCodeGroup.LevelMore10, 12, true, true);
         return base.CreateOverviewItem(value);
       }
     }
@@ -752,14 +752,14 @@ namespace Scanning
         {
           case -1:
             // The other-status item is given order 10, kept apart from the class keys 1 to 9.
-            overviewItem = new OverviewItem(OverviewItemType.Value, (Enum) Scanning.StatusCodeGroup.OtherStatusCode, 10, true, false);
+            overviewItem = new OverviewItem(OverviewItemType.Value, Scanning.StatusCodeGroup.OtherStatusCode, 10, true, false);
             break;
           case 1:
           case 2:
           case 3:
           case 4:
           case 5:
-            overviewItem = new OverviewItem(OverviewItemType.Value, (Enum) this.GetCaption(groupKey), groupKey, false, false);
+            overviewItem = new OverviewItem(OverviewItemType.Value, this.GetCaption(groupKey), groupKey, false, false);
             break;
           case 6:
           case 7:

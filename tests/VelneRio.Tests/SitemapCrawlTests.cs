@@ -62,6 +62,13 @@ namespace VelneRio.Tests
 				Assert.Contains(SitemapErrorType.DisallowedURL, lines[3].Errors);
 				Assert.Contains(SitemapErrorType.DuplicateURL, lines[4].Errors);
 				Assert.Equal(2, collector.Model.SitemapMode.Duplicates[SitemapErrorType.DuplicateURL][site.Url("/a")]);
+
+				// The sitemap view fills the rows again on each refresh, over the rows already filled.
+				var rows = ServiceLocator.Resolve<ISitemapRowsUpdater>();
+				var columns = new HashSet<SitemapParameterType>(file.Params.Keys);
+				rows.RefreshRows(new List<SitemapItemModel> { file }, columns);
+				rows.RefreshRows(new List<SitemapItemModel> { file }, columns);
+				Assert.Equal(columns.Count, ((IDictionary<string, object>)file.Row.Parameters).Count);
 			}
 		}
 

@@ -81,11 +81,10 @@ namespace Scanning
 
         private string CreateSuggestFileName(string fileName)
         {
-            var fileNamePattern = "{0}_{1}_{2}_problem_urls{3}";
+            var fileNamePattern = "{0:dd_MM_yyyy_HH_mm_ss}_{1}_{2}_problem_urls{3}";
             var projectModel = _scanModelBridge.GetScanModel().ProjectModel;
 
-            // DateTime.Now is formatted with the current culture's default pattern, so the name
-            // may contain characters such as ':' or '/'.
+            // DateTime.Now is written with underscores only, so the name holds no ':' or '/'.
             var suggestFileName = string.Format(fileNamePattern, DateTime.Now, projectModel.RootName, DownloadedDataType.SitemapUrls, fileName);
 
             suggestFileName = GetNonExistentFileName(suggestFileName);

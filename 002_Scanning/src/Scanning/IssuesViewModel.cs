@@ -213,12 +213,12 @@ namespace Scanning
             if (_issueDictionary == null)
                 return;
 
-            var count = ItemsWithIssues + 1;
-
-            ItemsWithIssues = count;
-
             lock (CountLock)
             {
+                var count = ItemsWithIssues + 1;
+
+                ItemsWithIssues = count;
+
                 foreach (var e in errors)
                 {
                     IssueItem issue;

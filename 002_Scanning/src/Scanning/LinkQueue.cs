@@ -51,8 +51,11 @@ namespace Scanning {
                     if (enqueue) {
                         Enqueue(pair.Key, nextLevel);
                     }
-                    // Anchors are buffered even when the target is already indexed. Only
-                    // SaveParents for that exact URL removes them.
+                    // Only a target not yet indexed has its anchors buffered, until SaveParents for
+                    // that exact URL takes them.
+                    if (parent != null) {
+                        continue;
+                    }
                     lock (AnchorsBufferLock) {
                         foreach (var anchor in pair.Value) {
                             _anchorsBuffer.AddLast(anchor);

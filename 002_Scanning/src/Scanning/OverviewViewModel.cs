@@ -70,7 +70,7 @@ namespace Scanning
         ScanModel scanModel = this._scanBridge.GetScanModel();
         if (scanModel != null && scanModel.Items != null && scanModel.Items.Count > 0)
         {
-          foreach (ScanItemModel scanModelItem in scanModel.Items)
+          foreach (ScanItemModel scanModelItem in scanModel.GetItems())
             this.AddNewItem(scanModelItem);
           this.ShowPercent(this.Roots);
         }

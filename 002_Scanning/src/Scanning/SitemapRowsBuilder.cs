@@ -54,8 +54,7 @@ namespace Scanning
 
         private void FillRow(SitemapItemModel item, SitemapRowsBuilder.ParameterColumn[] columns)
         {
-            // An existing row is reused, so cells.Add throws on a duplicate key if the same
-            // parameter was already filled on an earlier call.
+            // An existing row is reused, so a parameter filled on an earlier call is overwritten.
             SitemapRowModel row = item.Row ?? new SitemapRowModel(item.Id, item.ParentId);
             IDictionary<string, object> cells = (row.Parameters as IDictionary<string, object>);
             List<SitemapIssueRecord> errors = item.Errors.Select(error => this._errorsInfo.GetInfo(error)).ToList();
@@ -69,7 +68,7 @@ namespace Scanning
                 {
                     value = column.DefaultValue;
                 }
-                cells.Add(column.Name, column.CreateCell(value, this.GetStyle(errors, column.SitemapParameter)));
+                cells[column.Name] = column.CreateCell(value, this.GetStyle(errors, column.SitemapParameter));
             }
 
             // The row is handed back to the item even when it was the one already attached.

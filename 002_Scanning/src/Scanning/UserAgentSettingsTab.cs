@@ -231,12 +231,12 @@ namespace Scanning
             // Initialize and Reset later overwrite its strings.
             result.Add(UserAgentsGroupType.Custom, new List<UserAgent>
             {
-                new UserAgent(Resources.All_TextBlock_AppName, Resources.HTTPRequestUserAgents_Predefined_Default, Resources.RobotsUserAgents_Predefined_Default)
+                new UserAgent(Resources.ScanSettings_UserAgents_UserAgents_TextBlock_CustomSettings, Resources.HTTPRequestUserAgents_Predefined_Default, Resources.RobotsUserAgents_Predefined_Default)
             });
 
             result.Add(UserAgentsGroupType.VelneRio, new List<UserAgent>
             {
-                new UserAgent(Resources.ScanSettings_UserAgents_UserAgents_TextBlock_CustomSettings, Resources.HTTPRequestUserAgents_Predefined_Default, Resources.RobotsUserAgents_Predefined_Default)
+                new UserAgent(Resources.All_TextBlock_AppName, Resources.HTTPRequestUserAgents_Predefined_Default, Resources.RobotsUserAgents_Predefined_Default)
             });
 
             // Each entry pairs a display name with a request string and a robots name. The two
